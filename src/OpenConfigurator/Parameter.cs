@@ -1,0 +1,177 @@
+using System;
+using Powerlink_MainImport;
+using _3S.CoDeSys.DeviceObject;
+using _3S.CoDeSys.DeviceObject.DeviceDescriptionBuilder;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace MelnoRio.Powerlink.OpenConfigurator
+{
+    class Parameter
+    {
+        string _stType = null;
+        IBuilderStringRef _parameterName;
+        IBuilderStringRef _parameterDesc;
+
+        internal ChannelType ChannelType
+        {
+            get { return _channelType; }
+            set { _channelType = value; }
+        }
+
+
+        int _nParameterId = 0;
+        IBuilderValueType _defaultValue;
+        string _stUniqueID = null;
+        AccessRight _offlineAccess = default(AccessRight);
+        AccessRight _onlineAccess = default(AccessRight);
+        ChannelType _channelType = ChannelType.none;
+
+        #region constructor
+
+        internal Parameter(IBuilderStringRef parameterName, IBuilderStringRef parameterDesc,
+            IBuilderValueType defaultValue)
+        {
+            _parameterName = parameterName;
+            _parameterDesc = parameterDesc;
+            _defaultValue = defaultValue;
+        }
+
+        internal Parameter(int nParameterId, IBuilderStringRef parameterName, IBuilderStringRef parameterDesc,
+            IBuilderValueType defaultValue)
+        {
+            _nParameterId = nParameterId;
+            _parameterName = parameterName;
+            _parameterDesc = parameterDesc;
+            _defaultValue = defaultValue;
+        }
+        #endregion
+
+        #region Properties
+        internal IBuilderStringRef Name
+        {
+            get { return _parameterName; }
+            set { _parameterName = value; }
+        }
+
+        internal IBuilderStringRef Descripiton
+        {
+            get { return _parameterDesc; }
+            set { _parameterDesc = value; }
+        }
+
+        internal int ParameterId
+        {
+            get { return _nParameterId; }
+            set { _nParameterId = value; }
+        }
+        
+        internal IBuilderValueType DefaultValue
+        {
+            get { return _defaultValue; }
+            set { _defaultValue = value; }
+        }
+        internal string Type
+        {
+            get { return _stType; }
+            set { _stType = value; }
+        }
+        internal AccessRight OfflineAccess
+        {
+            get { return _offlineAccess; }
+            set { _offlineAccess = value; }
+        }
+        internal AccessRight OnlineAccess
+        {
+            get { return _onlineAccess; }
+            set { _onlineAccess = value; }
+        }
+        public string UniqueID
+        {
+            get { return _stUniqueID; }
+            set { _stUniqueID = value; }
+        }
+        #endregion
+
+        internal void SetOfflineAccess(bool bLocked, t_parameterTemplateAccess parameterAccess)
+        {
+            if (ChannelType == ChannelType.input || ChannelType == ChannelType.output)
+            {
+                _offlineAccess = AccessRight.readwrite;      // always readwrite to map
+                _onlineAccess = AccessRight.readwrite;
+                return;
+            }
+
+            if (bLocked)
+            {
+                _offlineAccess = AccessRight.read;
+                return;
+            }
+
+            switch (parameterAccess)
+            {
+                case t_parameterTemplateAccess.write:
+                case t_parameterTemplateAccess.readWrite:
+                case t_parameterTemplateAccess.readWriteInput:
+                case t_parameterTemplateAccess.readWriteOutput:
+                    _offlineAccess = AccessRight.readwrite;
+                    break;
+                case t_parameterTemplateAccess.@const:
+                case t_parameterTemplateAccess.read:
+                    _offlineAccess = AccessRight.read;
+                    break;
+                case t_parameterTemplateAccess.noAccess:
+                default:
+                    _offlineAccess = AccessRight.none;
+                    break;
+
+            }
+
+        }
+        internal XmlElement GetCustomItems(string stGroupUniqueID, string stGroupConditionalIDRef)
+        {
+            XElement relation = new XElement("Relation");
+
+            XElement parameterUniqueID = new XElement("Parameter_uniqueID");
+            parameterUniqueID.Value = UniqueID;
+            relation.Add(parameterUniqueID);
+
+            XElement parameterGroupUniqueID = new XElement("ParameterGroup_uniqueID");
+            parameterGroupUniqueID.Value = stGroupUniqueID;
+
+            relation.Add(parameterGroupUniqueID);
+
+            if (stGroupConditionalIDRef != null)
+            {
+                XElement parameterGroupConditionalUniqueIDRef = new XElement("ParameterGroup_conditionalUniqueIDRef");
+                parameterGroupConditionalUniqueIDRef.Value = stGroupConditionalIDRef;
+                relation.Add(parameterGroupConditionalUniqueIDRef);
+            }
+            XElement accessRights = new XElement("AccessRights");
+            accessRights.Value = OfflineAccess.ToString();
+            relation.Add(accessRights);
+
+            XmlDocument doc = new XmlDocument();
+            doc.Load(relation.CreateReader());
+
+            return doc.DocumentElement;
+        }
+        internal void SetChannelType(t_ObjectPDOMapping pDOmapping)
+        {
+            switch (pDOmapping)
+            {
+                case t_ObjectPDOMapping.TPDO:
+                    ChannelType = ChannelType.input;
+                    break;
+
+                case t_ObjectPDOMapping.RPDO:
+                    ChannelType = ChannelType.output;
+                    break;
+
+                default:
+                    ChannelType = ChannelType.none;
+                    break;
+            }
+        }
+    }
+}
