@@ -144,6 +144,7 @@ namespace MelnoRio.Powerlink
             onlineMonitor.SystemOnline -= OnlineMonitorSystemOnline;
             onlineMonitor.SystemOffline -= OnlineMonitorSystemOffline;
             onlineMonitor.ParameterChanged -= OnlineMonitorParameterChanged;
+            onlineMonitor.DeregisterOnlineMonitoring();
             onlineMonitor = null;
         }
 

@@ -194,6 +194,7 @@ namespace MelnoRio.Powerlink
             this.onlineMonitor.SystemOnline -= this.OnlineMonitorSystemOnline;
             this.onlineMonitor.SystemOffline -= this.OnlineMonitorSystemOffline;
             this.onlineMonitor.ParameterChanged -= this.OnlineMonitorParameterChanged;
+            this.onlineMonitor.DeregisterOnlineMonitoring();
             this.onlineMonitor = null;
         }
 
@@ -233,14 +234,14 @@ namespace MelnoRio.Powerlink
             }
             else
             {
-                // If the write is refused, the control returns to the stored id and the editing
-                // flag is cleared, so Reload works again.
+                // If the write is refused, the control returns to the stored id.
                 if (!ObjectDictionary.SetNodeId(this.connectorEditor, (int) this.NodeIdNumericUpDown.Value))
                 {
                     this.NodeIdNumericUpDown.Value = ObjectDictionary.GetSlaveNodeId(this.connectorEditor);
-                    this.editingParameter = false;
                 }
             }
+
+            this.editingParameter = false;
         }
 
         /// <summary>
@@ -301,8 +302,9 @@ namespace MelnoRio.Powerlink
             {
                 var obj = this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
                 this.TimeoutNumericUpDown.Value = ObjectDictionary.GetPResTimeout(obj) / 1000;
-                this.editingParameter = false;
             }
+
+            this.editingParameter = false;
         }
 
         /// <summary>

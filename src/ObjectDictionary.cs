@@ -193,6 +193,27 @@ namespace MelnoRio.Powerlink
         }
 
         /// <summary>
+        /// Creates an SDO parameter in the HostParameterSet of powerlink device
+        /// </summary>
+        /// <param name="dataType">POWERLINK data type name</param>
+        /// <returns>True if successful, otherwise false</returns>
+        public static bool CreateSdoParameter(IConnectorEditor editor, uint index, uint subIndex, string name, string dataType, string value)
+        {
+            var parameterId = 0x05000000u | (index << 8) | subIndex;
+
+            var connector = editor != null ? editor.ConnectorEditorFrame.GetConnector(editor.ConnectorId, true) : null;
+            if (connector == null)
+            {
+                return false;
+            }
+
+            var parameter = connector.HostParameterSet.AddParameter(parameterId, name, AccessRight.ReadWrite, AccessRight.ReadWrite,
+                                                                    ChannelType.None, DataTypeSupport.GetIecTypeFromPowerlinkDataType(dataType));
+            parameter.Value = value;
+            return true;
+        }
+
+        /// <summary>
         /// Creates an Input/Output Device Description Parameter for a slave device
         /// </summary>
         /// <param name="editor">Device editor of master</param>
@@ -374,6 +395,26 @@ namespace MelnoRio.Powerlink
             // remove the parameter from the host parameter set
             connector.HostParameterSet.RemoveParameter(parameterId);
 
+            return true;
+        }
+
+        /// <summary>
+        /// Moves an Input/Output parameter from one instance id to another, keeping its name, type
+        /// and channel
+        /// </summary>
+        /// <returns>True if successful, otherwise false</returns>
+        public static bool UpdateIoParameterId(IConnectorEditor editor, long fromId, long toId)
+        {
+            var connector = editor != null ? editor.ConnectorEditorFrame.GetConnector(editor.ConnectorId, true) : null;
+            var parameter = connector?.HostParameterSet.GetParameter(fromId) as IParameter13;
+            if (parameter == null)
+            {
+                return false;
+            }
+
+            connector.HostParameterSet.RemoveParameter(fromId);
+            connector.HostParameterSet.AddParameter(toId, parameter.VisibleName, parameter.GetAccessRight(true),
+                                                    parameter.GetAccessRight(false), parameter.ChannelType, parameter.Type);
             return true;
         }
 
@@ -1769,7 +1810,7 @@ namespace MelnoRio.Powerlink
             File.WriteAllText(GetFilePath() + "_" + parentName + "_Build.txt", buildOutput);
 
             string xmlBuild;
-            OpenConfigurator.BuildProcessImage(networkId, MasterNodeId, out xmlBuild);
+            res = OpenConfigurator.BuildProcessImage(networkId, MasterNodeId, out xmlBuild);
             if (!res.IsSuccessful())
             {
                 BuildErrorMessage msg = new BuildErrorMessage(Resources.ErrorBuilding + " " + ((intResult)res).GetErrorMessage(),

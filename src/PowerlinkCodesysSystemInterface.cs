@@ -122,6 +122,11 @@ namespace MelnoRio.Powerlink
             devManager.DeviceUpdating += DeviceManagerDeviceUpdating;
         }
 
+        private void LanguageModelManagerBeforeCompile(object sender, CompileEventArgs e)
+        {
+            ObjectDictionary.BuildAllNetwork(e.ApplicationGuid);
+        }
+
         private void DeviceManagerDeviceUpdating(object sender, DeviceCancelEventArgs e)
         {
             IObjectManager4 objectManager = APEEnvironment.ObjectManager;

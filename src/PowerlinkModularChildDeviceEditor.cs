@@ -12,6 +12,7 @@ namespace MelnoRio.Powerlink {
             get {
                 if (generalPage == null) {
                     generalPage = new GeneralModularChildEditor();
+                    generalPage.SetEditor(this);
                 }
                 return new IEditorPage[] { generalPage };
             }

@@ -194,6 +194,29 @@ namespace MelnoRio.Powerlink
         }
 
         /// <summary>
+        /// Writes the node chosen in the receive-from cell of a channel row, 0 for the MN, to
+        /// sub-index 1 of its channel object, where GetNodeConnection reads it back. Choosing the
+        /// cell's own text, as opening the editor does, writes nothing.
+        /// </summary>
+        private void ComboBoxSelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (comboBox.SelectedIndex < 0 || ReceivePdosMultiColumnCheckedList.SelectedItems.Count == 0)
+            {
+                return;
+            }
+
+            var item = ReceivePdosMultiColumnCheckedList.SelectedItems[0] as CheckableListViewItem;
+            if (item?.Parameter == null || item.SubItems[ReceiveFromColumn].Text == comboBox.Text)
+            {
+                return;
+            }
+
+            var nodeId = comboBox.SelectedIndex == 0 ? "0" : comboBox.Text.Split(':')[1].Trim();
+            ObjectDictionary.SetSubObjectValue(connectorEditor, Utilities.ConvertToUInt(item.Parameter.SubElements[Index].Value), 0x01, nodeId);
+            ReceivePdosMultiColumnCheckedList.EndEditing(true);
+        }
+
+        /// <summary>
         /// Fills the combo box items with all valid slave node IDs on the network
         /// </summary>
         /// <param name="editor"></param>
@@ -356,7 +379,7 @@ namespace MelnoRio.Powerlink
             var sections = index.Substring(index.Length - 2); // last 2 characters
             var pdoChannelNumber = ushort.Parse(sections);
             var direction = receive ? Direction.Receive : Direction.Transmit;
-            var instances = ocInterface.GetMappedSubObjects(networkId, (byte)nodeId, pdoChannelNumber, direction, readFromFile: true);
+            var instances = ocInterface.GetMappedSubObjects(networkId, (byte)nodeId, pdoChannelNumber, direction, bHandleException: true);
             // The row is checked only when the configurator reports mappings and the first
             // reported value, read by ConvertToUlong, is above zero.
             if (instances.Count == 0)
@@ -994,7 +1017,7 @@ namespace MelnoRio.Powerlink
             // for 0 to 2 ends with sub-index 3 at 0.
             var ocInterface = OpenConfiguratorInterface.Instance;
             var direction = receive ? Direction.Receive : Direction.Transmit;
-            var nodeMapping = ocInterface.GetMappedSubObjects(networkId, nodeId, channelNumber, direction, readFromFile : true);
+            var nodeMapping = ocInterface.GetMappedSubObjects(networkId, nodeId, channelNumber, direction, bHandleException: true);
             var bitMapping = new Dictionary<uint, List<uint>>();
             foreach (var objectMapping in nodeMapping)
             {

@@ -280,7 +280,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                     paramData.Add(new ParameterData("NMTMNBasicEthernet", ConstantsTypesSection.BasetypeValue_BOOL, features.NMTMNBasicEthernet.ToString()));
                     paramData.Add(new ParameterData("NMTMNMultiplCycMax", ConstantsTypesSection.BasetypeValue_BYTE, features.NMTMNMultiplCycMax.ToString()));
                     paramData.Add(new ParameterData("NMTMNPRes2PReq", ConstantsTypesSection.BasetypeValue_UINT, features.NMTMNPRes2PReq.ToString()));
-                    paramData.Add(new ParameterData("NMTMNPRes2PRes", ConstantsTypesSection.BasetypeValue_UINT, features.NMTMNPRes2PReq.ToString()));
+                    paramData.Add(new ParameterData("NMTMNPRes2PRes", ConstantsTypesSection.BasetypeValue_UINT, features.NMTMNPRes2PRes.ToString()));
                     paramData.Add(new ParameterData("NMTMNPResRx2SoA", ConstantsTypesSection.BasetypeValue_UINT, features.NMTMNPResRx2SoA.ToString()));
                     paramData.Add(new ParameterData("NMTMNPResTx2SoA", ConstantsTypesSection.BasetypeValue_UINT, features.NMTMNPResTx2SoA.ToString()));
                     paramData.Add(new ParameterData("NMTMNSoA2ASndTx", ConstantsTypesSection.BasetypeValue_UINT, features.NMTMNSoA2ASndTx.ToString()));
@@ -381,6 +381,19 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             }
 
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Only the modular child's extension objects map parameter groups.
+        /// </summary>
+        internal virtual bool IsRefferencingGroupIsMappable(string stUniqueId)
+        {
+            return false;
+        }
+
+        internal virtual t_Object_ExtensionSubObject GetSubObject(string stUniqueId)
+        {
+            return null;
         }
 
         internal virtual LList<ParameterData> GetGeneralFeaturesParamData()

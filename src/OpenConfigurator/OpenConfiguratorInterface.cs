@@ -10,7 +10,6 @@ using _3S.CoDeSys.ObjectManagerUtilities;
 using _3S.CoDeSys.Utilities;
 using MelnoRio.Powerlink.OpenConfigurator.Exceptions;
 using MelnoRio.Powerlink.Properties;
-using ErrorCode = MelnoRio.Powerlink.OpenConfigurator.Exceptions.ErrorCode;
 
 namespace MelnoRio.Powerlink.OpenConfigurator
 {
@@ -1636,7 +1635,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 var result = this.core.CreateObject(networkId, nodeId, objectDetails.ObjectIndex, objectDetails.ObjectType, objectDetails.Name, objectDetails.DataType, objectDetails.AccessType, objectDetails.PdoMapping, objectDetails.DefaultValue, actValue);
                 if (!result.IsSuccessful())
                 {
-                    throw new OpenConfiguratorCoreException(Resources.ErrorCreatingSubObject + objectDetails.Name + Resources.Response + result.GetErrorType());
+                    throw new OpenConfiguratorCoreException(Resources.ErrorCreatingObj + objectDetails.Name + Resources.Response + result.GetErrorType());
                 }
 
                 this.SetObjectLimits(networkId, nodeId, objectDetails);

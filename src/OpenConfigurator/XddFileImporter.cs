@@ -77,6 +77,8 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                     return false;
                 }
 
+                foreach (var profile in container.ISO15745Profile)
+                    profile.ProfileBody.fileName = Path.GetFileName(streamName);
                 this.wrapper = GetPowerLinkContainerWrapper(container);
 
                 return true;
