@@ -139,7 +139,7 @@ namespace _3S.CoDeSys.Core.ComponentModel
         private readonly Dictionary<Type, Func<object>> byType = new Dictionary<Type, Func<object>>();
         private readonly Dictionary<Guid, Func<object>> byGuid = new Dictionary<Guid, Func<object>>();
 
-        internal void Register(Type type, object instance) => byType[type] = () => instance;
+        internal void Register(Type type, Func<object> create) => byType[type] = create;
         internal void Register(Guid typeGuid, Func<object> create) => byGuid[typeGuid] = create;
 
         public void InjectDependencies(object target, Type targetType)
@@ -159,15 +159,10 @@ namespace _3S.CoDeSys.Core.ComponentModel
         private class Provider<T> : ISharedSingleInstanceProvider<T>, ISingleInstanceProvider<T>
         {
             private readonly Func<object> create;
-            private readonly Lazy<T> shared;
 
-            public Provider(Func<object> create)
-            {
-                this.create = create;
-                shared = new Lazy<T>(() => (T)create());
-            }
+            public Provider(Func<object> create) { this.create = create; }
 
-            public T Value => shared.Value;
+            public T Value => (T)create();
             public T Create() => (T)create();
         }
     }

@@ -33,7 +33,7 @@ namespace _3S.CoDeSys.Core.Messages
         void Error(string message, string key = null, params object[] args);
     }
 
-    public class MessageCategory : IMessageCategory
+    internal class MessageCategory : IMessageCategory
     {
         internal MessageCategory(string name) { Name = name; }
         public string Name { get; }

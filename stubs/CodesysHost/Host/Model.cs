@@ -41,11 +41,13 @@ namespace _3S.CoDeSys.Host
         internal DeviceObject(DeviceDescription description, IEnumerable<Connector> connectors)
         {
             Description = description;
-            Connectors = connectors.Select(c => (IConnector)c.Clone(this)).ToList();
+            SetConnectors(connectors);
         }
 
+        internal void SetConnectors(IEnumerable<Connector> connectors) => Connectors = connectors.Select(c => (IConnector)c.Clone(this)).ToList();
+
         internal DeviceDescription Description { get; set; }
-        public IList<IConnector> Connectors { get; internal set; }
+        public IList<IConnector> Connectors { get; private set; }
         public IDeviceIdentificationInfo DeviceIdentification => Description.DeviceIdentification;
         public IDeviceInfoData DeviceInfo => Description.DeviceInfo;
         public bool Disable { get; set; }
@@ -209,14 +211,14 @@ namespace _3S.CoDeSys.Host
             get => value;
             set
             {
-                this.value = value;
+                this.value = Normalize(value);
                 ValueChanged?.Invoke();
             }
         }
 
         public bool HasSubElements => subElements.Count > 0;
         public IDataElementCollection SubElements => subElements;
-        public IEnumerationValue EnumerationValue => types?.Enum(Type)?.Values.FirstOrDefault(v => v.Identifier == Value || v.Value == Value);
+        public IEnumerationValue EnumerationValue => types?.Enum(Type)?.Values.FirstOrDefault(v => v.Value == Value);
         public virtual bool CanWatch => false;
         public virtual IOnlineVarRef CreateWatch() => throw new InvalidOperationException($"{VisibleName} cannot be watched");
 
@@ -229,11 +231,14 @@ namespace _3S.CoDeSys.Host
             {
                 var element = new DataElement(component.Identifier, component.VisibleName, component.Type) { Init = component.Default };
                 element.Build(table);
-                if (Init != null && Init.Elements.TryGetValue(component.Identifier, out var elementValue)) element.value = elementValue;
+                if (Init != null && Init.Elements.TryGetValue(component.Identifier, out var elementValue)) element.value = element.Normalize(elementValue);
                 subElements.Add(element);
             }
-            value = Init?.Default ?? TypeTable.InitialValue(Type);
+            value = Normalize(Init?.Default ?? TypeTable.InitialValue(Type));
         }
+
+        // An enumeration holds the value of its member; a member's identifier stands for that value.
+        private string Normalize(string text) => types?.Enum(Type)?.Values.FirstOrDefault(v => v.Identifier == text)?.Value ?? text;
 
         internal virtual DataElement Clone(Connector owner)
         {
