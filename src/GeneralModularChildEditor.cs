@@ -2,10 +2,10 @@
  * Implements the "General" editor page for one module under a modular head. It shows the module's
  * position and address; the address can be changed only where the head's addressing mode is manual,
  * within the module's address limits, and is written to the core before the device object. It lists
- * the module's parameters (those carrying a custom item); a changed value goes to the core and the
- * device object, then the group conditions are evaluated again and each row's value and access right
- * are shown anew, so a row whose condition no longer holds becomes read-only. Reload fills the
- * controls while reloadInProgress is set, so the change handlers skip the values it assigns.
+ * the module's parameters that carry a custom item and are no I/O channel; a changed value goes to
+ * the core and the device object, then the group conditions are evaluated again and each row's value
+ * and access right are shown anew, so a row whose condition no longer holds becomes read-only.
+ * Reload fills the controls while reloadInProgress is set, so the change handlers skip its values.
  */
 namespace MelnoRio.Powerlink
 {
@@ -110,12 +110,13 @@ namespace MelnoRio.Powerlink
 
             this.AddressNumericUpDown.Enabled = ObjectDictionary.GetAddressingModeFromParentObject(device.MetaObject.ParentObjectGuid) == DeviceCatalogueFactory.Addressing.manual;
 
-            // Each row keeps the index of its connector and the parameter id, so a change can find
-            // the parameter again on the writable device object.
+            // I/O channels are left to the I/O mapping page. Each row keeps the index of its
+            // connector and the parameter id, so a change finds the parameter again on the
+            // writable device object.
             this.ParametersDataGridView.Rows.Clear();
             for (var index = 0; index < device.Connectors.Count; index++)
             {
-                foreach (var parameter in device.Connectors[index].HostParameterSet.Cast<IParameter>().Where(param => param.CustomItems.Count > 0))
+                foreach (var parameter in device.Connectors[index].HostParameterSet.Cast<IParameter13>().Where(param => param.CustomItems.Count > 0 && param.ChannelType == ChannelType.None))
                 {
                     var row = this.ParametersDataGridView.Rows[this.ParametersDataGridView.Rows.Add(parameter.VisibleName)];
                     row.Tag = Tuple.Create(index, parameter.Id);

@@ -9,10 +9,11 @@ namespace MelnoRio.Powerlink.OpenConfigurator
     {
         /// <summary>
         /// Applies the conditions of a module's parameter groups to its parameters. A parameter whose
-        /// group names a condition parameter is editable only while that parameter's value equals the
-        /// group's conditionalValue: otherwise it is set to Read, else it gets the access right its
-        /// custom item records. With writeValues set, the parameter values of the device object are
-        /// first handed to the core, which holds only the XDD's values after creating the module.
+        /// group names a condition parameter is set to Read unless that parameter's current value
+        /// equals the group's conditionalValue (ignoring case); otherwise, and in unconditional groups,
+        /// it gets the access right its custom item records. With writeValues set, the device object's
+        /// parameter values are first handed to the core, which after creating the module holds only
+        /// the XDD's values.
         /// </summary>
         public void EvaluateParametersCondition(Guid deviceGuid, bool writeValues)
         {

@@ -179,7 +179,6 @@ namespace _3S.CoDeSys.DeviceObject
 
     public interface IDataElementCollection : IEnumerable
     {
-        int Count { get; }
         IDataElement this[string name] { get; }
         bool Contains(string name);
     }

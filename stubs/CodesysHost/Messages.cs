@@ -1,15 +1,12 @@
 // Stand-in for the CODESYS host API: message service, message storage and the compiler hook.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace _3S.CoDeSys.Core.Messages
 {
     public enum Severity
     {
-        Information,
-        Warning,
         Error
     }
 
@@ -93,7 +90,6 @@ namespace _3S.CoDeSys.Core.LanguageModel
     public struct IToken
     {
         public TokenType Type { get; internal set; }
-        public string Text { get; internal set; }
     }
 
     // Splits IEC 61131-3 text into identifiers, keywords, numbers and operators.
@@ -128,13 +124,13 @@ namespace _3S.CoDeSys.Core.LanguageModel
                 var match = TokenPattern.Match(text, position);
                 if (!match.Success)
                 {
-                    token = new IToken { Type = TokenType.End, Text = string.Empty };
+                    token = new IToken { Type = TokenType.End };
                     return false;
                 }
                 position = match.Index + match.Length;
                 var type = match.Groups["id"].Success ? (Keywords.Contains(match.Value.Trim()) ? TokenType.Keyword : TokenType.Ident)
                          : match.Groups["num"].Success ? TokenType.Number : TokenType.Operator;
-                token = new IToken { Type = type, Text = match.Value.Trim() };
+                token = new IToken { Type = type };
                 return true;
             }
         }

@@ -1,17 +1,12 @@
 // Stand-in for the CODESYS host API: online manager, online devices, services and watches.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace _3S.CoDeSys.Core.Online
 {
     public enum ContentAlignment
     {
-        Align40,
-        Align41,
-        Align42,
-        Align44,
-        Align48
+        Align40
     }
 
     public enum TargetByteOrder
@@ -28,8 +23,6 @@ namespace _3S.CoDeSys.Core.Online
 
     public class OnlineEventArgs : EventArgs
     {
-        internal OnlineEventArgs(Guid objectGuid) { ObjectGuid = objectGuid; }
-        public Guid ObjectGuid { get; }
     }
 
     public class DeviceNotConnectedException : Exception

@@ -30,13 +30,14 @@ namespace _3S.CoDeSys.Host
         {
             Current = this;
             Devices = new DeviceManager(Objects);
+            Utilities = new ObjectManagerUtilitiesService(Objects);
             var model = ComponentModel.Singleton;
             model.Register(typeof(IDeviceRepository), () => Current.Repository);
             model.Register(typeof(IObjectManager4), () => Current.Objects);
             model.Register(typeof(IOnlineManager), () => Current.Online);
             model.Register(typeof(IMessageServiceWithKeys), () => Current.MessageService);
             model.Register(typeof(IDeviceManager), () => Current.Devices);
-            model.Register(typeof(IObjectManagerUtilities), () => new ObjectManagerUtilitiesService(Current.Objects));
+            model.Register(typeof(IObjectManagerUtilities), () => Current.Utilities);
             model.Register(typeof(ILanguageModelManager), () => Current.LanguageModel);
             model.Register(typeof(ILanguageModelManager10), () => Current.LanguageModel);
             model.Register(typeof(IEngine), () => Current.Engine);
@@ -51,6 +52,7 @@ namespace _3S.CoDeSys.Host
         public MessageStorage MessageStorage { get; } = new MessageStorage();
         internal ObjectManager Objects { get; } = new ObjectManager();
         internal DeviceManager Devices { get; }
+        internal ObjectManagerUtilitiesService Utilities { get; }
         internal DeviceRepository Repository { get; } = new DeviceRepository();
         internal OnlineManager Online { get; } = new OnlineManager();
         internal LanguageModelManager LanguageModel { get; } = new LanguageModelManager();
@@ -156,7 +158,7 @@ namespace _3S.CoDeSys.Host
 
         public void CloseEditor(DeviceEditorView editor)
         {
-            editor.Save();
+            editor.Close();
             Engine.EditorManager.Open.Remove(editor);
         }
 

@@ -79,10 +79,11 @@ public partial class OpenConfiguratorCore
         {
             var node = this.Node(networkId, nodeId);
             var module = ParameterModule(node, parameterName, out var parameter);
+            var image = this.Image(this.Net(networkId));
             foreach (var sub in module.Objects.SelectMany(obj => obj.Subs.Values).Where(sub => sub.ParameterRef != null))
             {
                 var bitOffset = sub.ParameterRef == parameter.UniqueId ? 0u : module.Groups.TryGetValue(sub.ParameterRef, out var group) ? GroupBitOffset(module, group, parameter.UniqueId) : null;
-                var channel = bitOffset == null ? null : this.Image(this.Net(networkId)).FirstOrDefault(ch => ch.Output == (direction == Direction.Tx) && ch.Node == node && ch.ObjectIndex == sub.Index && ch.ObjectSub == sub.Sub);
+                var channel = bitOffset == null ? null : image.FirstOrDefault(ch => ch.Output == (direction == Direction.Tx) && ch.Node == node && ch.ObjectIndex == sub.Index && ch.ObjectSub == sub.Sub);
                 if (channel != null)
                 {
                     bits = channel.ByteOffset * 8 + bitOffset.Value;

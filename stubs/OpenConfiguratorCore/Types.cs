@@ -17,7 +17,6 @@ public enum ErrorCode
     SubObjectDoesNotExist,
     SubObjectExists,
     ValueNotWithinRange,
-    DatatypeMismatch,
     ObjectCannotBeMapped,
     MappingPositionInvalid,
     ChannelDoesNotExist,

@@ -1,8 +1,6 @@
 // Stand-in for the CODESYS host: the device description builder, which records what it is given, and the
 // reader of the host's own device description files.
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using _3S.CoDeSys.DeviceObject;
 using _3S.CoDeSys.DeviceObject.DeviceDescriptionBuilder;

@@ -40,6 +40,7 @@ namespace _3S.CoDeSys.Host
     public class DeviceEditorView : IEditor
     {
         private readonly List<IConnectorEditor> editors = new List<IConnectorEditor>();
+        private readonly List<IEditorPage> allPages;
 
         internal DeviceEditorView(int projectHandle, DeviceObject device, IEnumerable<IConnectorEditorFactory> factories, IEnumerable<IAppearancePageFactory2> appearance)
         {
@@ -62,6 +63,7 @@ namespace _3S.CoDeSys.Host
                 pages.Add(new KeyValuePair<IConnector, IEditorPage>(device.Connectors.FirstOrDefault(), new HostPage("Parameters", "GenericParameterEditor")));
             pages.Add(new KeyValuePair<IConnector, IEditorPage>(device.Connectors.FirstOrDefault(), new HostPage("I/O Mapping", "IOMappingEditor")));
 
+            allPages = pages.Select(p => p.Value).ToList();
             Pages = pages.Where(p => Show(appearance, p.Key, p.Value)).Select(p => p.Value).ToList();
             foreach (var factory in appearance)
                 if (factory.SortPages(projectHandle, ObjectGuid, Pages, out var sorted) >= 0) Pages = sorted;
@@ -90,6 +92,11 @@ namespace _3S.CoDeSys.Host
 
         public void Reload() => editors.ForEach(e => e.Reload());
 
-        internal void Save() => editors.ForEach(e => e.Save(true));
+        // Closing saves every connector editor and disposes the pages.
+        internal void Close()
+        {
+            editors.ForEach(e => e.Save(true));
+            allPages.ForEach(p => p.Control.Dispose());
+        }
     }
 }

@@ -40,7 +40,7 @@ namespace _3S.CoDeSys.Host
         {
             loggedIn.Add(deviceGuid);
             ((OnlineDevice)GetOnlineDevice(deviceGuid)).Connect();
-            AfterDeviceLogin?.Invoke(this, new OnlineEventArgs(deviceGuid));
+            AfterDeviceLogin?.Invoke(this, new OnlineEventArgs());
             watches.ForEach(w => w.RaiseChanged());
         }
 
@@ -48,7 +48,7 @@ namespace _3S.CoDeSys.Host
         {
             ((OnlineDevice)GetOnlineDevice(deviceGuid)).Disconnect();
             loggedIn.Remove(deviceGuid);
-            AfterDeviceLogout?.Invoke(this, new OnlineEventArgs(deviceGuid));
+            AfterDeviceLogout?.Invoke(this, new OnlineEventArgs());
             watches.ForEach(w => w.RaiseChanged());
         }
 
