@@ -278,8 +278,8 @@ namespace MelnoRio.Powerlink
             comboBox.BeginUpdate();
             var slaves = ObjectDictionary.GetAllPowerlinkDevices(deviceObject);
             // get the node-id
-            var connectors = deviceObjectToRemove.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == 0xD903 || conn.ModuleType == 0x9C40);
-            var nodeId = connectors.HostParameterSet.GetParameter(0x8000000).Value;
+            var connectors = deviceObjectToRemove.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == 0xD903 || conn.ModuleType == 0x9C40);
+            var nodeId = connectors?.HostParameterSet.GetParameter(0x8000000).Value;
             // Rebuilds the same Name: nodeId text that FillComboBoxItems created.
             // ComboBox.Items.Remove ignores text that is not in the list, for example when the
             // device was renamed after the list was filled.
