@@ -1,6 +1,5 @@
 // Start program: does the host's part for the plug-in on the host stand-in. It installs the devices, opens a
 // project and then reads commands, one a line, printing what the host would show.
-// Arguments: <project folder> [XDD/XDC files to install...]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using _3S.CoDeSys.Controls.Controls;
-using _3S.CoDeSys.Core.Objects;
 using _3S.CoDeSys.DeviceObject;
 using _3S.CoDeSys.Host;
 
@@ -25,6 +23,11 @@ namespace MelnoRio.Powerlink.Example
         [STAThread]
         private static void Main(string[] args)
         {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("arguments: <project folder> [XDD/XDC files to install...]");
+                return;
+            }
             Host.Start(typeof(PowerlinkCodesysSystemInterface).Assembly);
             var devices = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devices");
             Host.InstallDeviceDescription(Path.Combine(devices, "plc.devdesc.xml"));
@@ -56,6 +59,7 @@ namespace MelnoRio.Powerlink.Example
                 Host.MessageService.Shown.Clear();
                 Host.MessageStorage.Messages.Clear();
             }
+            window?.Close();
         }
 
         // Waits for the next command while the open editor window stays live.
@@ -124,7 +128,7 @@ namespace MelnoRio.Powerlink.Example
                     {
                         Console.WriteLine($"  connector {connector.ModuleType} ({connector.ConnectorRole})");
                         foreach (IParameter parameter in connector.HostParameterSet)
-                            Console.WriteLine($"    0x{parameter.Id:X8} {parameter.VisibleName} = {Shorten(Value(parameter))}");
+                            Console.WriteLine($"    0x{parameter.Id:X8} {parameter.VisibleName} = {Shorten(Value(parameter), 100)}");
                     }
                     break;
                 case "quit":
@@ -158,7 +162,7 @@ namespace MelnoRio.Powerlink.Example
             {
                 tabs.SelectedTab = tab;
                 Application.DoEvents();
-                Console.WriteLine($"  [{tab.Text}] " + Shorten(string.Join(", ", Shown(tab))));
+                Console.WriteLine($"  [{tab.Text}] " + Shorten(string.Join(", ", Shown(tab)), 240));
             }
         }
 
@@ -166,7 +170,7 @@ namespace MelnoRio.Powerlink.Example
         private static IEnumerable<string> Shown(Control control) => control.Controls.Cast<Control>().SelectMany(c =>
         {
             if (c.Name == "") return Shown(c);
-            var label = Regex.Replace(c.Name, "(NumericUpDown|CheckBox|TextBox|ComboBox|ListView|IpAddress|DataGridView)$", "");
+            var label = Regex.Replace(c.Name, "(NumericUpDown|CheckBox|TextBox|ComboBox|ListView|IpAddress|DataGridView|MultiColumnCheckedList)$", "");
             switch (c)
             {
                 case IPAddressControl ip: return new[] { $"{label}={ip.Text}" };
@@ -184,6 +188,6 @@ namespace MelnoRio.Powerlink.Example
             ? "{" + string.Join(", ", element.SubElements.Cast<IDataElement>().Select(e => $"{e.VisibleName}={Value(e)}")) + "}"
             : element.Value;
 
-        private static string Shorten(string text) => text == null || text.Length <= 240 ? text : text.Substring(0, 237) + "...";
+        private static string Shorten(string text, int length) => text == null || text.Length <= length ? text : text.Substring(0, length - 3) + "...";
     }
 }
