@@ -547,8 +547,8 @@ namespace MelnoRio.Powerlink
             {
                 openConfigurator.ReleaseOpenConfigurator();
                 openConfigurator = null;
-                APEEnvironment.ObjectManager.ProjectLoaded += ObjectManagerProjectLoaded;
             }
+            APEEnvironment.ObjectManager.ProjectLoaded += ObjectManagerProjectLoaded;
         }
 
         private void ObjectManagerObjectAdded(object sender, ObjectEventArgs e)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using _3S.CoDeSys.DeviceObject;
 using MelnoRio.Powerlink.OpenConfigurator;
-using MelnoRio.Powerlink.Properties;
 using Xunit;
 
 namespace MelnoRio.Powerlink.Tests
@@ -14,11 +13,11 @@ namespace MelnoRio.Powerlink.Tests
         [Fact]
         public void BuildWritesEncryptedCdcBuildFilesAndProcessImageOffsets()
         {
-            var folder = Path.GetDirectoryName(CoreReader.NetworkWithModules("M1", "M2"));
+            var folder = Path.GetDirectoryName(Plk.NetworkWithModules("M1", "M2"));
             PlugInHost.Host.Build();
 
             var cdc = new ByteCollection();
-            Assert.True(OpenConfiguratorInterface.Instance.BuildConfiguration(CoreReader.Network(), out var text, cdc).IsSuccessful());
+            Assert.True(OpenConfiguratorInterface.Instance.BuildConfiguration(Plk.Network(), out var text, cdc).IsSuccessful());
             Assert.Equal(text, File.ReadAllText(Path.Combine(folder, "Project_PLC_Build.txt")));
             Assert.Equal(cdc.Count.ToString(), PlugInHost.Value("MN", 40000, 0x08000002));
             Assert.Equal("[ " + string.Join(", ", Utilities.Encrypt(cdc, PlugInHost.Plc)) + "]", PlugInHost.Value("MN", 40000, 0x08000001));
@@ -42,12 +41,12 @@ namespace MelnoRio.Powerlink.Tests
         [Fact]
         public void ValueTheCoreCannotBuildIsReportedInTheMessageStorage()
         {
-            CoreReader.NetworkWithModules("M1");
+            Plk.NetworkWithModules("M1");
             OpenConfiguratorInterface.Instance.SetParameterValue("P_Filter", "fast", PlugInHost.Device("M1").MetaObject.ObjectGuid);
-            var before = PlugInHost.Host.Messages.Count();
+            Plk.ClearMessages();
             PlugInHost.Host.Build();
 
-            Assert.Contains(PlugInHost.Host.Messages.Skip(before), m => m.StartsWith("Compile: Error: " + Resources.ErrorBuilding) && m.Contains("'fast'"));
+            Assert.Contains(PlugInHost.Host.Messages, m => m.StartsWith("Compile: Error: " + Plk.Text("ErrorBuilding")) && m.Contains("'fast'"));
             Assert.Equal("0", PlugInHost.Value("MN", 40000, 0x08000002));
         }
     }

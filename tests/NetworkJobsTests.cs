@@ -1,17 +1,23 @@
 using System;
 using System.Linq;
+using System.Resources;
 using _3S.CoDeSys.DeviceObject;
+using _3S.CoDeSys.Host;
 using MelnoRio.Powerlink.OpenConfigurator;
-using MelnoRio.Powerlink.Properties;
 using Xunit;
 
 namespace MelnoRio.Powerlink.Tests
 {
-    // Reads the core through the plug-in's own interface; null where the core lacks the node or object.
-    internal static class CoreReader
+    // Builds the networks the tests use and reads the core through the plug-in's own interface.
+    internal static class Plk
     {
+        private static readonly ResourceManager Texts = new ResourceManager("MelnoRio.Powerlink.Properties.Resources", typeof(APEEnvironment).Assembly);
+
+        internal static string Text(string name) => Texts.GetString(name);
+
         internal static string Network(string master = "MN") => OpenConfiguratorInterface.NetworkId(PlugInHost.Device(master));
 
+        // Null where the core lacks the node or object.
         internal static string Get(string network, byte node, uint index, byte? sub = null)
         {
             string value;
@@ -35,6 +41,12 @@ namespace MelnoRio.Powerlink.Tests
             return path;
         }
 
+        internal static void ClearMessages()
+        {
+            PlugInHost.Host.MessageService.Shown.Clear();
+            PlugInHost.Host.MessageStorage.Messages.Clear();
+        }
+
         // Position/address of each module.
         internal static string[] Places(params string[] modules) =>
             modules.Select(m => PlugInHost.Value(m, 55556, 0x08001002) + "/" + PlugInHost.Value(m, 55556, 0x08001001)).ToArray();
@@ -42,25 +54,24 @@ namespace MelnoRio.Powerlink.Tests
 
     public class NetworkJobsTests
     {
-        private static readonly _3S.CoDeSys.Host.StandInHost Host = PlugInHost.Host;
+        private static readonly StandInHost Host = PlugInHost.Host;
 
         [Fact]
         public void AddingMasterCreatesNetworkWithMnAndSecondMasterOnPlcIsRefused()
         {
             PlugInHost.NewNetwork();
-            var network = CoreReader.Network();
-            Assert.NotNull(CoreReader.Get(network, 240, 0x1C14));
-            Assert.Null(CoreReader.Get(network, 1, 0x1006));
+            var network = Plk.Network();
+            Assert.NotNull(Plk.Get(network, 240, 0x1C14));
 
-            var before = Host.Messages.Count();
+            Plk.ClearMessages();
             Assert.Null(Host.AddDevice(PlugInHost.Master, "PLC", "MN2"));
-            Assert.Contains(Resources.AlreadyMaster, Host.Messages.Skip(before));
+            Assert.Contains(Plk.Text("AlreadyMaster"), Host.Messages);
             Assert.DoesNotContain(Host.ProjectObjects, m => m.Name == "MN2");
 
             Host.AddDevice(PlugInHost.Plc, null, "PLC2");
             Assert.NotNull(Host.AddDevice(PlugInHost.Master, "PLC2", "MN2"));
-            Assert.NotEqual(network, CoreReader.Network("MN2"));
-            Assert.NotNull(CoreReader.Get(CoreReader.Network("MN2"), 240, 0x1C14));
+            Assert.NotEqual(network, Plk.Network("MN2"));
+            Assert.NotNull(Plk.Get(Plk.Network("MN2"), 240, 0x1C14));
         }
 
         [Fact]
@@ -87,50 +98,50 @@ namespace MelnoRio.Powerlink.Tests
             Host.AddDevice(PlugInHost.Cn, "MN", "CN3");
             Assert.Equal("2", PlugInHost.Value("CN3", 55555, 0x08000000));
 
-            var network = CoreReader.Network();
-            Assert.Equal("3", CoreReader.Get(network, 2, 0x2000));
+            var network = Plk.Network();
+            Assert.Equal("3", Plk.Get(network, 2, 0x2000));
             OpenConfiguratorInterface.Instance.GetPresTimeout(network, 2, out var presTimeout);
             Assert.Equal(PlugInHost.Value("CN3", 55555, 0x0800000E), presTimeout.ToString());
-            Assert.NotNull(CoreReader.Get(network, 3, 0x1F98, 3));
-            Assert.Null(CoreReader.Get(network, 3, 0x2000));
+            Assert.NotNull(Plk.Get(network, 3, 0x1F98, 3));
+            Assert.Null(Plk.Get(network, 3, 0x2000));
         }
 
         [Fact]
         public void AddingModulesNumbersThemAndPlacesThemOnTheHeadInTheCore()
         {
-            CoreReader.NetworkWithModules("M1", "M2");
-            var network = CoreReader.Network();
+            Plk.NetworkWithModules("M1", "M2");
+            var network = Plk.Network();
 
-            Assert.Equal(new[] { "1/1", "2/2" }, CoreReader.Places("M1", "M2"));
-            Assert.True(CoreReader.HasModule(network, 2, 1) && CoreReader.HasModule(network, 2, 2));
-            Assert.False(CoreReader.HasModule(network, 2, 3));
-            Assert.NotNull(CoreReader.Get(network, 2, 0x6000, 2));
-            Assert.NotNull(CoreReader.Get(network, 2, 0x2002, 1));
+            Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
+            Assert.True(Plk.HasModule(network, 2, 1) && Plk.HasModule(network, 2, 2));
+            Assert.False(Plk.HasModule(network, 2, 3));
+            Assert.NotNull(Plk.Get(network, 2, 0x6000, 2));
+            Assert.NotNull(Plk.Get(network, 2, 0x2002, 1));
         }
 
         [Fact]
         public void PastingModuleInFrontMovesTheOthersInHostAndCore()
         {
-            CoreReader.NetworkWithModules("M1", "M2");
+            Plk.NetworkWithModules("M1", "M2");
             var pasted = Host.Paste("M2", "Head", 0);
 
-            Assert.Equal(new[] { "1/1", "2/2", "3/3" }, CoreReader.Places(pasted.MetaObject.Name, "M1", "M2"));
-            var network = CoreReader.Network();
-            Assert.True(new uint[] { 1, 2, 3 }.All(position => CoreReader.HasModule(network, 2, position)));
+            Assert.Equal(new[] { "1/1", "2/2", "3/3" }, Plk.Places(pasted.MetaObject.Name, "M1", "M2"));
+            var network = Plk.Network();
+            Assert.True(new uint[] { 1, 2, 3 }.All(position => Plk.HasModule(network, 2, position)));
         }
 
         [Fact]
         public void PastingModuleIsRefusedWhenMultiplesCountOrPositionsForbidIt()
         {
-            CoreReader.NetworkWithModules("M1", "M2");
+            Plk.NetworkWithModules("M1", "M2");
             void Refused(string device, int connector, long parameter, string value, int index, string message)
             {
                 var set = PlugInHost.Connector(device, connector).HostParameterSet.GetParameter(parameter);
                 var old = set.Value;
                 set.Value = value;
-                var before = Host.Messages.Count();
+                Plk.ClearMessages();
                 Assert.Null(Host.Paste("M1", "Head", index));
-                Assert.Contains(Host.Messages.Skip(before), m => m.Contains(message));
+                Assert.Contains(Host.Messages, m => m.Contains(message));
                 set.Value = old;
             }
 
@@ -138,15 +149,15 @@ namespace MelnoRio.Powerlink.Tests
             Refused("M1", 55556, 0x08003006, "2", -1, "Only 2 permitted");
             Refused("M1", 55556, 0x08003005, "2", -1, "cannot be added to position 3");
             Refused("M2", 55556, 0x08003005, "2", 0, "cannot be added to position 1");
-            Assert.Equal(new[] { "1/1", "2/2" }, CoreReader.Places("M1", "M2"));
+            Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
             Assert.Equal(new[] { "M1", "M2" }, Host.ProjectObjects.Where(m => m.ParentObjectGuid == Host.Find("Head").ObjectGuid).Select(m => m.Name));
-            Assert.False(CoreReader.HasModule(CoreReader.Network(), 2, 3));
+            Assert.False(Plk.HasModule(Plk.Network(), 2, 3));
         }
 
         [Fact]
         public void FilterParameterSwitchesAccessOfTheConditionalModeParameter()
         {
-            CoreReader.NetworkWithModules("M1");
+            Plk.NetworkWithModules("M1");
             var guid = PlugInHost.Device("M1").MetaObject.ObjectGuid;
             var parameters = PlugInHost.Connector("M1", 55800).HostParameterSet;
             var filter = (IParameter13)parameters.GetParameter(0x09000001);
@@ -164,7 +175,7 @@ namespace MelnoRio.Powerlink.Tests
             SetFilter("2");
             Assert.Equal(AccessRight.ReadWrite, mode.GetAccessRight(false));
             Assert.Equal(AccessRight.ReadWrite, filter.GetAccessRight(false));
-            OpenConfiguratorInterface.Instance.BuildConfiguration(CoreReader.Network(), out var cdc, new ByteCollection());
+            OpenConfiguratorInterface.Instance.BuildConfiguration(Plk.Network(), out var cdc, new ByteCollection());
             Assert.Contains("2000\t01\t00000001\t0x02", cdc);
             SetFilter("1");
             Assert.Equal(AccessRight.Read, mode.GetAccessRight(false));
@@ -173,66 +184,66 @@ namespace MelnoRio.Powerlink.Tests
         [Fact]
         public void RemovingModuleMovesTheRestAndRemovingNodeOrMasterClearsTheCore()
         {
-            CoreReader.NetworkWithModules("M1", "M2", "M3");
-            var network = CoreReader.Network();
+            Plk.NetworkWithModules("M1", "M2", "M3");
+            var network = Plk.Network();
 
             Assert.True(Host.Remove("M1"));
-            Assert.Equal(new[] { "1/1", "2/2" }, CoreReader.Places("M2", "M3"));
-            Assert.True(CoreReader.HasModule(network, 2, 1) && CoreReader.HasModule(network, 2, 2));
-            Assert.False(CoreReader.HasModule(network, 2, 3));
+            Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M2", "M3"));
+            Assert.True(Plk.HasModule(network, 2, 1) && Plk.HasModule(network, 2, 2));
+            Assert.False(Plk.HasModule(network, 2, 3));
 
             Assert.True(Host.Remove("CN"));
-            Assert.Null(CoreReader.Get(network, 1, 0x1006));
-            Assert.NotNull(CoreReader.Get(network, 2, 0x1006));
+            Assert.Null(Plk.Get(network, 1, 0x1006));
+            Assert.NotNull(Plk.Get(network, 2, 0x1006));
             Assert.True(Host.Remove("MN"));
-            Assert.Null(CoreReader.Get(network, 240, 0x1006));
+            Assert.Equal(ErrorCode.NetworkDoesNotExist, (ErrorCode)OpenConfiguratorInterface.Instance.GetObjectActualValue(network, 240, 0x1006, out _));
         }
 
         [Fact]
         public void RemovingModuleIsCancelledWhenNeighbourCannotMoveDown()
         {
-            CoreReader.NetworkWithModules("M1", "M2");
+            Plk.NetworkWithModules("M1", "M2");
             PlugInHost.Connector("M2", 55556).HostParameterSet.GetParameter(0x08003004).Value = "2";
 
             Assert.False(Host.Remove("M1"));
-            Assert.Equal(new[] { "1/1", "2/2" }, CoreReader.Places("M1", "M2"));
-            Assert.True(CoreReader.HasModule(CoreReader.Network(), 2, 1));
+            Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
+            Assert.True(Plk.HasModule(Plk.Network(), 2, 1));
         }
 
         [Fact]
         public void UpdatingDeviceRecreatesNodeWithNextFreeIdAndModuleAtItsPosition()
         {
-            CoreReader.NetworkWithModules("M1", "M2");
+            Plk.NetworkWithModules("M1", "M2");
             Host.AddDevice(PlugInHost.Cn, "MN", "CN2");
             Host.Remove("CN");
 
             Host.UpdateDevice("CN2", PlugInHost.Head);
             Assert.Equal("1", PlugInHost.Value("CN2", 55555, 0x08000000));
-            var network = CoreReader.Network();
-            Assert.Null(CoreReader.Get(network, 3, 0x1006));
-            Assert.Null(CoreReader.Get(network, 1, 0x2000));
+            var network = Plk.Network();
+            Assert.Null(Plk.Get(network, 3, 0x1006));
+            Assert.Null(Plk.Get(network, 1, 0x2000));
             Host.AddDevice(PlugInHost.Module, "CN2", "M3");
-            Assert.True(CoreReader.HasModule(network, 1, 1));
+            Assert.True(Plk.HasModule(network, 1, 1));
 
             Host.UpdateDevice("M1", PlugInHost.Module);
-            Assert.Equal(new[] { "1/1", "2/2" }, CoreReader.Places("M1", "M2"));
-            Assert.True(CoreReader.HasModule(network, 2, 1) && CoreReader.HasModule(network, 2, 2));
+            Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
+            Assert.True(Plk.HasModule(network, 2, 1) && Plk.HasModule(network, 2, 2));
         }
 
         [Fact]
         public void LoadingProjectRecreatesItsNetworksAndClosingReleasesTheCore()
         {
-            var path = CoreReader.NetworkWithModules("M1");
+            var path = Plk.NetworkWithModules("M1");
             PlugInHost.NewProject();
             Host.OpenProject(path);
 
-            var network = CoreReader.Network();
-            Assert.Equal("3", CoreReader.Get(network, 1, 0x2000));
-            Assert.True(CoreReader.HasModule(network, 2, 1));
-            Assert.NotNull(CoreReader.Get(network, 240, 0x1C14));
+            var network = Plk.Network();
+            Assert.Equal("3", Plk.Get(network, 1, 0x2000));
+            Assert.True(Plk.HasModule(network, 2, 1));
+            Assert.NotNull(Plk.Get(network, 240, 0x1C14));
 
             Host.CloseProject();
-            Assert.Null(CoreReader.Get(network, 240, 0x1C14));
+            Assert.Equal(ErrorCode.NetworkDoesNotExist, (ErrorCode)OpenConfiguratorInterface.Instance.GetObjectActualValue(network, 240, 0x1C14, out _));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using _3S.CoDeSys.DeviceObject;
 using MelnoRio.Powerlink.OpenConfigurator;
@@ -19,7 +20,7 @@ namespace MelnoRio.Powerlink.Tests
             Assert.NotSame(APEEnvironment.CreateDeviceDescriptionBuilder(), APEEnvironment.CreateDeviceDescriptionBuilder());
 
             PlugInHost.NewNetwork();
-            Assert.NotNull(CoreReader.Get(CoreReader.Network(), 240, 0x1006));
+            Assert.NotNull(Plk.Get(Plk.Network(), 240, 0x1006));
         }
 
         [Fact]
@@ -42,14 +43,15 @@ namespace MelnoRio.Powerlink.Tests
         [Fact]
         public void ReaderPutsEachFileKindIntoItsWrapperWithTheObjectsThePlugInUses()
         {
-            foreach (var (file, wrapperType) in new[] { ("mn.xdd", typeof(ISO15745ProfileContainerWrapper)), ("cn.xdd", typeof(ISO15745ProfileContainerWrapper)),
-                                                        ("head.xdd", typeof(ISO15745ProfileContainerModularHeadWrapper)), ("child.xdd", typeof(ISO15745ProfileContainerModularChildWrapper)) })
+            foreach (var (file, wrapperType) in new[] { ("mn.xdd", "ISO15745ProfileContainerWrapper"), ("cn.xdd", "ISO15745ProfileContainerWrapper"),
+                                                        ("head.xdd", "ISO15745ProfileContainerModularHeadWrapper"), ("child.xdd", "ISO15745ProfileContainerModularChildWrapper") })
             {
                 var path = Path.Combine(PlugInHost.Devices, file);
                 var importer = new XddFileImporter();
                 using (var stream = File.OpenRead(path))
                     Assert.True(importer.ReadXDDXDCToWrapper(stream, path));
-                Assert.Equal(wrapperType, importer.wrapper.GetType());
+                var wrapper = Internal(importer, "wrapper");
+                Assert.Equal(wrapperType, wrapper.GetType().Name);
 
                 var xml = XDocument.Load(path);
                 string[] Attributes(string element, string attribute, string parent = null) =>
@@ -57,11 +59,13 @@ namespace MelnoRio.Powerlink.Tests
                        .Select(e => (string)e.Attribute(attribute)).Where(a => a != null).ToArray();
                 string Hex(byte[] index) => string.Concat(index.Select(b => b.ToString("X2")));
 
-                if (importer.wrapper is ISO15745ProfileContainerModularChildWrapper child)
+                if (file == "child.xdd")
                 {
-                    var process = child.ApplicationProcessModularChild[0];
-                    var objects = ((ProfileBody_CommunicationNetwork_Powerlink_Modular_Child)child.ProfileCommunication.ProfileBody).Items.OfType<t_ApplicationLayers_Extension>().Single().ObjectList.Object;
-                    Assert.Equal(Attributes("moduleInterface", "childID"), new[] { child.DeviceManagerModularChild.moduleManagement.Item.childID });
+                    var process = ((t_ApplicationProcess[])Internal(wrapper, "ApplicationProcessModularChild"))[0];
+                    var body = (ProfileBody_CommunicationNetwork_Powerlink_Modular_Child)((ISO15745Profile)Internal(wrapper, "ProfileCommunication")).ProfileBody;
+                    var objects = body.Items.OfType<t_ApplicationLayers_Extension>().Single().ObjectList.Object;
+                    var module = ((t_DeviceManager_Modular_Child)Internal(wrapper, "DeviceManagerModularChild")).moduleManagement.Item;
+                    Assert.Equal(Attributes("moduleInterface", "childID"), new[] { module.childID });
                     Assert.Equal(Attributes("parameterTemplate", "uniqueID"), process.templateList.parameterTemplate.Select(t => t.uniqueID));
                     Assert.Equal(Attributes("parameter", "uniqueID"), process.parameterList.Select(p => p.uniqueID));
                     Assert.Equal(Attributes("parameterGroup", "uniqueID", "parameterGroupList"), process.parameterGroupList.Select(g => g.uniqueID));
@@ -73,9 +77,13 @@ namespace MelnoRio.Powerlink.Tests
                     Assert.Equal(Attributes("Object", "index"), importer.GetObjectList().Select(o => Hex(o.index)));
                 }
 
-                if (importer.wrapper is ISO15745ProfileContainerModularHeadWrapper head)
-                    Assert.Equal(Attributes("interface", "uniqueID"), head.DeviceManagerModularHead.moduleManagement.interfaceList.Select(i => i.uniqueID));
+                if (file == "head.xdd")
+                    Assert.Equal(Attributes("interface", "uniqueID"), ((t_DeviceManager_Modular_Head)Internal(wrapper, "DeviceManagerModularHead")).moduleManagement.interfaceList.Select(i => i.uniqueID));
             }
         }
+
+        // A member the plug-in keeps internal, read as its own code reads it.
+        private static object Internal(object owner, string name) =>
+            owner.GetType().GetMember(name, BindingFlags.Instance | BindingFlags.NonPublic).Select(m => m is FieldInfo field ? field.GetValue(owner) : ((PropertyInfo)m).GetValue(owner)).First();
     }
 }
