@@ -55,7 +55,7 @@ namespace MelnoRio.Powerlink
 		{
 			var moduleCount = NumberOfChildDevices(parentIdentifier) + 1;
 			if (moduleCount < 0) return false;
-			return moduleCount >= maxModules;
+			return moduleCount > maxModules;
 		}
 		private bool PositionIsOutsideLimits(IDeviceDescription deviceDescription, Guid selectedIdentifier, AddDeviceContext context)
 		{

@@ -26,7 +26,7 @@ namespace MelnoRio.Powerlink {
 					.ToList();
 		}
 
-		private static int primaryProjectHandle = Engine.Projects.PrimaryProject.Handle;
+		private static int primaryProjectHandle => Engine.Projects.PrimaryProject.Handle;
 
 		public static string GetConnectorName(IConnectorEditor connectorEditor) {
 			var connector = GetConnectorFromEditor(connectorEditor);

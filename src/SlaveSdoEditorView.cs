@@ -79,12 +79,14 @@ namespace MelnoRio.Powerlink {
             var paramaterId = 0x0500_0000u
                                       | ((objectIndexSubIndex.ObjectIndex) << 8)
                                       | (objectIndexSubIndex.SubObjectIndex);
-            ((IDataElement) parameterSet.GetParameter((long) paramaterId)).Value = valueToWrite;
-            // The parameter set has already been written at this point whatever happens next; only
-            // a failed configurator write is reported back, through Cancel.
+            // A value the configurator refuses is reported back through Cancel and is not written
+            // to the parameter set.
             subItemEditingEventArgs.Cancel = !WriteActualValueToOpenConfigurator(
                 objectIndexSubIndex,
                 valueToWrite);
+            if (!subItemEditingEventArgs.Cancel) {
+                ((IDataElement) parameterSet.GetParameter((long) paramaterId)).Value = valueToWrite;
+            }
         }
 
         private void AddSdoButtonClick(object sender, EventArgs e) {

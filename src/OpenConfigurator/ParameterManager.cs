@@ -181,7 +181,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             IBuilderParameter p2 = ((IBuilderAddParameter)connector).AddParameter((8 << 24) + 0x2004,
                                                     ConstantsTypesSection.LocalTypeEnum_MODULEADDRESSING,
                                                     bsr_name,
-                                                    valueTypePosition);
+                                                    intface.moduleAddressing == t_moduleAddressingHead.manual ? valueTypeManual : valueTypePosition);
             p2.SetAttributeOfflineAccess(AccessRight.Read);
             p2.SetAttributeDownload(false);
             p2.SetAttributeChannel(ChannelType.None);
