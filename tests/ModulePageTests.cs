@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using MelnoRio.Powerlink.OpenConfigurator;
 using Xunit;
 
 namespace MelnoRio.Powerlink.Tests
@@ -30,6 +31,8 @@ namespace MelnoRio.Powerlink.Tests
             grid.Rows[0].Cells[1].Value = "2";
             Assert.Equal(new[] { "InputFilter=2", "FilterMode=3" }, Rows(grid));
             Assert.Equal("2", PlugInHost.Value("M2", 55800, 0x09000001));
+            OpenConfiguratorInterface.Instance.BuildConfiguration(Plk.Network(), out var cdc, new ByteCollection());
+            Assert.Contains("2002\t01\t00000001\t0x02", cdc);
             grid.Rows[1].Cells[1].Value = "4";
             Assert.Equal("4", PlugInHost.Value("M2", 55800, 0x09000002));
             grid.Rows[0].Cells[1].Value = "1";

@@ -155,33 +155,6 @@ namespace MelnoRio.Powerlink.Tests
         }
 
         [Fact]
-        public void FilterParameterSwitchesAccessOfTheConditionalModeParameter()
-        {
-            Plk.NetworkWithModules("M1");
-            var guid = PlugInHost.Device("M1").MetaObject.ObjectGuid;
-            var parameters = PlugInHost.Connector("M1", 55800).HostParameterSet;
-            var filter = (IParameter13)parameters.GetParameter(0x09000001);
-            var mode = (IParameter13)parameters.GetParameter(0x09000002);
-            Assert.Equal(new[] { "1", "3" }, new[] { filter.Value, mode.Value });
-            Assert.Equal(AccessRight.Read, mode.GetAccessRight(false));
-
-            void SetFilter(string value)
-            {
-                OpenConfiguratorInterface.Instance.SetParameterValue("P_Filter", value, guid);
-                filter.Value = value;
-                OpenConfiguratorInterface.Instance.EvaluateParametersCondition(guid, false);
-            }
-
-            SetFilter("2");
-            Assert.Equal(AccessRight.ReadWrite, mode.GetAccessRight(false));
-            Assert.Equal(AccessRight.ReadWrite, filter.GetAccessRight(false));
-            OpenConfiguratorInterface.Instance.BuildConfiguration(Plk.Network(), out var cdc, new ByteCollection());
-            Assert.Contains("2000\t01\t00000001\t0x02", cdc);
-            SetFilter("1");
-            Assert.Equal(AccessRight.Read, mode.GetAccessRight(false));
-        }
-
-        [Fact]
         public void RemovingModuleMovesTheRestAndRemovingNodeOrMasterClearsTheCore()
         {
             Plk.NetworkWithModules("M1", "M2", "M3");
