@@ -134,7 +134,7 @@ public partial class OpenConfiguratorCore
         var bytes = Values.Bits(dataType) / 8;
         if (number == null || bytes == 0)
         {
-            throw new Fault(ErrorCode.InvalidValue, $"Value '{value}' of 0x{obj.Index:X4}/0x{obj.Sub:X2} ({dataType}) on node {node.Id} cannot be encoded");
+            throw new Fault(ErrorCode.InvalidValue, $"Value '{value}' of 0x{obj.Index:X4}/0x{obj.Sub:X2} ({dataType}) on node {node?.Id} cannot be encoded");
         }
 
         var raw = dataType == PlkDataType.REAL32 ? System.BitConverter.ToUInt32(System.BitConverter.GetBytes((float)number.Value), 0)

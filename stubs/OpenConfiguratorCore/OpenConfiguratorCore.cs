@@ -293,13 +293,18 @@ public partial class OpenConfiguratorCore
         obj.High = highLimit;
     }
 
-    // Numeric values must lie within the object's limits.
+    // Numeric values must lie within the object's limits, and every value must be one the build can encode.
     private static void SetActual(OdObject obj, string value)
     {
         var number = Values.Number(value);
         if (number != null && (number < Values.Number(obj.Low) || number > Values.Number(obj.High)))
         {
             throw new Fault(ErrorCode.ValueNotWithinRange, $"Value {value} of 0x{obj.Index:X4}/0x{obj.Sub:X2} is outside {obj.Low}..{obj.High}");
+        }
+
+        if (!string.IsNullOrEmpty(value))
+        {
+            Encode(null, obj, value);
         }
 
         obj.Actual = value;
