@@ -54,17 +54,17 @@ namespace MelnoRio.Powerlink.Example
                 {
                     Console.WriteLine(e);
                 }
-                foreach (var message in Host.Messages)
-                    Console.WriteLine("  " + message);
-                Host.MessageService.Shown.Clear();
-                Host.MessageStorage.Messages.Clear();
             }
             window?.Close();
         }
 
-        // Waits for the next command while the open editor window stays live.
+        // Shows the messages of the last step, then waits for the next command while the open editor window stays live.
         private static string NextLine()
         {
+            foreach (var message in Host.Messages)
+                Console.WriteLine("  " + message);
+            Host.MessageService.Shown.Clear();
+            Host.MessageStorage.Messages.Clear();
             Console.Write("> ");
             var read = Task.Run(() => Console.ReadLine());
             while (!read.Wait(20))

@@ -74,14 +74,23 @@ namespace _3S.CoDeSys.Host
         }
 
         // Installs an XDD/XDC (or any file an importer takes) through the importer whose file filter names its extension.
+        // A file the importer refuses installs nothing: its error is shown to the user, as the IDE does.
         public IDeviceDescription InstallDeviceFile(string path)
         {
             var extension = Path.GetExtension(path).TrimStart('.');
             var importer = ComponentManager.Singleton.Instances<IDeviceDescriptionImporter>()
                 .First(i => Regex.Matches(i.FileFilter, @"\*\.(\w+)").Cast<Match>().Any(m => string.Equals(m.Groups[1].Value, extension, StringComparison.OrdinalIgnoreCase)));
             var content = File.ReadAllBytes(path);
-            using (var stream = new MemoryStream(content))
-                return Repository.Install((Builder)importer.Import(stream, path, out _), path, content);
+            try
+            {
+                using (var stream = new MemoryStream(content))
+                    return Repository.Install((Builder)importer.Import(stream, path, out _), path, content);
+            }
+            catch (Exception e)
+            {
+                MessageService.Error(e.Message);
+                return null;
+            }
         }
 
         public IDeviceDescription InstallDeviceDescription(string xmlPath) => Repository.Install(DeviceDescriptionFile.Read(xmlPath), xmlPath, null);
@@ -112,10 +121,18 @@ namespace _3S.CoDeSys.Host
             OpenProject(path);
         }
 
-        // Adds a device below the named parent (none: the project root, where a PLC also gets its application).
+        // Adds a device below the named parent (none: the project root, where a PLC also gets its application),
+        // taken, as in the IDE's Add Device dialog, from what the catalogue offers there.
         public IDeviceObject AddDevice(string deviceId, string parentName, string name = null)
         {
-            var description = Repository.Devices.Last(d => string.Equals(d.DeviceIdentification.Id, deviceId, StringComparison.OrdinalIgnoreCase));
+            var offered = string.IsNullOrEmpty(parentName) ? InstalledDevices : ListCatalogue(parentName);
+            var description = (DeviceDescription)offered.LastOrDefault(d => string.Equals(d.DeviceIdentification.Id, deviceId, StringComparison.OrdinalIgnoreCase));
+            if (description == null)
+            {
+                MessageService.Error($"The device \"{deviceId}\" is not offered {(string.IsNullOrEmpty(parentName) ? "at the project root" : "below " + parentName)}");
+                return null;
+            }
+
             var parent = string.IsNullOrEmpty(parentName) ? Guid.Empty : Find(parentName).ObjectGuid;
             var device = new DeviceObject(description, description.Connectors.Cast<Connector>());
             if (!TryAdd(device, parent, name ?? UniqueName(description.DeviceInfo.Name), -1, null)) return null;
