@@ -52,7 +52,7 @@ namespace MelnoRio.Powerlink
                                         meta =>
                                         objectManager.GetObjectToRead(ProjectHandle, meta.ObjectGuid).Object is
                                         IDeviceObject)
-                                    .SingleOrDefault(
+                                    .FirstOrDefault(
                                         metaObjectStub =>
                                         APEEnvironment.OnlineManager.GetOnlineDevice(metaObjectStub.ObjectGuid).
                                             IsConnected);

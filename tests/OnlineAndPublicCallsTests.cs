@@ -27,11 +27,10 @@ namespace MelnoRio.Powerlink.Tests
             PlugInHost.Connector("MN", 40000).HostParameterSet.GetParameter(OnlineMonitor.NmtStateParameterId).Value = "PRE_OPERATIONAL_2";
             Assert.Equal("PRE_OPERATIONAL_2", state);
             Assert.Equal("PRE_OPERATIONAL_2", monitor.GetOnlineVariableValue());
-            // A monitor created while a device is online starts online.
-            Assert.True(new OnlineMonitor().Online);
 
-            // Online until the last of two devices logs out.
+            // Online until the last of two devices logs out; a monitor created while both are online starts online.
             PlugInHost.Host.Login("PLC2");
+            Assert.True(new OnlineMonitor().Online);
             PlugInHost.Host.Logout("PLC");
             Assert.Equal((1, 0, true), (online, offline, monitor.Online));
             PlugInHost.Host.Logout("PLC2");
