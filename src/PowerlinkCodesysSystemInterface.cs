@@ -446,7 +446,7 @@ namespace MelnoRio.Powerlink
                 ReAssignPositionAndAddress(deviceObject, newPosition);
             }
 
-            openConfigurator.ChangeModulePosition(DevicesMoveList);
+            openConfigurator?.ChangeModulePosition(DevicesMoveList);
         }
 
         private bool DeviceCanTakePosition(IDeviceObject deviceObject, int position)
@@ -543,6 +543,7 @@ namespace MelnoRio.Powerlink
             if (PrimaryProjectHandle != e.ProjectHandle)
                 return;
 
+            deletingNetwork = false;
             if (openConfigurator != null)
             {
                 openConfigurator.ReleaseOpenConfigurator();

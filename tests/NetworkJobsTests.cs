@@ -215,6 +215,12 @@ namespace MelnoRio.Powerlink.Tests
             Assert.True(Plk.HasModule(network, 2, 1));
             Assert.NotNull(Plk.Get(network, 240, 0x1C14));
 
+            // Also once a master was removed in another project.
+            PlugInHost.NewNetwork();
+            Host.Remove("MN");
+            Host.OpenProject(path);
+            Assert.True(Plk.HasModule(network, 2, 1));
+
             Host.CloseProject();
             Assert.Equal(ErrorCode.NetworkDoesNotExist, (ErrorCode)OpenConfiguratorInterface.Instance.GetObjectActualValue(network, 240, 0x1C14, out _));
         }
