@@ -313,7 +313,7 @@ namespace MelnoRio.Powerlink
                 }
 
                 int maximumToBeAllowed = MaximumNumberOfThisTypeOfModulePermitted(device);
-                if (currentNumberOfThisDeviceModule >= maximumToBeAllowed)
+                if (maximumToBeAllowed > 0 && currentNumberOfThisDeviceModule >= maximumToBeAllowed)
                 {
                     string errTxt = $"Too many of device: {device.DeviceIdentification.Id}. Only {maximumToBeAllowed} permitted";
                     APEEnvironment.MessageServiceWithKeys.Error(errTxt, "Cannot paste device");
@@ -644,7 +644,7 @@ namespace MelnoRio.Powerlink
                 IParameter paramAddress = conn.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221825L);
                 if (paramAddress == null)
                 {
-                    objectManager.SetObject(metaObject, false);
+                    objectManager.SetObject(metaObject, modify);
                     return;
                 }
                 if (paramAddress.Value != newPosition.ToString())

@@ -152,6 +152,10 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
             Assert.Equal(new[] { "M1", "M2" }, Host.ProjectObjects.Where(m => m.ParentObjectGuid == Host.Find("Head").ObjectGuid).Select(m => m.Name));
             Assert.False(Plk.HasModule(Plk.Network(), 2, 3));
+
+            // A module with no count limit is pasted.
+            PlugInHost.Connector("M1", 55556).HostParameterSet.RemoveParameter(0x08003006);
+            Assert.NotNull(Host.Paste("M1", "Head", -1));
         }
 
         [Fact]
