@@ -177,7 +177,8 @@ namespace MelnoRio.Powerlink
             else if (deviceObject.Connectors.Cast<IConnector>().Any(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypePowerlinkSlave))
             {
                 int nodeId = ObjectDictionary.GetNextAvailableNodeId(deviceObject);
-                deviceObject.Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
+                SetNodeId(deviceObject, nodeId);
+                deviceObject = objectManager.GetObjectToRead(PrimaryProjectHandle, e.ObjectGuid)?.Object as IDeviceObject;
                 AddOpenConfiguratorSlaveNode(deviceObject);
                 NewSlaveObjectAdded?.Invoke(deviceObject, new EventArgs());
                 if (deviceObject.Connectors.Cast<IConnector>().Any(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeMultiplexedSlave))
@@ -577,7 +578,8 @@ namespace MelnoRio.Powerlink
                 return;
 
             int nodeId = ObjectDictionary.GetNextAvailableNodeId(deviceObject);
-            deviceObject.Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
+            SetNodeId(deviceObject, nodeId);
+            deviceObject = GetDeviceObject(e.ProjectHandle, e.ObjectGuid);
 
             AddOpenConfiguratorSlaveNode(deviceObject);
             NewSlaveObjectAdded?.Invoke(deviceObject, new EventArgs());
@@ -673,6 +675,14 @@ namespace MelnoRio.Powerlink
             }
             paramAddress.Value = address.ToString();
             paramPosition.Value = position.ToString();
+            objectManager.SetObject(metaObject, true);
+        }
+
+        private void SetNodeId(IDeviceObject deviceObject, int nodeId)
+        {
+            IObjectManager4 objectManager = APEEnvironment.ObjectManager;
+            IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
+            ((IDeviceObject)metaObject.Object).Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
             objectManager.SetObject(metaObject, true);
         }
 
