@@ -1144,13 +1144,13 @@ namespace MelnoRio.Powerlink
 
             if (parameter.Value != transmitsPResToSet.ToString())
             {
-                parameter.Value = transmitsPResToSet.ToString();
-
                 var networkId = OpenConfiguratorInterface.NetworkId(masterEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
                 if (OpenConfigurator.SetTransmitPRes(networkId, transmitsPResToSet) != 0)
                 {
                     return false;
                 }
+
+                parameter.Value = transmitsPResToSet.ToString();
             }
 
             return true;
@@ -1641,7 +1641,7 @@ namespace MelnoRio.Powerlink
             var first = Enumerable.Range(1, addresses.Count).Except(addresses).FirstOrDefault();
             if (first == 0)
             {
-                first = addresses.Count;
+                first = addresses.Count + 1;
             }
             return first;
         }
@@ -1675,7 +1675,7 @@ namespace MelnoRio.Powerlink
 
             if (addresses.Count > 0 && addresses.Contains(rangeMin))
             {
-                for (int i = rangeMin; i < rangeMax; i++)
+                for (int i = rangeMin; i <= rangeMax; i++)
                 {
                     if (!addresses.Contains(i))
                     {

@@ -113,6 +113,7 @@ namespace MelnoRio.Powerlink.Tests
             var network = Plk.Network();
 
             Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
+            Assert.Equal(3, ObjectDictionary.GetFirstAvailableModularChildAddress(PlugInHost.Connector("Head", 55557)));
             Assert.True(Plk.HasModule(network, 2, 1) && Plk.HasModule(network, 2, 2));
             Assert.False(Plk.HasModule(network, 2, 3));
             Assert.NotNull(Plk.Get(network, 2, 0x6000, 2));
