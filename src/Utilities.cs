@@ -19,6 +19,7 @@ namespace MelnoRio.Powerlink
             {
                 var dividingChar = '#';
                 if (valueIn.StartsWith("0x")) dividingChar = 'x';
+                if (valueIn.StartsWith(":") && !valueIn.Contains("#")) dividingChar = ':';
                 return uint.Parse(valueIn.Split(dividingChar)[1], System.Globalization.NumberStyles.AllowHexSpecifier);
             }
             return uint.Parse(valueIn);
@@ -87,7 +88,7 @@ namespace MelnoRio.Powerlink
 
         public static ByteCollection Decrypt(ByteCollection data, string key)
         {
-            var lK = BitConverter.GetBytes(Convert.ToUInt32(key.Replace(" ", ""))); // Split the key into bytes
+            var lK = BitConverter.GetBytes(uint.Parse(key.Replace(" ", ""), System.Globalization.NumberStyles.HexNumber)); // Split the key into bytes
 
             const uint n = 4;                // Number of bytes in a word, since the algorithm operates on two words we can say it operates on 8 new_bytes at the same time
             const int c = 4;
@@ -100,7 +101,7 @@ namespace MelnoRio.Powerlink
             var i = BitConverter.ToUInt32(new byte[] { 0x00, 0x00, 0x00, 0x00 }, 0);
 
             for (var i1 = (uint)(c - 1); i1 != uint.MaxValue /* -1*/; i1--)        // Place all the bytes of the key into the l array
-                l[i1 / n] = Convert.ToUInt16((l[i1 / n] << 8) + lK[i1]);
+                l[i1 / n] = Convert.ToUInt32((l[i1 / n] << 8) + lK[i1]);
 
             p[0] = i; //i is the ONLY moving constant, once it is known the rest of the algorithm can be backtraced
             for (var i1 = (uint)(1); i1 < y1; i1++) p[i1] = p[i1 - 1] + q; // Create all the keys by adding the static Q value to previous keys, also note the least significant bit of Q is 1, (therefor all the k's will be different)

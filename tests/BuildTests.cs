@@ -21,6 +21,7 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(text, File.ReadAllText(Path.Combine(folder, "Project_PLC_Build.txt")));
             Assert.Equal(cdc.Count.ToString(), PlugInHost.Value("MN", 40000, 0x08000002));
             Assert.Equal("[ " + string.Join(", ", Utilities.Encrypt(cdc, PlugInHost.Plc)) + "]", PlugInHost.Value("MN", 40000, 0x08000001));
+            Assert.Equal(cdc, Utilities.Decrypt(Utilities.Encrypt(cdc, "1234 ABCD"), "1234 ABCD"));
 
             var image = XDocument.Load(Path.Combine(folder, "Project_PLC_XmlBuild.xml"));
             string Size(string type) => image.Descendants("ProcessImage").Single(e => (string)e.Attribute("type") == type).Attribute("size").Value;

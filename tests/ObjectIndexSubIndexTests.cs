@@ -12,6 +12,7 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(0x1600u, full.ObjectIndex);
             Assert.Equal(3u, full.SubObjectIndex);
             Assert.True(full.HasSubIndex);
+            Assert.Equal(0x1Au, Utilities.ConvertToUInt(":1A"));
 
             var indexOnly = new ObjectIndexSubIndex("5632");
             Assert.False(indexOnly.HasSubIndex);
