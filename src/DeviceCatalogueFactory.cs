@@ -53,9 +53,9 @@ namespace MelnoRio.Powerlink
 		}
 		private bool MaximumNumberOfModulesExceeded(Guid parentIdentifier)
 		{
-			var moduleCount = NumberOfChildDevices(parentIdentifier) + 1;
+			var moduleCount = NumberOfChildDevices(parentIdentifier);
 			if (moduleCount < 0) return false;
-			return moduleCount > maxModules;
+			return moduleCount >= maxModules;
 		}
 		private bool PositionIsOutsideLimits(IDeviceDescription deviceDescription, Guid selectedIdentifier, AddDeviceContext context)
 		{
