@@ -570,6 +570,7 @@ namespace MelnoRio.Powerlink
                 if (insertionPosition > 0)
                     RepositionAllModularChildNodes(deviceObject);
                 insertionPosition = 0;
+                deviceObject = GetDeviceObject(e.ProjectHandle, e.ObjectGuid);
                 AddOpenConfiguratorSlaveNode(deviceObject);
             }
 
