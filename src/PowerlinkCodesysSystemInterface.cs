@@ -177,7 +177,8 @@ namespace MelnoRio.Powerlink
             else if (deviceObject.Connectors.Cast<IConnector>().Any(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypePowerlinkSlave))
             {
                 int nodeId = ObjectDictionary.GetNextAvailableNodeId(deviceObject);
-                deviceObject.Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
+                SetNodeId(deviceObject, nodeId);
+                deviceObject = objectManager.GetObjectToRead(PrimaryProjectHandle, e.ObjectGuid)?.Object as IDeviceObject;
                 AddOpenConfiguratorSlaveNode(deviceObject);
                 NewSlaveObjectAdded?.Invoke(deviceObject, new EventArgs());
                 if (deviceObject.Connectors.Cast<IConnector>().Any(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeMultiplexedSlave))
@@ -313,7 +314,7 @@ namespace MelnoRio.Powerlink
                 }
 
                 int maximumToBeAllowed = MaximumNumberOfThisTypeOfModulePermitted(device);
-                if (currentNumberOfThisDeviceModule >= maximumToBeAllowed)
+                if (maximumToBeAllowed > 0 && currentNumberOfThisDeviceModule >= maximumToBeAllowed)
                 {
                     string errTxt = $"Too many of device: {device.DeviceIdentification.Id}. Only {maximumToBeAllowed} permitted";
                     APEEnvironment.MessageServiceWithKeys.Error(errTxt, "Cannot paste device");
@@ -446,7 +447,7 @@ namespace MelnoRio.Powerlink
                 ReAssignPositionAndAddress(deviceObject, newPosition);
             }
 
-            openConfigurator.ChangeModulePosition(DevicesMoveList);
+            openConfigurator?.ChangeModulePosition(DevicesMoveList);
         }
 
         private bool DeviceCanTakePosition(IDeviceObject deviceObject, int position)
@@ -543,6 +544,7 @@ namespace MelnoRio.Powerlink
             if (PrimaryProjectHandle != e.ProjectHandle)
                 return;
 
+            deletingNetwork = false;
             if (openConfigurator != null)
             {
                 openConfigurator.ReleaseOpenConfigurator();
@@ -568,6 +570,7 @@ namespace MelnoRio.Powerlink
                 if (insertionPosition > 0)
                     RepositionAllModularChildNodes(deviceObject);
                 insertionPosition = 0;
+                deviceObject = GetDeviceObject(e.ProjectHandle, e.ObjectGuid);
                 AddOpenConfiguratorSlaveNode(deviceObject);
             }
 
@@ -576,7 +579,8 @@ namespace MelnoRio.Powerlink
                 return;
 
             int nodeId = ObjectDictionary.GetNextAvailableNodeId(deviceObject);
-            deviceObject.Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
+            SetNodeId(deviceObject, nodeId);
+            deviceObject = GetDeviceObject(e.ProjectHandle, e.ObjectGuid);
 
             AddOpenConfiguratorSlaveNode(deviceObject);
             NewSlaveObjectAdded?.Invoke(deviceObject, new EventArgs());
@@ -643,7 +647,7 @@ namespace MelnoRio.Powerlink
                 IParameter paramAddress = conn.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221825L);
                 if (paramAddress == null)
                 {
-                    objectManager.SetObject(metaObject, false);
+                    objectManager.SetObject(metaObject, modify);
                     return;
                 }
                 if (paramAddress.Value != newPosition.ToString())
@@ -672,6 +676,14 @@ namespace MelnoRio.Powerlink
             }
             paramAddress.Value = address.ToString();
             paramPosition.Value = position.ToString();
+            objectManager.SetObject(metaObject, true);
+        }
+
+        private void SetNodeId(IDeviceObject deviceObject, int nodeId)
+        {
+            IObjectManager4 objectManager = APEEnvironment.ObjectManager;
+            IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
+            ((IDeviceObject)metaObject.Object).Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
             objectManager.SetObject(metaObject, true);
         }
 

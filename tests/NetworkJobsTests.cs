@@ -113,6 +113,7 @@ namespace MelnoRio.Powerlink.Tests
             var network = Plk.Network();
 
             Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
+            Assert.Equal(3, ObjectDictionary.GetFirstAvailableModularChildAddress(PlugInHost.Connector("Head", 55557)));
             Assert.True(Plk.HasModule(network, 2, 1) && Plk.HasModule(network, 2, 2));
             Assert.False(Plk.HasModule(network, 2, 3));
             Assert.NotNull(Plk.Get(network, 2, 0x6000, 2));
@@ -152,6 +153,10 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(new[] { "1/1", "2/2" }, Plk.Places("M1", "M2"));
             Assert.Equal(new[] { "M1", "M2" }, Host.ProjectObjects.Where(m => m.ParentObjectGuid == Host.Find("Head").ObjectGuid).Select(m => m.Name));
             Assert.False(Plk.HasModule(Plk.Network(), 2, 3));
+
+            // A module with no count limit is pasted.
+            PlugInHost.Connector("M1", 55556).HostParameterSet.RemoveParameter(0x08003006);
+            Assert.NotNull(Host.Paste("M1", "Head", -1));
         }
 
         [Fact]
@@ -214,6 +219,12 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal("3", Plk.Get(network, 1, 0x2000));
             Assert.True(Plk.HasModule(network, 2, 1));
             Assert.NotNull(Plk.Get(network, 240, 0x1C14));
+
+            // Also once a master was removed in another project.
+            PlugInHost.NewNetwork();
+            Host.Remove("MN");
+            Host.OpenProject(path);
+            Assert.True(Plk.HasModule(network, 2, 1));
 
             Host.CloseProject();
             Assert.Equal(ErrorCode.NetworkDoesNotExist, (ErrorCode)OpenConfiguratorInterface.Instance.GetObjectActualValue(network, 240, 0x1C14, out _));
