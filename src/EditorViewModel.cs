@@ -88,12 +88,13 @@ namespace MelnoRio.Powerlink {
 			uint lastIndex = 0;
 			var allIndexesRead = false;
 
-			while (!allIndexesRead) {
-				var serviceWriter = onlineDevice.CreateService(0x166B0150, 1);
-				serviceWriter.AddDataTag(18, ContentAlignment.Align40).Write(lastIndex);
-				var serviceReader = onlineDevice.ExecuteService(serviceWriter);
+			// The device stays connected until every batch is read; status 27 asks for the next one.
+			try {
+				while (!allIndexesRead) {
+					var serviceWriter = onlineDevice.CreateService(0x166B0150, 1);
+					serviceWriter.AddDataTag(18, ContentAlignment.Align40).Write(lastIndex);
+					var serviceReader = onlineDevice.ExecuteService(serviceWriter);
 
-				try {
 					foreach (var currentTagReader in serviceReader) {
 						if (!currentTagReader.IsDataTag)
 							continue;
@@ -127,10 +128,10 @@ namespace MelnoRio.Powerlink {
 								throw new Exception($"Unkown Reply Tag: {currentTagReader.TagId:X}");
 						}
 					}
-				} finally {
-					if (onlineDevice.IsConnected)
-						onlineDevice.Disconnect();
 				}
+			} finally {
+				if (onlineDevice.IsConnected)
+					onlineDevice.Disconnect();
 			}
 
 			return adapters;

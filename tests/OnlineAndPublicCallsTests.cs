@@ -65,7 +65,7 @@ namespace MelnoRio.Powerlink.Tests
             // The devices of the plug-in's own vendor.
             Assert.Equal(new[] { $"Device: Example IO CN Plus ID - {Variants.Cn} From - MelnoRio" }, EditorViewModel.GetMelnoRioDevices());
 
-            // Adapters come from the runtime, so only while logged in; they are this machine's.
+            // Adapters come from the runtime, so only while logged in, one a reply; they are this machine's.
             var before = PlugInHost.Host.MessageService.Shown.Count;
             Assert.Null(EditorViewModel.GetNetworkAdapters(editor));
             Assert.Single(Ui.NewMessages(before));

@@ -92,12 +92,14 @@ namespace _3S.CoDeSys.Host
         }
 
         // Tag 17 per adapter (guid, name and description as 256 UTF-16 characters, MAC, 32 reserved bytes),
-        // tag 18 the index after the last adapter sent, tag 1 the status (0 = all sent).
+        // tag 18 the index after the last adapter sent, tag 1 the status (0 = all sent, 27 = more to ask for).
+        // An adapter's 1,078 bytes fill most of the runtime's 2 KB reply, so each reply carries one.
         private static ServiceReader AdapterList(int first)
         {
             var reply = new ServiceReader();
             var adapters = NetworkInterface.GetAllNetworkInterfaces();
-            foreach (var adapter in adapters.Skip(first))
+            var next = Math.Min(first + 1, adapters.Length);
+            foreach (var adapter in adapters.Skip(first).Take(1))
             {
                 var data = new List<byte>(Guid.TryParse(adapter.Id, out var id) ? id.ToByteArray() : new byte[16]);
                 data.AddRange(WString(adapter.Name));
@@ -106,8 +108,8 @@ namespace _3S.CoDeSys.Host
                 data.AddRange(new byte[32]);
                 reply.Tags.Add(new TagReader(17, data.ToArray()));
             }
-            reply.Tags.Add(new TagReader(18, BitConverter.GetBytes((uint)Math.Max(first, adapters.Length))));
-            reply.Tags.Add(new TagReader(1, BitConverter.GetBytes((ushort)0)));
+            reply.Tags.Add(new TagReader(18, BitConverter.GetBytes((uint)Math.Max(first, next))));
+            reply.Tags.Add(new TagReader(1, BitConverter.GetBytes((ushort)(next < adapters.Length ? 27 : 0))));
             return reply;
         }
 
