@@ -61,7 +61,7 @@ namespace MelnoRio.Powerlink
             // sortedPages points to the caller's own list, so the Remove and Insert below change
             // that list in place.
             sortedPages = pages;
-            var obj = APEEnvironment.ObjectManager.GetObjectToRead(APEEnvironment.Engine.Projects.PrimaryProject.Handle, objectGuid);
+            var obj = APEEnvironment.ObjectManager.GetObjectToRead(nProjectHandle, objectGuid);
 
             if (!(obj?.Object is IDeviceObject deviceObject))
             {

@@ -311,9 +311,9 @@ namespace MelnoRio.Powerlink
 
             // The dictionary holds the tolerance 1000 times larger than the control shows, so a
             // stored 100000 appears as 100.
-            oc = ObjectDictionary.GetLossOfSocTolerance(connectorEditor)/1000;
+            oc = ObjectDictionary.GetLossOfSocTolerance(connectorEditor);
             if (oc >= 0)
-                LossOfSocToleranceNumericUpDown.Value = oc;
+                LossOfSocToleranceNumericUpDown.Value = oc/1000;
 
             bool b = ObjectDictionary.GetTransmitsPRes(connectorEditor);
             TransmitPresCheckBox.Checked = b;
