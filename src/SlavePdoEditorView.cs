@@ -91,9 +91,9 @@ namespace MelnoRio.Powerlink
 
             // Subscribe to events to update the combo box the user is able to put the PDO data on
             PowerlinkCodesysSystemInterface.NewSlaveObjectAdded -= PowerlinkCodesysSystemInterfaceNewSlaveObjectAdded;
-            // These events are static, so they hold a reference to this view while subscribed and
-            // fire for every open view; the paired removal only matches a delegate bound to this
-            // same instance.
+            // These events are static, so they hold a reference to this view until Dispose removes
+            // it and fire for every open view; the paired removal only matches a delegate bound to
+            // this same instance.
             PowerlinkCodesysSystemInterface.NewSlaveObjectAdded += PowerlinkCodesysSystemInterfaceNewSlaveObjectAdded;
             PowerlinkCodesysSystemInterface.NewSlaveSlaveRemoving -= PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
             PowerlinkCodesysSystemInterface.NewSlaveSlaveRemoving += PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
@@ -135,12 +135,12 @@ namespace MelnoRio.Powerlink
         /// <summary>
         /// Pins the check box to the mapping state instead of the click. A channel row whose next
         /// row is a child stays checked, and any other row stays unchecked. The decision is made
-        /// for the first selected row, not for the row index carried in the event arguments.
+        /// for the row index carried in the event arguments.
         /// </summary>
         private void ReceivePdosMultiColumnCheckedListOnItemCheck(object sender, ItemCheckEventArgs itemCheckEventArgs)
         {
             var listView = sender as MultiColumnCheckedListView;
-            var selectedPdo = listView?.SelectedItems[0] as CheckableListViewItem;
+            var selectedPdo = listView?.Items[itemCheckEventArgs.Index] as CheckableListViewItem;
             if (selectedPdo == null)
             {
                 return;
@@ -374,10 +374,10 @@ namespace MelnoRio.Powerlink
             // now we need to set the item as having been already checked
             var insertCheckedListViewItem = new CheckableListViewItem(new[] { name, string.Empty, "0", nodeString });
             insertCheckedListViewItem.BitTotal = 0;
-            // The channel number is the last two characters of the index, parsed as decimal:
-            // 16#1401 gives 01, which is 1. These characters must be decimal digits.
+            // The channel number is the last two characters of the index, parsed as hex:
+            // 16#1401 gives 01, which is 1, and 16#140A gives 0A, which is 10.
             var sections = index.Substring(index.Length - 2); // last 2 characters
-            var pdoChannelNumber = ushort.Parse(sections);
+            var pdoChannelNumber = ushort.Parse(sections, NumberStyles.AllowHexSpecifier);
             var direction = receive ? Direction.Receive : Direction.Transmit;
             var instances = ocInterface.GetMappedSubObjects(networkId, (byte)nodeId, pdoChannelNumber, direction, bHandleException: true);
             // The row is checked only when the configurator reports mappings and the first
@@ -1793,16 +1793,16 @@ namespace MelnoRio.Powerlink
 
         private static ushort ChannelNumber(IParameter parentParameter)
         {
-            // The last two characters of the index are parsed as decimal, so 16#1801 gives 1.
+            // The last two characters of the index are parsed as hex, so 16#1801 gives 1.
             var index = parentParameter.SubElements[Index].Value;
-            return ushort.Parse(index.Substring(index.Length - 2));
+            return ushort.Parse(index.Substring(index.Length - 2), NumberStyles.AllowHexSpecifier);
         }
 
         private static ushort ChannelNumber(CheckableListViewItem parentItem)
         {
             // Same rule applied to the channel row's text up to ':', so 16#1401: name gives 1.
             var index = parentItem.SubItems[0].Text.Split(':')[0];
-            return ushort.Parse(index.Substring(index.Length - 2));
+            return ushort.Parse(index.Substring(index.Length - 2), NumberStyles.AllowHexSpecifier);
         }
 
         private bool MoveAllItemsUp(MultiColumnCheckedListView listView, CheckableListViewItem item, Direction direction, ushort channelNumber)
@@ -1997,6 +1997,12 @@ namespace MelnoRio.Powerlink
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing)
+            {
+                PowerlinkCodesysSystemInterface.NewSlaveObjectAdded -= PowerlinkCodesysSystemInterfaceNewSlaveObjectAdded;
+                PowerlinkCodesysSystemInterface.NewSlaveSlaveRemoving -= PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
             }
 
             base.Dispose(disposing);

@@ -21,6 +21,13 @@ namespace MelnoRio.Powerlink.Tests
                              "<Object index=\"6201\" name=\"AnalogOutput_00h_AU16\" objectType=\"8\"><SubObject subIndex=\"00\" name=\"NumberOfEntries\" objectType=\"7\" dataType=\"0005\" accessType=\"const\" defaultValue=\"1\" PDOmapping=\"no\"/>" +
                              "<SubObject subIndex=\"01\" name=\"AnalogOutput\" objectType=\"7\" dataType=\"0006\" accessType=\"rw\" defaultValue=\"0\" PDOmapping=\"RPDO\"/></Object></ObjectList>");
 
+        // The example CN with its receive channel at 0x140A, a record whose writable entry takes its type from a parameter
+        // (no dataType), and an SDO object whose given actual value lies outside its limits.
+        public static readonly string CnWide = Install("cn.xdd", "Example IO CN", "Example IO CN Wide", "index=\"1400\"", "index=\"140A\"", "index=\"1600\"", "index=\"160A\"",
+            "</ObjectList>", "<Object index=\"2002\" name=\"Settings_REC\" objectType=\"9\"><SubObject subIndex=\"00\" name=\"NumberOfEntries\" objectType=\"7\" dataType=\"0005\" accessType=\"const\" defaultValue=\"1\" PDOmapping=\"no\"/>" +
+                             "<SubObject subIndex=\"01\" name=\"Setting\" objectType=\"7\" accessType=\"rw\" uniqueIDRef=\"UID_Setting\" PDOmapping=\"no\"/></Object>" +
+                             "<Object index=\"2003\" name=\"Gain_U8\" objectType=\"7\" dataType=\"0005\" accessType=\"rw\" defaultValue=\"1\" actualValue=\"50\" PDOmapping=\"no\" lowLimit=\"0\" highLimit=\"10\"/></ObjectList>");
+
         public static string Install(string file, string product, string newProduct, params string[] replacements)
         {
             var text = File.ReadAllText(Path.Combine(PlugInHost.Devices, file)).Replace($"<productName>{product}</productName>", $"<productName>{newProduct}</productName>");
@@ -58,6 +65,22 @@ namespace MelnoRio.Powerlink.Tests
         {
             Offered(dialog).First(item => item.Text.Trim().StartsWith(index)).Selected = true;
             return dialog.ItemRepresentation;
+        }
+
+        // The page in a shown window, where its lists read the mouse position themselves on a click.
+        private static Form Show(IEditorPage page)
+        {
+            var form = new Form { Width = 1000, Height = 700 };
+            form.Controls.Add(page.Control);
+            form.Show();
+            return form;
+        }
+
+        private static void Click(ListView list, ListViewItem item, int column)
+        {
+            var cell = item.SubItems[column].Bounds;
+            Cursor.Position = list.PointToScreen(new System.Drawing.Point(cell.X + 5, cell.Y + 3));
+            Ui.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 3, 0));
         }
 
         [Fact]
@@ -110,6 +133,48 @@ namespace MelnoRio.Powerlink.Tests
             rx = PlugInHost.Host.OpenEditor("CN1").Page("PDOs").Get<MultiColumnCheckedListView>("ReceivePdosMultiColumnCheckedList");
             Assert.Equal("CN2: 2", rx.Items[0].SubItems[3].Text);
             Assert.Equal(3, rx.Items.Count);
+        }
+
+        [Fact]
+        public void ReceiveChannelAboveNineIsListedAndItsRowsAreDecidedByTheirOwnState()
+        {
+            PlugInHost.NewNetwork();
+            PlugInHost.Host.AddDevice(Variants.CnWide, "MN", "CN1");
+            var editor = PlugInHost.Host.OpenEditor("CN1");
+            var page = editor.Page("PDOs");
+            var rx = page.Get<MultiColumnCheckedListView>("ReceivePdosMultiColumnCheckedList");
+            Assert.Equal(new[] { "16#140A: PDO_RxCommParam_00h_REC", "DigitalOutput" }, rx.Items.Cast<ListViewItem>().Select(i => i.Text));
+
+            // The check box of the channel row stays set while it maps an object, whichever row is selected.
+            var check = new ItemCheckEventArgs(0, CheckState.Unchecked, CheckState.Checked);
+            Ui.Call(rx, "OnItemCheck", check);
+            rx.Items[1].Selected = true;
+            Ui.Call(rx, "OnItemCheck", check);
+            Assert.Equal(CheckState.Checked, check.NewValue);
+
+            // Escape closes the receive-from editor; a read-only list opens none on a click.
+            var form = Show(page);
+            var receiveFrom = (ComboBox)Ui.Field(page, "comboBox");
+            rx.Items[0].Selected = true;
+            Ui.Call(rx, "StartEditing", receiveFrom, rx.Items[0], 3);
+            Ui.Call(rx, "EditControlKeyPress", receiveFrom, new KeyPressEventArgs((char)Keys.Escape));
+            Assert.False(receiveFrom.Visible);
+            rx.ReadOnly = true;
+            Click(rx, rx.Items[0], 3);
+            Assert.False(receiveFrom.Visible);
+
+            // Deleting the mapped object empties 0x160A.
+            rx.ReadOnly = false;
+            rx.Items[1].Selected = true;
+            Button(page, "DeleteRxButton").PerformClick();
+            Assert.Equal(0UL, Ui.Number(Ui.Core("CN1", 0x160A, 0)));
+
+            // A closed page no longer follows the network's nodes.
+            PlugInHost.Host.CloseEditor(editor);
+            form.Dispose();
+            var listed = receiveFrom.Items.Count;
+            PlugInHost.Host.AddDevice(PlugInHost.Cn, "MN", "CN3");
+            Assert.Equal(listed, receiveFrom.Items.Count);
         }
 
         [Fact]

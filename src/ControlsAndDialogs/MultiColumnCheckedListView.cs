@@ -119,19 +119,17 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             {
                 return;
             }
-            // else if the editing is not accepted, return 
-            if (!editingAccepted)
+            // if the editing is not accepted, the item keeps its text and the editor is only closed
+            if (editingAccepted)
             {
-                return;
-            }
+                itemUnderEdit.SubItems[subItemUnderEditIndex].Text = controlForEdit.Text;
 
-            itemUnderEdit.SubItems[subItemUnderEditIndex].Text = controlForEdit.Text;
+                var e = new SubItemEditingEventArgs(itemUnderEdit, subItemUnderEditIndex, controlForEdit.Text);
 
-            var e = new SubItemEditingEventArgs(itemUnderEdit, subItemUnderEditIndex, controlForEdit.Text);
-
-            if (SubItemEndEditing != null)
-            {
-                SubItemEndEditing(this, e);
+                if (SubItemEndEditing != null)
+                {
+                    SubItemEndEditing(this, e);
+                }
             }
 
             controlForEdit.Leave -= EditControlLeave;
@@ -440,8 +438,10 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 else
                 {
                     // Need to draw the string according to the alignment specified
-                    var format = new StringFormat { Alignment = stringAlignment };
-                    e.Graphics.DrawString(itemString, font, sb, rectF, format);
+                    using (var format = new StringFormat { Alignment = stringAlignment })
+                    {
+                        e.Graphics.DrawString(itemString, font, sb, rectF, format);
+                    }
                 }
                 if (useBoldID)
                 {
@@ -560,7 +560,10 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            EditSubItem();
+            if (!readOnly)
+            {
+                EditSubItem();
+            }
         }
         private void EditSubItem()
         {
