@@ -65,6 +65,10 @@ namespace MelnoRio.Powerlink {
         private void SubItemEdited(
             object sender,
             SubItemEditingEventArgs subItemEditingEventArgs) {
+            // Comments stay in their cell; only the Value column is written to the stores.
+            if (subItemEditingEventArgs.SubItem != ValueColumnIndex) {
+                return;
+            }
             //Write to the Host's ParameterSet
             var objectIndexSubIndex = new ObjectIndexSubIndex(subItemEditingEventArgs.Item.SubItems[IndexColumnIndex].Text);
             // The Index column text is parsed back into index and sub-index, so that column must
@@ -116,9 +120,10 @@ namespace MelnoRio.Powerlink {
             }
 
             // Only reached for new parameters whose configurator object already holds an actual
-            // value. In that case the item's DefaultValue is written to the configurator first.
+            // value. In that case that value, which the row and the parameter take, is written to
+            // the configurator first.
             if (createParameter && !string.IsNullOrEmpty(importedActualValue)) {
-                if (!WriteDefaultValueToActualValue(itemValues)) {
+                if (!WriteActualValueToOpenConfigurator(itemValues.ObjectIndex, importedActualValue)) {
                     return;
                 }
             }
@@ -151,12 +156,6 @@ namespace MelnoRio.Powerlink {
             var indexSub = lineNumberToUse - 1;
             SdoListView.Items.Insert(indexSub, listViewItem);
             ResizeColumns();
-        }
-
-        private bool WriteDefaultValueToActualValue(ObjectDictionaryItemRepresentation item) {
-             var defaultValue = item.DefaultValue;
-             ObjectIndexSubIndex indexIndexSubIndex = item.ObjectIndex;
-             return WriteActualValueToOpenConfigurator(indexIndexSubIndex,defaultValue);
         }
 
         /// <summary>
@@ -404,10 +403,12 @@ namespace MelnoRio.Powerlink {
             var selectedListViewItem = SdoListView.SelectedItems[0];
             var index = int.Parse(selectedListViewItem.SubItems[0].Text);
             // The replacement row is inserted at the selected row's line number, which pushes the
-            // selected row down by one. The old SDO is then reset and its row removed only if that
-            // succeeds. The Line column is not renumbered here.
+            // selected row down by one. Only when that row was added is the old SDO reset, and its
+            // row removed only if that succeeds. The Line column is not renumbered here.
+            var rowCount = SdoListView.Items.Count;
             AddItemsToSdoList(selectedSdo, false , true, index);
-            if (RemoveSdoFromObjectDictionary(selectedListViewItem.SubItems[IndexColumnIndex].Text)) {
+            if (SdoListView.Items.Count > rowCount &&
+                RemoveSdoFromObjectDictionary(selectedListViewItem.SubItems[IndexColumnIndex].Text)) {
                 SdoListView.Items.Remove(selectedListViewItem);
             }
         }

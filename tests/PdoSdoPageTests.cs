@@ -197,6 +197,7 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(new[] { "1|16#2001|OutputMode_U16|0|16", "2|16#2000|InputFilter_U8|3|8" }, Rows());
             Assert.Equal("0", Sdo(0x2001).Value);
             Assert.Equal("InputFilter_U8", Sdo(0x2000).VisibleName);
+            Assert.Equal("3", Ui.Core("CN1", 0x2000));
 
             // Edited in place: a value within the object's limits goes to host and core, one outside them is refused.
             foreach (var value in new[] { "42", "101" })
@@ -226,6 +227,67 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(new[] { "1|16#2000|InputFilter_U8|3|8" }, Rows());
             Assert.Null(Sdo(0x2001));
             Assert.Equal("0", Ui.Core("CN1", 0x2001));
+        }
+
+        [Fact]
+        public void SdoPageEditsTheValueOfTheClickedRowOnlyAndOnlyWhenAccepted()
+        {
+            PlugInHost.NewNetwork();
+            PlugInHost.Host.AddDevice(Variants.Cn, "MN", "CN1");
+            var page = PlugInHost.Host.OpenEditor("CN1").Page("SDOs");
+            var list = page.Get<ListViewEditableColumns>("SdoListView");
+            var connectorEditor = (IConnectorEditor)Ui.Field(page, "connectorEditor");
+            foreach (var index in new[] { "16#2001", "16#2000" })
+                Ui.Call(page, "AddItemsToSdoList", Pick(new AddMapping(false, connectorEditor, new List<ObjectIndexSubIndex>(), true), index), false, true, null);
+            var form = Show(page);
+            var editor = (TextBox)list.Columns[3].Tag;
+
+            // Escape cancels: leaving the editor afterwards writes nothing. A comment stays in its cell.
+            Ui.Call(list, "StartEditing", editor, list.Items[0], 3);
+            editor.Text = "9";
+            Ui.Call(list, "EditControlKeyPress", editor, new KeyPressEventArgs((char)Keys.Escape));
+            Ui.Call(editor, "OnLeave", System.EventArgs.Empty);
+            Ui.Call(list, "StartEditing", editor, list.Items[0], 5);
+            editor.Text = "5";
+            list.EndEditing(true);
+            Assert.Equal(new[] { "0", "5" }, new[] { list.Items[0].SubItems[3].Text, list.Items[0].SubItems[5].Text });
+            Assert.Equal("0", Sdo(0x2001).Value);
+
+            // With both rows selected, a click on the second row's value edits that row.
+            list.Items[0].Selected = list.Items[1].Selected = true;
+            Click(list, list.Items[1], 3);
+            editor.Text = "7";
+            list.EndEditing(true);
+            Assert.Equal(new[] { "0", "7" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text));
+            Assert.Equal("7", Ui.Core("CN1", 0x2000));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void SdoDialogSkipsUntypedEntriesAndAFailedReplacementKeepsTheEntry()
+        {
+            PlugInHost.NewNetwork();
+            PlugInHost.Host.AddDevice(Variants.CnWide, "MN", "CN1");
+            var page = PlugInHost.Host.OpenEditor("CN1").Page("SDOs");
+            var list = page.Get<ListViewEditableColumns>("SdoListView");
+            var dialog = new AddMapping(false, (IConnectorEditor)Ui.Field(page, "connectorEditor"), new List<ObjectIndexSubIndex>(), true);
+            Assert.Equal(new[] { "16#2000", "16#2003" }, Offered(dialog).Select(item => item.Text.Trim()));
+            Ui.Call(page, "AddItemsToSdoList", Pick(dialog, "16#2000"), false, true, null);
+
+            // Edit picks 16#2003, whose given value 50 lies above its limit of 10: no replacement, so 16#2000 stays.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                timer.Stop();
+                var shown = Application.OpenForms.OfType<AddMapping>().Single();
+                Pick(shown, "16#2003");
+                shown.DialogResult = DialogResult.OK;
+            };
+            list.Items[0].Selected = true;
+            timer.Start();
+            Button(page, "EditButton").PerformClick();
+            Assert.Equal(new[] { "1|16#2000|InputFilter_U8|3" }, list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(4).Select(c => c.Text))));
+            Assert.Equal("3", Sdo(0x2000).Value);
         }
 
         // The startup SDO parameter of an object: id 0x05000000 | index << 8 | sub-index.

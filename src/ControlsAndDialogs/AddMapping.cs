@@ -287,8 +287,10 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             if (theObject.SubObject != null &&
                 theObject.SubObject.Length > 0)
             {
+                // Sub-objects without a dataType are skipped, as on the PDO path.
                 items.AddRange(from so in theObject.SubObject
-                               where ((so.PDOmappingSpecified && so.PDOmapping == t_ObjectPDOMapping.no) ||
+                               where (so.dataType != null) &&
+                                     ((so.PDOmappingSpecified && so.PDOmapping == t_ObjectPDOMapping.no) ||
                                       (!so.PDOmappingSpecified)) &&
                                      so.accessTypeSpecified && so.accessType == t_ObjectAccessType.rw
                                select ConvertTObjectToObjectDictionaryItemRepresentation(theObject, so));
@@ -754,7 +756,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             
             var items = importer.GetObjectList().FirstOrDefault(obj => BitConverter.ToUInt16(obj.index, 0) == objectItem.ObjectIndex.ObjectIndex);
 
-            byte bitLength;
+            ushort bitLength;
             if (objectItem.ObjectIndex.HasSubIndex)
             {
                 var subItems =
@@ -765,9 +767,9 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                     throw new NullReferenceException(Properties.Resources.CannotGetObjectForDataType + objectItem.Index + objectItem.SubIndex);
                 }
 
-                // Only the first byte of the dataType array is used here as the code passed to
-                // DataTypeSupport.
-                bitLength = subItems.dataType[0];
+                // Both bytes of the dataType array make the code passed to DataTypeSupport, as
+                // elsewhere in this file.
+                bitLength = BitConverter.ToUInt16(subItems.dataType, 0);
             }
             else
             {
@@ -776,7 +778,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                     throw new NullReferenceException(Properties.Resources.CannotGetObjectForDataType + objectItem.Index);
                 }
 
-                bitLength = items.dataType[0];
+                bitLength = BitConverter.ToUInt16(items.dataType, 0);
             }
 
             objectItem.VariableType = DataTypeSupport.GetPowerlinkDataType(bitLength);

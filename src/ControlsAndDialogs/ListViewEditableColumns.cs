@@ -43,27 +43,24 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             {
                 return;
             }
-            // else if the editing is not accepted, return 
-            if (!editingAccepted)
+            // With false, as sent by Escape, no handler is raised and the item keeps its text; the
+            // editor is only closed.
+            if (editingAccepted)
             {
-                // With false, as sent by Escape, the method returns here and leaves the item, the
-                // editor, its handlers and the edit fields unchanged.
-                return;
-            }
+                // Handlers may set Cancel to keep the old cell text; the text stored afterwards is
+                // read from the editor again, not from DisplayText.
+                var e = new SubItemEditingEventArgs(itemUnderEdit, subItemUnderEditIndex, controlForEdit.Text);
 
-            // Handlers may set Cancel to keep the old cell text; the text stored afterwards is
-            // read from the editor again, not from DisplayText.
-            var e = new SubItemEditingEventArgs(itemUnderEdit, subItemUnderEditIndex, controlForEdit.Text);
+                if (SubItemEndEditing != null)
+                {
+                    SubItemEndEditing(this, e);
+                }
 
-            if (SubItemEndEditing != null)
-            {
-                SubItemEndEditing(this, e);
-            }
-
-            // Don't update the subitem if modification has been cancelled
-            if (!e.Cancel)
-            {
-                itemUnderEdit.SubItems[subItemUnderEditIndex].Text = controlForEdit.Text;
+                // Don't update the subitem if modification has been cancelled
+                if (!e.Cancel)
+                {
+                    itemUnderEdit.SubItems[subItemUnderEditIndex].Text = controlForEdit.Text;
+                }
             }
 
             // Unhooked before hiding, so the Leave raised when the focused editor is hidden does
@@ -132,9 +129,6 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 return;
             }
 
-            // Get current selected item
-            var item = SelectedItems[0];
-
             Point clickPoint = PointToClient(MousePosition);
 
             ListViewHitTestInfo info = HitTest(clickPoint);
@@ -166,7 +160,8 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 return;
             }
 
-            StartEditing((Control)tag, item, subItemIndex);
+            // The clicked row is edited, which need not be the first selected one.
+            StartEditing((Control)tag, info.Item, subItemIndex);
         }
 
         /// <summary>
