@@ -21,6 +21,13 @@ namespace MelnoRio.Powerlink.Tests
                              "<Object index=\"6201\" name=\"AnalogOutput_00h_AU16\" objectType=\"8\"><SubObject subIndex=\"00\" name=\"NumberOfEntries\" objectType=\"7\" dataType=\"0005\" accessType=\"const\" defaultValue=\"1\" PDOmapping=\"no\"/>" +
                              "<SubObject subIndex=\"01\" name=\"AnalogOutput\" objectType=\"7\" dataType=\"0006\" accessType=\"rw\" defaultValue=\"0\" PDOmapping=\"RPDO\"/></Object></ObjectList>");
 
+        // The example CN with its receive channel at 0x140A, a record whose writable entry takes its type from a parameter
+        // (no dataType), and an SDO object whose given actual value lies outside its limits.
+        public static readonly string CnWide = Install("cn.xdd", "Example IO CN", "Example IO CN Wide", "index=\"1400\"", "index=\"140A\"", "index=\"1600\"", "index=\"160A\"",
+            "</ObjectList>", "<Object index=\"2002\" name=\"Settings_REC\" objectType=\"9\"><SubObject subIndex=\"00\" name=\"NumberOfEntries\" objectType=\"7\" dataType=\"0005\" accessType=\"const\" defaultValue=\"1\" PDOmapping=\"no\"/>" +
+                             "<SubObject subIndex=\"01\" name=\"Setting\" objectType=\"7\" accessType=\"rw\" uniqueIDRef=\"UID_Setting\" PDOmapping=\"no\"/></Object>" +
+                             "<Object index=\"2003\" name=\"Gain_U8\" objectType=\"7\" dataType=\"0005\" accessType=\"rw\" defaultValue=\"1\" actualValue=\"50\" PDOmapping=\"no\" lowLimit=\"0\" highLimit=\"10\"/></ObjectList>");
+
         public static string Install(string file, string product, string newProduct, params string[] replacements)
         {
             var text = File.ReadAllText(Path.Combine(PlugInHost.Devices, file)).Replace($"<productName>{product}</productName>", $"<productName>{newProduct}</productName>");
@@ -58,6 +65,22 @@ namespace MelnoRio.Powerlink.Tests
         {
             Offered(dialog).First(item => item.Text.Trim().StartsWith(index)).Selected = true;
             return dialog.ItemRepresentation;
+        }
+
+        // The page in a shown window, where its lists read the mouse position themselves on a click.
+        private static Form Show(IEditorPage page)
+        {
+            var form = new Form { Width = 1000, Height = 700 };
+            form.Controls.Add(page.Control);
+            form.Show();
+            return form;
+        }
+
+        private static void Click(ListView list, ListViewItem item, int column)
+        {
+            var cell = item.SubItems[column].Bounds;
+            Cursor.Position = list.PointToScreen(new System.Drawing.Point(cell.X + 5, cell.Y + 3));
+            Ui.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 3, 0));
         }
 
         [Fact]
@@ -113,6 +136,48 @@ namespace MelnoRio.Powerlink.Tests
         }
 
         [Fact]
+        public void ReceiveChannelAboveNineIsListedAndItsRowsAreDecidedByTheirOwnState()
+        {
+            PlugInHost.NewNetwork();
+            PlugInHost.Host.AddDevice(Variants.CnWide, "MN", "CN1");
+            var editor = PlugInHost.Host.OpenEditor("CN1");
+            var page = editor.Page("PDOs");
+            var rx = page.Get<MultiColumnCheckedListView>("ReceivePdosMultiColumnCheckedList");
+            Assert.Equal(new[] { "16#140A: PDO_RxCommParam_00h_REC", "DigitalOutput" }, rx.Items.Cast<ListViewItem>().Select(i => i.Text));
+
+            // The check box of the channel row stays set while it maps an object, whichever row is selected.
+            var check = new ItemCheckEventArgs(0, CheckState.Unchecked, CheckState.Checked);
+            Ui.Call(rx, "OnItemCheck", check);
+            rx.Items[1].Selected = true;
+            Ui.Call(rx, "OnItemCheck", check);
+            Assert.Equal(CheckState.Checked, check.NewValue);
+
+            // Escape closes the receive-from editor; a read-only list opens none on a click.
+            var form = Show(page);
+            var receiveFrom = (ComboBox)Ui.Field(page, "comboBox");
+            rx.Items[0].Selected = true;
+            Ui.Call(rx, "StartEditing", receiveFrom, rx.Items[0], 3);
+            Ui.Call(rx, "EditControlKeyPress", receiveFrom, new KeyPressEventArgs((char)Keys.Escape));
+            Assert.False(receiveFrom.Visible);
+            rx.ReadOnly = true;
+            Click(rx, rx.Items[0], 3);
+            Assert.False(receiveFrom.Visible);
+
+            // Deleting the mapped object empties 0x160A.
+            rx.ReadOnly = false;
+            rx.Items[1].Selected = true;
+            Button(page, "DeleteRxButton").PerformClick();
+            Assert.Equal(0UL, Ui.Number(Ui.Core("CN1", 0x160A, 0)));
+
+            // A closed page no longer follows the network's nodes.
+            PlugInHost.Host.CloseEditor(editor);
+            form.Dispose();
+            var listed = receiveFrom.Items.Count;
+            PlugInHost.Host.AddDevice(PlugInHost.Cn, "MN", "CN3");
+            Assert.Equal(listed, receiveFrom.Items.Count);
+        }
+
+        [Fact]
         public void SdoPageListsAddsEditsMovesAndDeletesStartupSdos()
         {
             PlugInHost.NewNetwork();
@@ -132,6 +197,7 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(new[] { "1|16#2001|OutputMode_U16|0|16", "2|16#2000|InputFilter_U8|3|8" }, Rows());
             Assert.Equal("0", Sdo(0x2001).Value);
             Assert.Equal("InputFilter_U8", Sdo(0x2000).VisibleName);
+            Assert.Equal("3", Ui.Core("CN1", 0x2000));
 
             // Edited in place: a value within the object's limits goes to host and core, one outside them is refused.
             foreach (var value in new[] { "42", "101" })
@@ -161,6 +227,67 @@ namespace MelnoRio.Powerlink.Tests
             Assert.Equal(new[] { "1|16#2000|InputFilter_U8|3|8" }, Rows());
             Assert.Null(Sdo(0x2001));
             Assert.Equal("0", Ui.Core("CN1", 0x2001));
+        }
+
+        [Fact]
+        public void SdoPageEditsTheValueOfTheClickedRowOnlyAndOnlyWhenAccepted()
+        {
+            PlugInHost.NewNetwork();
+            PlugInHost.Host.AddDevice(Variants.Cn, "MN", "CN1");
+            var page = PlugInHost.Host.OpenEditor("CN1").Page("SDOs");
+            var list = page.Get<ListViewEditableColumns>("SdoListView");
+            var connectorEditor = (IConnectorEditor)Ui.Field(page, "connectorEditor");
+            foreach (var index in new[] { "16#2001", "16#2000" })
+                Ui.Call(page, "AddItemsToSdoList", Pick(new AddMapping(false, connectorEditor, new List<ObjectIndexSubIndex>(), true), index), false, true, null);
+            var form = Show(page);
+            var editor = (TextBox)list.Columns[3].Tag;
+
+            // Escape cancels: leaving the editor afterwards writes nothing. A comment stays in its cell.
+            Ui.Call(list, "StartEditing", editor, list.Items[0], 3);
+            editor.Text = "9";
+            Ui.Call(list, "EditControlKeyPress", editor, new KeyPressEventArgs((char)Keys.Escape));
+            Ui.Call(editor, "OnLeave", System.EventArgs.Empty);
+            Ui.Call(list, "StartEditing", editor, list.Items[0], 5);
+            editor.Text = "5";
+            list.EndEditing(true);
+            Assert.Equal(new[] { "0", "5" }, new[] { list.Items[0].SubItems[3].Text, list.Items[0].SubItems[5].Text });
+            Assert.Equal("0", Sdo(0x2001).Value);
+
+            // With both rows selected, a click on the second row's value edits that row.
+            list.Items[0].Selected = list.Items[1].Selected = true;
+            Click(list, list.Items[1], 3);
+            editor.Text = "7";
+            list.EndEditing(true);
+            Assert.Equal(new[] { "0", "7" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text));
+            Assert.Equal("7", Ui.Core("CN1", 0x2000));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void SdoDialogSkipsUntypedEntriesAndAFailedReplacementKeepsTheEntry()
+        {
+            PlugInHost.NewNetwork();
+            PlugInHost.Host.AddDevice(Variants.CnWide, "MN", "CN1");
+            var page = PlugInHost.Host.OpenEditor("CN1").Page("SDOs");
+            var list = page.Get<ListViewEditableColumns>("SdoListView");
+            var dialog = new AddMapping(false, (IConnectorEditor)Ui.Field(page, "connectorEditor"), new List<ObjectIndexSubIndex>(), true);
+            Assert.Equal(new[] { "16#2000", "16#2003" }, Offered(dialog).Select(item => item.Text.Trim()));
+            Ui.Call(page, "AddItemsToSdoList", Pick(dialog, "16#2000"), false, true, null);
+
+            // Edit picks 16#2003, whose given value 50 lies above its limit of 10: no replacement, so 16#2000 stays.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                timer.Stop();
+                var shown = Application.OpenForms.OfType<AddMapping>().Single();
+                Pick(shown, "16#2003");
+                shown.DialogResult = DialogResult.OK;
+            };
+            list.Items[0].Selected = true;
+            timer.Start();
+            Button(page, "EditButton").PerformClick();
+            Assert.Equal(new[] { "1|16#2000|InputFilter_U8|3" }, list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(4).Select(c => c.Text))));
+            Assert.Equal("3", Sdo(0x2000).Value);
         }
 
         // The startup SDO parameter of an object: id 0x05000000 | index << 8 | sub-index.
