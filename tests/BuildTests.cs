@@ -39,6 +39,21 @@ namespace MelnoRio.Powerlink.Tests
         }
 
         [Fact]
+        public void ModuleWithPlainObjectAndUntypedSubObjectsIsCreatedMappedAndBuilt()
+        {
+            PlugInHost.NewNetwork();
+            PlugInHost.Host.AddDevice(PlugInHost.Head, "MN", "Head");
+            Plk.ClearMessages();
+            PlugInHost.Host.AddDevice(Variants.PlainModule, "Head", "P1");
+            PlugInHost.Host.Build();
+
+            Assert.Empty(PlugInHost.Host.Messages);
+            OpenConfiguratorInterface.Instance.BuildConfiguration(Plk.Network(), out var cdc, new ByteCollection());
+            Assert.Contains("2000\t00\t00000001\t0x05", cdc);
+            Assert.Contains("1A00\t01\t00000008\t0x0008000000016000", cdc);
+        }
+
+        [Fact]
         public void ValueTheCoreCannotBuildIsReportedInTheMessageStorage()
         {
             Plk.NetworkWithModules("M1");

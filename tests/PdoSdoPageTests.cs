@@ -21,6 +21,13 @@ namespace MelnoRio.Powerlink.Tests
                              "<Object index=\"6201\" name=\"AnalogOutput_00h_AU16\" objectType=\"8\"><SubObject subIndex=\"00\" name=\"NumberOfEntries\" objectType=\"7\" dataType=\"0005\" accessType=\"const\" defaultValue=\"1\" PDOmapping=\"no\"/>" +
                              "<SubObject subIndex=\"01\" name=\"AnalogOutput\" objectType=\"7\" dataType=\"0006\" accessType=\"rw\" defaultValue=\"0\" PDOmapping=\"RPDO\"/></Object></ObjectList>");
 
+        // The example module with a plain object Counter_U8 (0x0003, actual value 5) listed first, NumberOfEntries
+        // sub-objects without a data type, and its Advanced group shown as a level of its own.
+        public static readonly string PlainModule = Install("child.xdd", "Example DI8 Module", "Example DI8 Plain",
+            "<Object index=\"0001\"", "<Object index=\"0003\" rangeSelector=\"CFG_Range\" name=\"Counter_U8\" objectType=\"7\" dataType=\"0005\" accessType=\"rw\" defaultValue=\"0\" actualValue=\"5\" PDOmapping=\"no\"/><Object index=\"0001\"",
+            "name=\"NumberOfEntries\" objectType=\"7\" dataType=\"0005\"", "name=\"NumberOfEntries\" objectType=\"7\"",
+            "conditionalValue=\"2\"", "conditionalValue=\"2\" groupLevelVisible=\"true\"");
+
         public static string Install(string file, string product, string newProduct, params string[] replacements)
         {
             var text = File.ReadAllText(Path.Combine(PlugInHost.Devices, file)).Replace($"<productName>{product}</productName>", $"<productName>{newProduct}</productName>");

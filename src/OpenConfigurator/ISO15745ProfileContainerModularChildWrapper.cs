@@ -266,6 +266,10 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             {
                 throw new ArgumentNullException("stUniqueId == null");
             }
+            if (objExtension.SubObject == null)
+            {
+                return null;
+            }
             foreach (t_Object_ExtensionSubObject subObject in objExtension.SubObject)
             {
                 if (subObject.uniqueIDRef == stUniqueId)

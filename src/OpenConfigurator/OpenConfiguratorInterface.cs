@@ -469,7 +469,14 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                             index = BitConverter.ToUInt16(wrapperObject.index, 0);
                         }
 
-                        result = Core.CreateModuleObject(networkId, parentNodeId, parentInterface, childModuleId, position, index, this.GetEnumValue<ObjectType>(wrapperObject.objectType), wrapperObject.name, this.GetEnumValue<PlkDataType>(wrapperObject.dataType), this.ConvertAccessType(wrapperObject.accessType), this.ConvertPdoMapping(wrapperObject.PDOmapping), wrapperObject.defaultValue ?? string.Empty, wrapperObject.actualValue ?? string.Empty, wrapperObject.rangeSelector ?? string.Empty);
+                        ushort objectPlkDataType = 0;
+                        if (wrapperObject.dataType != null)
+                        {
+                            Array.Reverse(wrapperObject.dataType);
+                            objectPlkDataType = BitConverter.ToUInt16(wrapperObject.dataType, 0);
+                        }
+
+                        result = Core.CreateModuleObject(networkId, parentNodeId, parentInterface, childModuleId, position, index, this.GetEnumValue<ObjectType>(wrapperObject.objectType), wrapperObject.name, this.GetEnumValue<PlkDataType>(objectPlkDataType), this.ConvertAccessType(wrapperObject.accessType), this.ConvertPdoMapping(wrapperObject.PDOmapping), wrapperObject.defaultValue ?? string.Empty, wrapperObject.actualValue ?? string.Empty, wrapperObject.rangeSelector ?? string.Empty);
                         if (!result.IsSuccessful())
                         {
                             throw new OpenConfiguratorCoreException(string.Format(Resources.CouldNotCreateModuleObject, wrapperObject.name) + childModuleId + Resources.Response + result.GetErrorType());
@@ -490,10 +497,14 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                             throw new OpenConfiguratorCoreException(string.Format(Resources.CouldNotCreateModuleObject, wrapperObject.name) + childModuleId + Resources.Response + result.GetErrorType());
                         }
 
-                        foreach (var subObject in wrapperObject.SubObject)
+                        foreach (var subObject in wrapperObject.SubObject ?? Enumerable.Empty<Powerlink_MainImport.t_Object_ExtensionSubObject>())
                         {
-                            Array.Reverse(subObject.dataType);
-                            var subObjectPlkDataType = BitConverter.ToUInt16(subObject.dataType, 0);
+                            ushort subObjectPlkDataType = 0;
+                            if (subObject.dataType != null)
+                            {
+                                Array.Reverse(subObject.dataType);
+                                subObjectPlkDataType = BitConverter.ToUInt16(subObject.dataType, 0);
+                            }
 
                             if (string.IsNullOrEmpty(subObject.uniqueIDRef))
                             {
@@ -1027,7 +1038,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                                     index = BitConverter.ToUInt16(wrapperObject.index, 0);
                                 }
 
-                                foreach (var subObject in wrapperObject.SubObject.Where(subobj => subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.RPDO || subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.TPDO))
+                                foreach (var subObject in (wrapperObject.SubObject ?? Enumerable.Empty<Powerlink_MainImport.t_Object_ExtensionSubObject>()).Where(subobj => subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.RPDO || subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.TPDO))
                                 {
                                     uint currentIndex = 0;
                                     int currentSubIndex = 0;
