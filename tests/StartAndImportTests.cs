@@ -41,6 +41,16 @@ namespace MelnoRio.Powerlink.Tests
         }
 
         [Fact]
+        public void InstallingModuleFilePutsTheParametersOfAVisibleSubgroupIntoItsOwnSection()
+        {
+            var id = Variants.PlainModule;
+            var module = PlugInHost.Host.InstalledDevices.Last(d => d.DeviceIdentification.Id == id);
+            var parameters = module.Connectors.Cast<IConnector>().Single(c => c.ModuleType == 55800).HostParameterSet;
+            Assert.Equal("Configuration", parameters.GetParameter(0x09000001).Section.Name);
+            Assert.Equal("Advanced", parameters.GetParameter(0x09000002).Section.Name);
+        }
+
+        [Fact]
         public void ReaderPutsEachFileKindIntoItsWrapperWithTheObjectsThePlugInUses()
         {
             foreach (var (file, wrapperType) in new[] { ("mn.xdd", "ISO15745ProfileContainerWrapper"), ("cn.xdd", "ISO15745ProfileContainerWrapper"),

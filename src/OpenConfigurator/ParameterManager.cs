@@ -256,7 +256,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                     else if (typeof(t_parameterGroup).IsAssignableFrom(item.GetType()))
                     {
                         IBuilderParameterSection subparamMappingSection = null;
-                        if (parameterGroup.groupLevelVisible)
+                        if ((item as t_parameterGroup).groupLevelVisible)
                         {
                             IBuilderStringRef stringRef = GetStringRefFromParameterGroup(item as t_parameterGroup);
                             subparamMappingSection = ((IBuilderAddParameter)childConnector).
@@ -355,16 +355,16 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
                         else if (typeof(t_parameterGroup).IsAssignableFrom(item.GetType()))
                         {
-
-                            if (parameterGroup.groupLevelVisible)
+                            IBuilderParameterSection subParameterSection = parameterSection;
+                            if ((item as t_parameterGroup).groupLevelVisible)
                             {
                                 IBuilderStringRef stringRef = GetStringRefFromParameterGroup(item as t_parameterGroup);
-                                ((IBuilderAddParameter)connector).AddParameterSection(stringRef);
+                                subParameterSection = ((IBuilderAddParameter)connector).AddParameterSection(stringRef);
 
 
                             }
                             CreateGroupConfigurationParameter(item as t_parameterGroup, parameterList, connector,
-                                parameterSection);
+                                subParameterSection);
                         }
 
                         #endregion
