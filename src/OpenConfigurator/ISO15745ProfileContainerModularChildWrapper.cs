@@ -150,7 +150,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             get
             {
-                if (((ProfileBody_Device_Powerlink_Modular_Child)this.ProfileBodyDevice).DeviceIdentity.productName == null)
+                if (((ProfileBody_Device_Powerlink_Modular_Child)this.ProfileBodyDevice).DeviceIdentity.vendorName == null)
                 {
                     return string.Empty;
                 }

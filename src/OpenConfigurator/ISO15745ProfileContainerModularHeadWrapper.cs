@@ -114,7 +114,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             get
             {
-                if (((ProfileBody_Device_Powerlink_Modular_Head)this.ProfileBodyDevice).DeviceIdentity.productName == null)
+                if (((ProfileBody_Device_Powerlink_Modular_Head)this.ProfileBodyDevice).DeviceIdentity.vendorName == null)
                     return string.Empty;
                 if (((ProfileBody_Device_Powerlink_Modular_Head)this.ProfileBodyDevice).DeviceIdentity.vendorName == null)
                     return string.Empty;

@@ -115,7 +115,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             get
             {
-                if (((ProfileBody_Device_Powerlink)ProfileBodyDevice).DeviceIdentity.productName == null)
+                if (((ProfileBody_Device_Powerlink)ProfileBodyDevice).DeviceIdentity.vendorName == null)
                     return string.Empty;
 
                 if (((ProfileBody_Device_Powerlink)ProfileBodyDevice).DeviceIdentity.vendorName == null)
@@ -773,7 +773,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                         var mappedObject = objectsPdoTx.Find(item => int.Parse(ConvertHexValueToString(item.index), NumberStyles.HexNumber) == mappedIndex);
                         t_ObjectSubObject mappedSubObject = null;
 
-                        if (mappedObject.SubObject != null)
+                        if (mappedObject?.SubObject != null)
                         {
                             mappedSubObject = mappedObject.SubObject.ToLList().Find(item => int.Parse(ConvertHexValueToString(item.subIndex), NumberStyles.HexNumber) == mappedSubIndex);
                         }
@@ -781,7 +781,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                         string paramName = "";
                         string dataTypeHexValueAsString = "";
 
-                        if (!string.IsNullOrEmpty(mappedObject.name) && mappedObject.dataType != null)
+                        if (!string.IsNullOrEmpty(mappedObject?.name) && mappedObject.dataType != null)
                         {
                             dataTypeHexValueAsString = GetDataTypeValue(mappedObject.dataType);
                             paramName = mappedObject.name;

@@ -168,12 +168,13 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 .Select(key => deviceObject.DeviceInfo.AdditionalFiles[key])
                 .Where(fileReference => fileReference != null)
                 .Cast<IRepositoryFileReference2>()
+                .Where(fileReference2 => this.HasXddOrXdcExtension(fileReference2.GetFilePath))
                 .Select(fileReference2 => new
                 {
                     Stream = fileReference2.OpenFileStream(),
                     StreamName = fileReference2.GetFilePath
                 })
-                .FirstOrDefault(item => this.HasXddOrXdcExtension(item.StreamName));
+                .FirstOrDefault();
 
             if (string.IsNullOrEmpty(xddFileStream?.StreamName))
             {
@@ -181,7 +182,11 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             }
 
             var fileImporter = new XddFileImporter();
-            fileImporter.ReadXDDXDCToWrapper(xddFileStream.Stream, xddFileStream.StreamName);
+            using (xddFileStream.Stream)
+            {
+                fileImporter.ReadXDDXDCToWrapper(xddFileStream.Stream, xddFileStream.StreamName);
+            }
+
             return fileImporter;
         }
 
@@ -875,14 +880,14 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             if (set)
             {
                 result = Core.AddNodeAssignment(networkId, 240, NodeAssignment.NmtGsInitialisation);
-                result = Core.AddNodeAssignment(networkId, 240, NodeAssignment.NodeExists);
-                result = Core.AddNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit);
+                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, 240, NodeAssignment.NodeExists) : result;
+                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit) : result;
             }
             else
             {
                 result = Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NmtGsInitialisation);
-                result = Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NodeExists);
-                result = Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit);
+                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NodeExists) : result;
+                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit) : result;
             }
 
             return result.GetErrorType();
@@ -1496,7 +1501,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 return slaveDevice;
             }
 
-            var connector = slaveDevice.Connectors.Cast<IConnector>().First(conn => conn.ConnectorRole == ConnectorRole.Child);
+            var connector = slaveDevice.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ConnectorRole == ConnectorRole.Child);
             if (connector != null)
             {
                 var deviceObj = APEEnvironment.DeviceManager.GetParent(connector);

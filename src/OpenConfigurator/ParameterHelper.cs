@@ -178,7 +178,8 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             StringBuilder sb = new StringBuilder();
 
             // add "_" if the first character is an number
-            if ("0123456789".IndexOf(origName[0]) >= 0)
+            origName = origName ?? string.Empty;
+            if (origName.Length > 0 && "0123456789".IndexOf(origName[0]) >= 0)
             {
                 sb.Append('_');
                 bWasUnderline = true;
