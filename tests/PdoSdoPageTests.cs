@@ -28,6 +28,13 @@ namespace MelnoRio.Powerlink.Tests
                              "<SubObject subIndex=\"01\" name=\"Setting\" objectType=\"7\" accessType=\"rw\" uniqueIDRef=\"UID_Setting\" PDOmapping=\"no\"/></Object>" +
                              "<Object index=\"2003\" name=\"Gain_U8\" objectType=\"7\" dataType=\"0005\" accessType=\"rw\" defaultValue=\"1\" actualValue=\"50\" PDOmapping=\"no\" lowLimit=\"0\" highLimit=\"10\"/></ObjectList>");
 
+        // The example module with a plain object Counter_U8 (0x0003, actual value 5) listed first, NumberOfEntries
+        // sub-objects without a data type, and its Advanced group shown as a level of its own.
+        public static readonly string PlainModule = Install("child.xdd", "Example DI8 Module", "Example DI8 Plain",
+            "<Object index=\"0001\"", "<Object index=\"0003\" rangeSelector=\"CFG_Range\" name=\"Counter_U8\" objectType=\"7\" dataType=\"0005\" accessType=\"rw\" defaultValue=\"0\" actualValue=\"5\" PDOmapping=\"no\"/><Object index=\"0001\"",
+            "name=\"NumberOfEntries\" objectType=\"7\" dataType=\"0005\"", "name=\"NumberOfEntries\" objectType=\"7\"",
+            "conditionalValue=\"2\"", "conditionalValue=\"2\" groupLevelVisible=\"true\"");
+
         public static string Install(string file, string product, string newProduct, params string[] replacements)
         {
             var text = File.ReadAllText(Path.Combine(PlugInHost.Devices, file)).Replace($"<productName>{product}</productName>", $"<productName>{newProduct}</productName>");

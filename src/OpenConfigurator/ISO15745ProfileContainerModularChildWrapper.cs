@@ -150,7 +150,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             get
             {
-                if (((ProfileBody_Device_Powerlink_Modular_Child)this.ProfileBodyDevice).DeviceIdentity.productName == null)
+                if (((ProfileBody_Device_Powerlink_Modular_Child)this.ProfileBodyDevice).DeviceIdentity.vendorName == null)
                 {
                     return string.Empty;
                 }
@@ -265,6 +265,10 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             if (string.IsNullOrEmpty(stUniqueId))
             {
                 throw new ArgumentNullException("stUniqueId == null");
+            }
+            if (objExtension.SubObject == null)
+            {
+                return null;
             }
             foreach (t_Object_ExtensionSubObject subObject in objExtension.SubObject)
             {

@@ -168,12 +168,13 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 .Select(key => deviceObject.DeviceInfo.AdditionalFiles[key])
                 .Where(fileReference => fileReference != null)
                 .Cast<IRepositoryFileReference2>()
+                .Where(fileReference2 => this.HasXddOrXdcExtension(fileReference2.GetFilePath))
                 .Select(fileReference2 => new
                 {
                     Stream = fileReference2.OpenFileStream(),
                     StreamName = fileReference2.GetFilePath
                 })
-                .FirstOrDefault(item => this.HasXddOrXdcExtension(item.StreamName));
+                .FirstOrDefault();
 
             if (string.IsNullOrEmpty(xddFileStream?.StreamName))
             {
@@ -181,7 +182,11 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             }
 
             var fileImporter = new XddFileImporter();
-            fileImporter.ReadXDDXDCToWrapper(xddFileStream.Stream, xddFileStream.StreamName);
+            using (xddFileStream.Stream)
+            {
+                fileImporter.ReadXDDXDCToWrapper(xddFileStream.Stream, xddFileStream.StreamName);
+            }
+
             return fileImporter;
         }
 
@@ -469,7 +474,14 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                             index = BitConverter.ToUInt16(wrapperObject.index, 0);
                         }
 
-                        result = Core.CreateModuleObject(networkId, parentNodeId, parentInterface, childModuleId, position, index, this.GetEnumValue<ObjectType>(wrapperObject.objectType), wrapperObject.name, this.GetEnumValue<PlkDataType>(wrapperObject.dataType), this.ConvertAccessType(wrapperObject.accessType), this.ConvertPdoMapping(wrapperObject.PDOmapping), wrapperObject.defaultValue ?? string.Empty, wrapperObject.actualValue ?? string.Empty, wrapperObject.rangeSelector ?? string.Empty);
+                        ushort objectPlkDataType = 0;
+                        if (wrapperObject.dataType != null)
+                        {
+                            Array.Reverse(wrapperObject.dataType);
+                            objectPlkDataType = BitConverter.ToUInt16(wrapperObject.dataType, 0);
+                        }
+
+                        result = Core.CreateModuleObject(networkId, parentNodeId, parentInterface, childModuleId, position, index, this.GetEnumValue<ObjectType>(wrapperObject.objectType), wrapperObject.name, this.GetEnumValue<PlkDataType>(objectPlkDataType), this.ConvertAccessType(wrapperObject.accessType), this.ConvertPdoMapping(wrapperObject.PDOmapping), wrapperObject.defaultValue ?? string.Empty, wrapperObject.actualValue ?? string.Empty, wrapperObject.rangeSelector ?? string.Empty);
                         if (!result.IsSuccessful())
                         {
                             throw new OpenConfiguratorCoreException(string.Format(Resources.CouldNotCreateModuleObject, wrapperObject.name) + childModuleId + Resources.Response + result.GetErrorType());
@@ -490,10 +502,14 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                             throw new OpenConfiguratorCoreException(string.Format(Resources.CouldNotCreateModuleObject, wrapperObject.name) + childModuleId + Resources.Response + result.GetErrorType());
                         }
 
-                        foreach (var subObject in wrapperObject.SubObject)
+                        foreach (var subObject in wrapperObject.SubObject ?? Enumerable.Empty<Powerlink_MainImport.t_Object_ExtensionSubObject>())
                         {
-                            Array.Reverse(subObject.dataType);
-                            var subObjectPlkDataType = BitConverter.ToUInt16(subObject.dataType, 0);
+                            ushort subObjectPlkDataType = 0;
+                            if (subObject.dataType != null)
+                            {
+                                Array.Reverse(subObject.dataType);
+                                subObjectPlkDataType = BitConverter.ToUInt16(subObject.dataType, 0);
+                            }
 
                             if (string.IsNullOrEmpty(subObject.uniqueIDRef))
                             {
@@ -864,14 +880,14 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             if (set)
             {
                 result = Core.AddNodeAssignment(networkId, 240, NodeAssignment.NmtGsInitialisation);
-                result = Core.AddNodeAssignment(networkId, 240, NodeAssignment.NodeExists);
-                result = Core.AddNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit);
+                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, 240, NodeAssignment.NodeExists) : result;
+                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit) : result;
             }
             else
             {
                 result = Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NmtGsInitialisation);
-                result = Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NodeExists);
-                result = Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit);
+                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NodeExists) : result;
+                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit) : result;
             }
 
             return result.GetErrorType();
@@ -1027,7 +1043,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                                     index = BitConverter.ToUInt16(wrapperObject.index, 0);
                                 }
 
-                                foreach (var subObject in wrapperObject.SubObject.Where(subobj => subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.RPDO || subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.TPDO))
+                                foreach (var subObject in (wrapperObject.SubObject ?? Enumerable.Empty<Powerlink_MainImport.t_Object_ExtensionSubObject>()).Where(subobj => subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.RPDO || subobj.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.TPDO))
                                 {
                                     uint currentIndex = 0;
                                     int currentSubIndex = 0;
@@ -1485,7 +1501,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 return slaveDevice;
             }
 
-            var connector = slaveDevice.Connectors.Cast<IConnector>().First(conn => conn.ConnectorRole == ConnectorRole.Child);
+            var connector = slaveDevice.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ConnectorRole == ConnectorRole.Child);
             if (connector != null)
             {
                 var deviceObj = APEEnvironment.DeviceManager.GetParent(connector);
