@@ -338,7 +338,7 @@ namespace MelnoRio.Powerlink
             this.editingParameter = true;
 
             var lowerLimit = ObjectDictionary.GetPResTimeoutLowerLimit(this.connectorEditor);
-            var upperLimit = ObjectDictionary.GetPResTimoutUpperLimit(this.connectorEditor);
+            var upperLimit = ObjectDictionary.GetPResTimeoutUpperLimit(this.connectorEditor);
 
             // The lower limit is stored in the same scaled form as the timeout, so it is divided
             // by 1000 to match the µs shown in the control.

@@ -53,7 +53,7 @@ namespace MelnoRio.Powerlink
 
         private const UInt32 ServiceParameterInputSize = 0x08000004;
 
-        private const UInt32 ServiceParameterLossOfLocTolerance = 0x08000005;
+        private const UInt32 ServiceParameterLossOfSocTolerance = 0x08000005;
 
         private const UInt32 ServiceParameterNmtState = 0x08000006;
 
@@ -1017,7 +1017,7 @@ namespace MelnoRio.Powerlink
         /// </summary>
         /// <param name="editor">Device editor of slave</param>
         /// <returns>PRes timeout upper limit</returns>
-        public static uint GetPResTimoutUpperLimit(IConnectorEditor editor)
+        public static uint GetPResTimeoutUpperLimit(IConnectorEditor editor)
         {
             string cycleTimeValue;
             if (!GetObjectValueFromOpenConfigurator(GetMasterDeviceFromSlaveDeviceObject(editor.ConnectorEditorFrame.GetAssociatedDeviceObject(false)), CycleTimeObjectId, out cycleTimeValue) ||
@@ -1036,7 +1036,7 @@ namespace MelnoRio.Powerlink
         /// <returns>Int - if successful, otherwise -1</returns>
         public static int GetLossOfSocTolerance(IConnectorEditor editor)
         {
-            var parameter = GetParameterToRead(editor, ServiceParameterLossOfLocTolerance);
+            var parameter = GetParameterToRead(editor, ServiceParameterLossOfSocTolerance);
             if (parameter == null)
             {
                 return -1;
@@ -1060,7 +1060,7 @@ namespace MelnoRio.Powerlink
             var connector = masterDeviceObject.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == 40000);
 
             var parameter =
-                connector.HostParameterSet.GetParameter(ServiceParameterLossOfLocTolerance);
+                connector.HostParameterSet.GetParameter(ServiceParameterLossOfSocTolerance);
             if (parameter == null)
             {
                 return -1;
@@ -1202,7 +1202,7 @@ namespace MelnoRio.Powerlink
             }
 
 
-            var parameter = GetParameterToWrite(editor, ServiceParameterLossOfLocTolerance);
+            var parameter = GetParameterToWrite(editor, ServiceParameterLossOfSocTolerance);
             if (parameter == null)
             {
                 return false;

@@ -337,7 +337,7 @@ namespace MelnoRio.Powerlink
 
         private bool ModulePositioningIsOkay(ObjectAddingEventArgs e, IDeviceObject device)
         {
-            int parentPosition = GetParentPositiion(e.ParentObjectGuid);
+            int parentPosition = GetParentPosition(e.ParentObjectGuid);
             int numberOfChildDevices = e.Index >= 0 ? e.Index : ObjectDictionary.GetAllModularChildDevicesUnderParent(e.ParentObjectGuid).Count();
             insertionPosition = numberOfChildDevices + parentPosition + 1;
 
@@ -438,7 +438,7 @@ namespace MelnoRio.Powerlink
             IEnumerable<IDeviceObject> nodes = ObjectDictionary.GetAllModularChildDevicesUnderParent(deviceObjectRemoved.MetaObject.ParentObjectGuid);
             if (nodes == null) return;
 
-            int position = GetParentPositiion(deviceObjectRemoved.MetaObject.ParentObjectGuid) + 1;
+            int position = GetParentPosition(deviceObjectRemoved.MetaObject.ParentObjectGuid) + 1;
 
             DevicesMoveList.Clear();
             foreach (IDeviceObject deviceObject in nodes)
@@ -510,12 +510,12 @@ namespace MelnoRio.Powerlink
 
             IConnector connector = deviceObject.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular);
 
-            Tuple<int, int> addresTuple = DeviceCatalogueFactory.GetMinimumAndMaximumAddressValues(connector);
-            if (addresTuple == null)
+            Tuple<int, int> addressTuple = DeviceCatalogueFactory.GetMinimumAndMaximumAddressValues(connector);
+            if (addressTuple == null)
                 return true;
 
-            int minAdd = addresTuple.Item1;
-            int maxAdd = addresTuple.Item2;
+            int minAdd = addressTuple.Item1;
+            int maxAdd = addressTuple.Item2;
 
             return (position >= minAdd) && (position <= maxAdd);
         }
@@ -589,7 +589,7 @@ namespace MelnoRio.Powerlink
         private void CreateAddressAndPositionParameters(IDeviceObject deviceObject)
         {
             DeviceCatalogueFactory.Addressing addressing = ObjectDictionary.GetAddressingModeFromParentObject(deviceObject.MetaObject.ParentObjectGuid);
-            int position = GetParentPositiion(deviceObject.MetaObject.ParentObjectGuid);
+            int position = GetParentPosition(deviceObject.MetaObject.ParentObjectGuid);
             int numberOfChildDevices = DeviceCatalogueFactory.NumberOfChildDevices(deviceObject.MetaObject.ParentObjectGuid);
             int newPosition = insertionPosition > 0 ? insertionPosition : numberOfChildDevices + position;
             int newAddress = addressing == DeviceCatalogueFactory.Addressing.position
@@ -598,7 +598,7 @@ namespace MelnoRio.Powerlink
             SetPositionAndAddress(deviceObject, newPosition, newAddress);
         }
 
-        private int GetParentPositiion(Guid parentGuid)
+        private int GetParentPosition(Guid parentGuid)
         {
             IObjectManager4 objectManager = APEEnvironment.ObjectManager;
             int projectHandle = APEEnvironment.Engine.Projects.PrimaryProject.Handle;
