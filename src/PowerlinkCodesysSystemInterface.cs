@@ -24,7 +24,7 @@ namespace MelnoRio.Powerlink
         #region events
 
         public static event EventHandler<EventArgs> NewSlaveObjectAdded;
-        public static event EventHandler<EventArgs> NewSlaveSlaveRemoving;
+        public static event EventHandler<EventArgs> NewSlaveObjectRemoved;
 
         #endregion events
 
@@ -258,7 +258,7 @@ namespace MelnoRio.Powerlink
                 RepositionAllModularChildNodes(deviceObject);
             }
 
-            NewSlaveSlaveRemoving?.Invoke(deviceObject, new EventArgs());
+            NewSlaveObjectRemoved?.Invoke(deviceObject, new EventArgs());
         }
 
         private void ObjectManagerObjectAdding(object sender, ObjectAddingEventArgs e)

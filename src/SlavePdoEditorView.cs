@@ -95,8 +95,8 @@ namespace MelnoRio.Powerlink
             // it and fire for every open view; the paired removal only matches a delegate bound to
             // this same instance.
             PowerlinkCodesysSystemInterface.NewSlaveObjectAdded += PowerlinkCodesysSystemInterfaceNewSlaveObjectAdded;
-            PowerlinkCodesysSystemInterface.NewSlaveSlaveRemoving -= PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
-            PowerlinkCodesysSystemInterface.NewSlaveSlaveRemoving += PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
+            PowerlinkCodesysSystemInterface.NewSlaveObjectRemoved -= PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
+            PowerlinkCodesysSystemInterface.NewSlaveObjectRemoved += PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
         }
 
         /// <summary>
@@ -2002,7 +2002,7 @@ namespace MelnoRio.Powerlink
             if (disposing)
             {
                 PowerlinkCodesysSystemInterface.NewSlaveObjectAdded -= PowerlinkCodesysSystemInterfaceNewSlaveObjectAdded;
-                PowerlinkCodesysSystemInterface.NewSlaveSlaveRemoving -= PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
+                PowerlinkCodesysSystemInterface.NewSlaveObjectRemoved -= PowerlinkCodesysSystemInterfaceNewSlaveObjectRemoved;
             }
 
             base.Dispose(disposing);
