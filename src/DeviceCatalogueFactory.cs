@@ -23,8 +23,8 @@ namespace MelnoRio.Powerlink
 			if (mos == null) return false;
 			if (devdesc.Connectors.Cast<IConnector>().All(conn => conn.ModuleType != InConnectorModuleType)) return false;
 			// If the conditionals aren't set, read them from the head (if selected item is child/grandchild of head)
-			var isHeadPresent = AnyOfTheConditionalValuesFromTheHeadAreNotSet();
-			if (isHeadPresent) GetConditionalValuesFromHead(mos.ObjectGuid);
+			var headValuesMissing = AnyOfTheConditionalValuesFromTheHeadAreNotSet();
+			if (headValuesMissing) GetConditionalValuesFromHead(mos.ObjectGuid);
 			// If the Add Device is behind a device we need to look into that devices node
 			var checkDevice = context == AddDeviceContext.Child ? mos.ParentObjectGuid : mos.ObjectGuid;
 			// Modular conditions
@@ -257,12 +257,12 @@ namespace MelnoRio.Powerlink
 		}
 		public static Tuple<int, int> GetMinimumAndMaximumAddressValues(IConnector modularChildConnector)
 		{
-			var minPosParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMinimumAddress);
-			var maxPosParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMaximumAddress);
-			if (minPosParam == null || maxPosParam == null) return null;
+			var minAddressParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMinimumAddress);
+			var maxAddressParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMaximumAddress);
+			if (minAddressParam == null || maxAddressParam == null) return null;
 
-			var min = Utilities.ConvertToUInt(((IDataElement)minPosParam).Value);
-			var max = Utilities.ConvertToUInt(((IDataElement)maxPosParam).Value);
+			var min = Utilities.ConvertToUInt(((IDataElement)minAddressParam).Value);
+			var max = Utilities.ConvertToUInt(((IDataElement)maxAddressParam).Value);
 			if (max == 0) max = 65535; // Tollerance of 0 means max value
 			return new Tuple<int, int>((int)min, (int)max);
 		}
