@@ -763,10 +763,10 @@ namespace MelnoRio.Powerlink
             {
                 return -1;
             }
-            int asyncSlotTimeout;
-            if (int.TryParse(parameter.Value.Replace("'", string.Empty), out asyncSlotTimeout))
+            int cycleTime;
+            if (int.TryParse(parameter.Value.Replace("'", string.Empty), out cycleTime))
             {
-                return asyncSlotTimeout;
+                return cycleTime;
             }
             return -1;
         }
@@ -959,15 +959,15 @@ namespace MelnoRio.Powerlink
         /// <returns>True if successful, otherwise false</returns>
         public static bool SetPResTimeout(IConnectorEditor editor, uint slaveNodeId, uint presTimeout)
         {
-            uint preTimeout;
+            uint currentPresTimeout;
             var networkId = OpenConfiguratorInterface.NetworkId(editor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-            if (OpenConfigurator.GetPresTimeout(networkId, (byte)slaveNodeId, out preTimeout) != 0)
+            if (OpenConfigurator.GetPresTimeout(networkId, (byte)slaveNodeId, out currentPresTimeout) != 0)
             {
                 return false;
             }
 
             // if it is the same value, no need to send to openCONFIGURATOR
-            if (preTimeout == presTimeout)
+            if (currentPresTimeout == presTimeout)
             {
                 return true;
             }
@@ -1606,27 +1606,27 @@ namespace MelnoRio.Powerlink
         // provides main device name for a child device
         public static string MainDeviceNameFromSlaveDevice(IDeviceObject slaveDevice)
         {
-            IDeviceObject slaveDeviceChild = PowerlinkCodesysSystemInterface.ParentDeviceObject(slaveDevice.Connectors,
+            IDeviceObject masterDevice = PowerlinkCodesysSystemInterface.ParentDeviceObject(slaveDevice.Connectors,
                                                                                                 55555);
-            if (slaveDeviceChild == null)
+            if (masterDevice == null)
             {
                 return string.Empty;
             }
 
-            IDeviceObject modularHead = PowerlinkCodesysSystemInterface.ParentDeviceObject(slaveDeviceChild.Connectors,
+            IDeviceObject mainDevice = PowerlinkCodesysSystemInterface.ParentDeviceObject(masterDevice.Connectors,
                                                                                            257);
-            return modularHead?.MetaObject.Name ?? string.Empty;
+            return mainDevice?.MetaObject.Name ?? string.Empty;
         }
 
         // gets the node ID associated with the device object provided
         public static byte GetNodeId(IDeviceObject deviceObject)
         {
-            var masterConnector = deviceObject.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == 55555);
-            if (masterConnector == null)
+            var slaveConnector = deviceObject.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == 55555);
+            if (slaveConnector == null)
             {
                 return MasterNodeId;
             }
-            return byte.Parse(masterConnector.HostParameterSet.GetParameter(NodeIdParameter).Value);
+            return byte.Parse(slaveConnector.HostParameterSet.GetParameter(NodeIdParameter).Value);
         }
 
         # endregion BuildAll functions
@@ -1942,8 +1942,8 @@ namespace MelnoRio.Powerlink
                             uint processImageOffset;
 
                             // not very efficient, get link back to a data object that represents the parameter instance
-                            var temp = OpenConfigurator.GetCustomParameterElements(param).FirstOrDefault();
-                            if (temp == null)
+                            var parameterElement = OpenConfigurator.GetCustomParameterElements(param).FirstOrDefault();
+                            if (parameterElement == null)
                             {
                                 BuildErrorMessage msg = new BuildErrorMessage(Resources.ErrorBuildingProcessImage,
                                                               Severity.Error, writeableMasterDeviceObject.MetaObject.ObjectGuid);
@@ -1952,7 +1952,7 @@ namespace MelnoRio.Powerlink
                             }
 
                             // use reflection to get the CustomValueDataElement.uniqueId property
-                            var uniqueId = temp.GetType().GetProperty("uniqueID")?.GetValue(temp, null) as string ?? "";
+                            var uniqueId = parameterElement.GetType().GetProperty("uniqueID")?.GetValue(parameterElement, null) as string ?? "";
 
                             string modularChildDeviceParameterName = "";
                             if (OpenConfigurator.GetModuleParameterCurrentName(networkId, nodeId, modularDeviceInterface,
@@ -2109,9 +2109,9 @@ namespace MelnoRio.Powerlink
                                                                ChannelType.None, dataType);
 
             // encrypt the build
-            var masterConnector =
+            var mainDevice =
                 PowerlinkCodesysSystemInterface.MainDeviceObject(modifiableConnector.GetDeviceObject().Connectors, false);
-            build = Utilities.Encrypt(build, masterConnector.DeviceIdentification.Id);
+            build = Utilities.Encrypt(build, mainDevice.DeviceIdentification.Id);
 
             var val = build.Aggregate("[ ", (current, element) => current + (element + ", "));
             val = val.TrimEnd(' ');
