@@ -126,14 +126,14 @@ namespace MelnoRio.Powerlink
 		private const long ParameterPosition = 0x8001002;
 		private const long ParameterMaxModules = 0x8002001;
 		private const long ParameterUnusedSlots = 0x8002002;
-		private const long ParameterMultipleModules = 0x8002003;
+		internal const long ParameterMultipleModules = 0x8002003;
 		private const long ParameterModuleAddressing = 0x8002004;
 		private const long ParameterHeadFileList = 0x8002005;
 		private const long ParameterMinimumAddress = 0x8003002;
 		private const long ParameterMaximumAddress = 0x8003003;
 		private const long ParameterMinimumPosition = 0x8003004;
 		private const long ParameterMaximumPosition = 0x8003005;
-		private const long ParameterMaximumInstances = 0x8003006;
+		internal const long ParameterMaximumInstances = 0x8003006;
 		private const long ParameterModuleFileList = 0x8003007;
 
 		private uint maxModules;

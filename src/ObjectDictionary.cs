@@ -83,9 +83,9 @@ namespace MelnoRio.Powerlink
 
         private const UInt32 ServiceParameterPrescaler = 0x08000013;
 
-        private const UInt32 ChildModularDeviceAddressParameterId = 0x08001001;
+        internal const UInt32 ChildModularDeviceAddressParameterId = 0x08001001;
 
-        private const UInt32 ChildModularDevicePositionParameterId = 0x08001002;
+        internal const UInt32 ChildModularDevicePositionParameterId = 0x08001002;
 
         private const Int32 PollResponseDefaultOffset = 25;
 
@@ -1253,7 +1253,7 @@ namespace MelnoRio.Powerlink
 
             var networkId = OpenConfiguratorInterface.NetworkId(editor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
             if (OpenConfigurator.SetSubObjectActualValue(networkId, MasterNodeId,
-                                                           DefaultGatewayObjectId, 5,
+                                                           DefaultGatewayObjectId, (byte)DefaultGatewaySubObjectId,
                                                            defaultGateway) != ErrorCode.Success)
             {
                 return false;

@@ -242,7 +242,7 @@ namespace MelnoRio.Powerlink
         private void RemoveMasterPowerlinkNode(IDeviceObject deviceObject)
         {
             string networkId = OpenConfigurator.OpenConfiguratorInterface.NetworkId(deviceObject);
-            openConfigurator?.RemoveNode(networkId, 240, Guid.Empty);
+            openConfigurator?.RemoveNode(networkId, ObjectDictionary.MasterNodeId, Guid.Empty);
             openConfigurator?.RemoveNetwork(networkId);
             deletingNetwork = true;
         }
@@ -359,7 +359,7 @@ namespace MelnoRio.Powerlink
             IParameter param = deviceObject.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134230022L);
+                               FirstOrDefault(p => p.Id == DeviceCatalogueFactory.ParameterMaximumInstances);
             return param != null ? (int)Utilities.ConvertToUInt(param.Value) : -1;
         }
 
@@ -369,7 +369,7 @@ namespace MelnoRio.Powerlink
             IParameter param = parentDevObj?.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeMultipleDevicesAllowedByParent)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134225923L);
+                               FirstOrDefault(p => p.Id == DeviceCatalogueFactory.ParameterMultipleModules);
             if (param == null)
                 return true;
 
@@ -381,7 +381,7 @@ namespace MelnoRio.Powerlink
             IParameter param = deviceObject.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134221825L);
+                               FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDeviceAddressParameterId);
             return param != null ? (int)Utilities.ConvertToUInt(param.Value) : -1;
         }
 
@@ -499,7 +499,7 @@ namespace MelnoRio.Powerlink
             IParameter param = deviceObject.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134221826L);
+                               FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
             return param != null ? (int)Utilities.ConvertToUInt(param.Value) : -1;
         }
 
@@ -611,7 +611,7 @@ namespace MelnoRio.Powerlink
             IParameter param = parent?.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134221826L);
+                               FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
 
             if (param == null)
                 return -1;
@@ -625,7 +625,7 @@ namespace MelnoRio.Powerlink
             IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
             IDeviceObject dev = metaObject.Object as IDeviceObject;
             IConnector conn = dev?.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular);
-            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221826L);
+            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
             if (paramPosition == null)
             {
                 objectManager.SetObject(metaObject, false);
@@ -644,7 +644,7 @@ namespace MelnoRio.Powerlink
 
             if (ObjectDictionary.GetAddressingModeFromParentObject(deviceObject.MetaObject.ParentObjectGuid) == DeviceCatalogueFactory.Addressing.position)
             {
-                IParameter paramAddress = conn.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221825L);
+                IParameter paramAddress = conn.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDeviceAddressParameterId);
                 if (paramAddress == null)
                 {
                     objectManager.SetObject(metaObject, modify);
@@ -666,8 +666,8 @@ namespace MelnoRio.Powerlink
             IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
             IDeviceObject dev = metaObject.Object as IDeviceObject;
             IConnector conn = dev?.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular);
-            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221826L);
-            IParameter paramAddress = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221825L);
+            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
+            IParameter paramAddress = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDeviceAddressParameterId);
 
             if (paramPosition == null || paramAddress == null)
             {
@@ -683,7 +683,7 @@ namespace MelnoRio.Powerlink
         {
             IObjectManager4 objectManager = APEEnvironment.ObjectManager;
             IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
-            ((IDeviceObject)metaObject.Object).Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
+            ((IDeviceObject)metaObject.Object).Connectors[0].HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value = nodeId.ToString();
             objectManager.SetObject(metaObject, true);
         }
 
