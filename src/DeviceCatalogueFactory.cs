@@ -238,8 +238,7 @@ namespace MelnoRio.Powerlink
 			var parent = metaObject.Object as IDeviceObject;
 			if (parent == null) return null;
 
-			connector = parent.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == OutConnectorModuleType);
-			return connector;
+			return parent.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == OutConnectorModuleType);
 		}
 		#endregion
 		

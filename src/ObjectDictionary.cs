@@ -1380,8 +1380,7 @@ namespace MelnoRio.Powerlink
 
         public static int GetNodeTypeIndex(IDeviceObject deviceObject)
         {
-            var nodeType = int.Parse(GetValueFromServiceParameters(deviceObject, ServiceParameterNodeType));
-            return nodeType;
+            return int.Parse(GetValueFromServiceParameters(deviceObject, ServiceParameterNodeType));
         }
 
         /// <summary>
@@ -1544,8 +1543,7 @@ namespace MelnoRio.Powerlink
 
         public static bool SetNetworkName(IConnector connector, string networkName)
         {
-            var networkId = '\'' + networkName + '\'';
-            WriteToServiceParameters(connector, ServiceParameterNetworkName, networkId);
+            WriteToServiceParameters(connector, ServiceParameterNetworkName, '\'' + networkName + '\'');
             return true;
         }
 

@@ -150,8 +150,7 @@ namespace MelnoRio.Powerlink
 
         private void GenerateUniqueId()
         {
-            var uniqueId = Index + SubIndex;
-            ObjectIndex = new ObjectIndexSubIndex(uniqueId);
+            ObjectIndex = new ObjectIndexSubIndex(Index + SubIndex);
         }
 
         public enum AccessTypes

@@ -76,13 +76,11 @@ namespace MelnoRio.Powerlink
             {
                 if ((connector.ConnectorRole == ConnectorRole.Child) && isPowerlinkDevice && (connector.ModuleType == 55555))
                 {
-                    IDeviceManagerInfo devManagerInfo = devManager.GetParent(connector);
-                    return devManagerInfo.Object as IDeviceObject;
+                    return devManager.GetParent(connector).Object as IDeviceObject;
                 }
                 else if ((connector.ConnectorRole == ConnectorRole.Child) && !isPowerlinkDevice && (connector.ModuleType == PciBusModuleType))
                 {
-                    IDeviceManagerInfo devManagerInfo = devManager.GetParent(connector);
-                    return devManagerInfo.Object as IDeviceObject;
+                    return devManager.GetParent(connector).Object as IDeviceObject;
                 }
                 else if (connector.ConnectorRole == ConnectorRole.Child)
                 {
@@ -147,7 +145,7 @@ namespace MelnoRio.Powerlink
                 string networkId = OpenConfigurator.OpenConfiguratorInterface.NetworkId(deviceObject);
                 openConfigurator?.RemoveChildNode(networkId, deviceObject);
             }
-            else if (deviceObject.Connectors.Cast<IConnector>().Any(conn => ((int)conn.ModuleType) == (int)GenericProperties.ModuleTypes.TypePowerlinkSlave))
+            else if (deviceObject.Connectors.Cast<IConnector>().Any(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypePowerlinkSlave))
             {
                 //was a slave device - remove node
                 string networkId = OpenConfigurator.OpenConfiguratorInterface.NetworkId(deviceObject);
@@ -227,8 +225,7 @@ namespace MelnoRio.Powerlink
         {
             if (!CanRepositionModularChildNodes(deviceObject, deviceObject.MetaObject.ParentObjectGuid, true, 0, e.ObjectGuid))
             {
-                InvalidOperationException ex = new InvalidOperationException($"Cannot delete {deviceObject.DeviceInfo.Name}");
-                e.Cancel(ex);
+                e.Cancel(new InvalidOperationException($"Cannot delete {deviceObject.DeviceInfo.Name}"));
                 return;
             }
 
@@ -695,8 +692,7 @@ namespace MelnoRio.Powerlink
             if (!typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
                 return null;
 
-            IMetaObject o = objectManager.GetObjectToRead(projectHandle, objectGuid);
-            return o.Object as IDeviceObject;
+            return objectManager.GetObjectToRead(projectHandle, objectGuid).Object as IDeviceObject;
         }
 
         private void CreateOpenConfiguratorNetwork(IDeviceObject deviceObject)
