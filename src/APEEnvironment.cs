@@ -71,7 +71,7 @@ namespace MelnoRio.Powerlink
         {
             get
             {
-                return dependencyBag.Value.LanguageModelManager.Value;
+                return dependencyBag.Value.LanguageModelManagerProvider.Value;
             }
         }
 

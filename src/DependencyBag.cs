@@ -38,7 +38,7 @@ namespace MelnoRio.Powerlink
         public ISharedSingleInstanceProvider<IObjectManagerUtilities> ObjectManagerUtilitiesProvider { get; private set; }
       
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<ILanguageModelManager> LanguageModelManager { get; private set; }
+        public ISharedSingleInstanceProvider<ILanguageModelManager> LanguageModelManagerProvider { get; private set; }
 
         /// <summary>
         /// The only provider that is neither shared nor an ISharedSingleInstanceProvider, and
