@@ -53,11 +53,11 @@ namespace MelnoRio.Powerlink
             {
                 Name = param.VisibleName;
 
-                var i = (param.Id & ~(long)0x05000000) >> 8;
-                Index = "16#" + i.ToString("X4");
+                var objIndex = (param.Id & ~(long)0x05000000) >> 8;
+                Index = "16#" + objIndex.ToString("X4");
 
-                var j = 0x05000000 | (i << 8);
-                SubIndex = (param.Id & ~j) != 0 ? ":16#" + (param.Id & ~j).ToString("X2") : string.Empty;
+                var indexBits = 0x05000000 | (objIndex << 8);
+                SubIndex = (param.Id & ~indexBits) != 0 ? ":16#" + (param.Id & ~indexBits).ToString("X2") : string.Empty;
 
                 Value = param.Value;
                 GenerateUniqueId();
