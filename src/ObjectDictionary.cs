@@ -1611,9 +1611,9 @@ namespace MelnoRio.Powerlink
                 return string.Empty;
             }
 
-            IDeviceObject mainDevice = PowerlinkCodesysSystemInterface.ParentDeviceObject(masterDevice.Connectors,
+            IDeviceObject modularHead = PowerlinkCodesysSystemInterface.ParentDeviceObject(masterDevice.Connectors,
                                                                                            257);
-            return mainDevice?.MetaObject.Name ?? string.Empty;
+            return modularHead?.MetaObject.Name ?? string.Empty;
         }
 
         // gets the node ID associated with the device object provided
