@@ -23,8 +23,8 @@ namespace MelnoRio.Powerlink
 			if (mos == null) return false;
 			if (devdesc.Connectors.Cast<IConnector>().All(conn => conn.ModuleType != InConnectorModuleType)) return false;
 			// If the conditionals aren't set, read them from the head (if selected item is child/grandchild of head)
-			var isHeadPresent = AnyOfTheConditionalValuesFromTheHeadAreNotSet();
-			if (isHeadPresent) GetConditionalValuesFromHead(mos.ObjectGuid);
+			var headValuesMissing = AnyOfTheConditionalValuesFromTheHeadAreNotSet();
+			if (headValuesMissing) GetConditionalValuesFromHead(mos.ObjectGuid);
 			// If the Add Device is behind a device we need to look into that devices node
 			var checkDevice = context == AddDeviceContext.Child ? mos.ParentObjectGuid : mos.ObjectGuid;
 			// Modular conditions
@@ -126,14 +126,14 @@ namespace MelnoRio.Powerlink
 		private const long ParameterPosition = 0x8001002;
 		private const long ParameterMaxModules = 0x8002001;
 		private const long ParameterUnusedSlots = 0x8002002;
-		private const long ParameterMultipleModules = 0x8002003;
+		internal const long ParameterMultipleModules = 0x8002003;
 		private const long ParameterModuleAddressing = 0x8002004;
 		private const long ParameterHeadFileList = 0x8002005;
 		private const long ParameterMinimumAddress = 0x8003002;
 		private const long ParameterMaximumAddress = 0x8003003;
 		private const long ParameterMinimumPosition = 0x8003004;
 		private const long ParameterMaximumPosition = 0x8003005;
-		private const long ParameterMaximumInstances = 0x8003006;
+		internal const long ParameterMaximumInstances = 0x8003006;
 		private const long ParameterModuleFileList = 0x8003007;
 
 		private uint maxModules;
@@ -238,8 +238,7 @@ namespace MelnoRio.Powerlink
 			var parent = metaObject.Object as IDeviceObject;
 			if (parent == null) return null;
 
-			connector = parent.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == OutConnectorModuleType);
-			return connector;
+			return parent.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == OutConnectorModuleType);
 		}
 		#endregion
 		
@@ -257,12 +256,12 @@ namespace MelnoRio.Powerlink
 		}
 		public static Tuple<int, int> GetMinimumAndMaximumAddressValues(IConnector modularChildConnector)
 		{
-			var minPosParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMinimumAddress);
-			var maxPosParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMaximumAddress);
-			if (minPosParam == null || maxPosParam == null) return null;
+			var minAddressParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMinimumAddress);
+			var maxAddressParam = modularChildConnector?.HostParameterSet.Cast<IParameter>().FirstOrDefault(param => param.Id == ParameterMaximumAddress);
+			if (minAddressParam == null || maxAddressParam == null) return null;
 
-			var min = Utilities.ConvertToUInt(((IDataElement)minPosParam).Value);
-			var max = Utilities.ConvertToUInt(((IDataElement)maxPosParam).Value);
+			var min = Utilities.ConvertToUInt(((IDataElement)minAddressParam).Value);
+			var max = Utilities.ConvertToUInt(((IDataElement)maxAddressParam).Value);
 			if (max == 0) max = 65535; // Tollerance of 0 means max value
 			return new Tuple<int, int>((int)min, (int)max);
 		}

@@ -53,7 +53,7 @@ namespace MelnoRio.Powerlink
 
         private const UInt32 ServiceParameterInputSize = 0x08000004;
 
-        private const UInt32 ServiceParameterLossOfLocTolerance = 0x08000005;
+        private const UInt32 ServiceParameterLossOfSocTolerance = 0x08000005;
 
         private const UInt32 ServiceParameterNmtState = 0x08000006;
 
@@ -83,9 +83,9 @@ namespace MelnoRio.Powerlink
 
         private const UInt32 ServiceParameterPrescaler = 0x08000013;
 
-        private const UInt32 ChildModularDeviceAddressParameterId = 0x08001001;
+        internal const UInt32 ChildModularDeviceAddressParameterId = 0x08001001;
 
-        private const UInt32 ChildModularDevicePositionParameterId = 0x08001002;
+        internal const UInt32 ChildModularDevicePositionParameterId = 0x08001002;
 
         private const Int32 PollResponseDefaultOffset = 25;
 
@@ -763,10 +763,10 @@ namespace MelnoRio.Powerlink
             {
                 return -1;
             }
-            int asyncSlotTimeout;
-            if (int.TryParse(parameter.Value.Replace("'", string.Empty), out asyncSlotTimeout))
+            int cycleTime;
+            if (int.TryParse(parameter.Value.Replace("'", string.Empty), out cycleTime))
             {
-                return asyncSlotTimeout;
+                return cycleTime;
             }
             return -1;
         }
@@ -959,15 +959,15 @@ namespace MelnoRio.Powerlink
         /// <returns>True if successful, otherwise false</returns>
         public static bool SetPResTimeout(IConnectorEditor editor, uint slaveNodeId, uint presTimeout)
         {
-            uint preTimeout;
+            uint currentPresTimeout;
             var networkId = OpenConfiguratorInterface.NetworkId(editor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-            if (OpenConfigurator.GetPresTimeout(networkId, (byte)slaveNodeId, out preTimeout) != 0)
+            if (OpenConfigurator.GetPresTimeout(networkId, (byte)slaveNodeId, out currentPresTimeout) != 0)
             {
                 return false;
             }
 
             // if it is the same value, no need to send to openCONFIGURATOR
-            if (preTimeout == presTimeout)
+            if (currentPresTimeout == presTimeout)
             {
                 return true;
             }
@@ -1017,7 +1017,7 @@ namespace MelnoRio.Powerlink
         /// </summary>
         /// <param name="editor">Device editor of slave</param>
         /// <returns>PRes timeout upper limit</returns>
-        public static uint GetPResTimoutUpperLimit(IConnectorEditor editor)
+        public static uint GetPResTimeoutUpperLimit(IConnectorEditor editor)
         {
             string cycleTimeValue;
             if (!GetObjectValueFromOpenConfigurator(GetMasterDeviceFromSlaveDeviceObject(editor.ConnectorEditorFrame.GetAssociatedDeviceObject(false)), CycleTimeObjectId, out cycleTimeValue) ||
@@ -1036,7 +1036,7 @@ namespace MelnoRio.Powerlink
         /// <returns>Int - if successful, otherwise -1</returns>
         public static int GetLossOfSocTolerance(IConnectorEditor editor)
         {
-            var parameter = GetParameterToRead(editor, ServiceParameterLossOfLocTolerance);
+            var parameter = GetParameterToRead(editor, ServiceParameterLossOfSocTolerance);
             if (parameter == null)
             {
                 return -1;
@@ -1060,7 +1060,7 @@ namespace MelnoRio.Powerlink
             var connector = masterDeviceObject.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == 40000);
 
             var parameter =
-                connector.HostParameterSet.GetParameter(ServiceParameterLossOfLocTolerance);
+                connector.HostParameterSet.GetParameter(ServiceParameterLossOfSocTolerance);
             if (parameter == null)
             {
                 return -1;
@@ -1202,7 +1202,7 @@ namespace MelnoRio.Powerlink
             }
 
 
-            var parameter = GetParameterToWrite(editor, ServiceParameterLossOfLocTolerance);
+            var parameter = GetParameterToWrite(editor, ServiceParameterLossOfSocTolerance);
             if (parameter == null)
             {
                 return false;
@@ -1253,7 +1253,7 @@ namespace MelnoRio.Powerlink
 
             var networkId = OpenConfiguratorInterface.NetworkId(editor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
             if (OpenConfigurator.SetSubObjectActualValue(networkId, MasterNodeId,
-                                                           DefaultGatewayObjectId, 5,
+                                                           DefaultGatewayObjectId, (byte)DefaultGatewaySubObjectId,
                                                            defaultGateway) != ErrorCode.Success)
             {
                 return false;
@@ -1380,8 +1380,7 @@ namespace MelnoRio.Powerlink
 
         public static int GetNodeTypeIndex(IDeviceObject deviceObject)
         {
-            var nodeType = int.Parse(GetValueFromServiceParameters(deviceObject, ServiceParameterNodeType));
-            return nodeType;
+            return int.Parse(GetValueFromServiceParameters(deviceObject, ServiceParameterNodeType));
         }
 
         /// <summary>
@@ -1544,8 +1543,7 @@ namespace MelnoRio.Powerlink
 
         public static bool SetNetworkName(IConnector connector, string networkName)
         {
-            var networkId = '\'' + networkName + '\'';
-            WriteToServiceParameters(connector, ServiceParameterNetworkName, networkId);
+            WriteToServiceParameters(connector, ServiceParameterNetworkName, '\'' + networkName + '\'');
             return true;
         }
 
@@ -1606,14 +1604,14 @@ namespace MelnoRio.Powerlink
         // provides main device name for a child device
         public static string MainDeviceNameFromSlaveDevice(IDeviceObject slaveDevice)
         {
-            IDeviceObject slaveDeviceChild = PowerlinkCodesysSystemInterface.ParentDeviceObject(slaveDevice.Connectors,
+            IDeviceObject masterDevice = PowerlinkCodesysSystemInterface.ParentDeviceObject(slaveDevice.Connectors,
                                                                                                 55555);
-            if (slaveDeviceChild == null)
+            if (masterDevice == null)
             {
                 return string.Empty;
             }
 
-            IDeviceObject modularHead = PowerlinkCodesysSystemInterface.ParentDeviceObject(slaveDeviceChild.Connectors,
+            IDeviceObject modularHead = PowerlinkCodesysSystemInterface.ParentDeviceObject(masterDevice.Connectors,
                                                                                            257);
             return modularHead?.MetaObject.Name ?? string.Empty;
         }
@@ -1621,12 +1619,12 @@ namespace MelnoRio.Powerlink
         // gets the node ID associated with the device object provided
         public static byte GetNodeId(IDeviceObject deviceObject)
         {
-            var masterConnector = deviceObject.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == 55555);
-            if (masterConnector == null)
+            var slaveConnector = deviceObject.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == 55555);
+            if (slaveConnector == null)
             {
                 return MasterNodeId;
             }
-            return byte.Parse(masterConnector.HostParameterSet.GetParameter(NodeIdParameter).Value);
+            return byte.Parse(slaveConnector.HostParameterSet.GetParameter(NodeIdParameter).Value);
         }
 
         # endregion BuildAll functions
@@ -1942,8 +1940,8 @@ namespace MelnoRio.Powerlink
                             uint processImageOffset;
 
                             // not very efficient, get link back to a data object that represents the parameter instance
-                            var temp = OpenConfigurator.GetCustomParameterElements(param).FirstOrDefault();
-                            if (temp == null)
+                            var parameterElement = OpenConfigurator.GetCustomParameterElements(param).FirstOrDefault();
+                            if (parameterElement == null)
                             {
                                 BuildErrorMessage msg = new BuildErrorMessage(Resources.ErrorBuildingProcessImage,
                                                               Severity.Error, writeableMasterDeviceObject.MetaObject.ObjectGuid);
@@ -1952,7 +1950,7 @@ namespace MelnoRio.Powerlink
                             }
 
                             // use reflection to get the CustomValueDataElement.uniqueId property
-                            var uniqueId = temp.GetType().GetProperty("uniqueID")?.GetValue(temp, null) as string ?? "";
+                            var uniqueId = parameterElement.GetType().GetProperty("uniqueID")?.GetValue(parameterElement, null) as string ?? "";
 
                             string modularChildDeviceParameterName = "";
                             if (OpenConfigurator.GetModuleParameterCurrentName(networkId, nodeId, modularDeviceInterface,
@@ -2109,9 +2107,9 @@ namespace MelnoRio.Powerlink
                                                                ChannelType.None, dataType);
 
             // encrypt the build
-            var masterConnector =
+            var mainDevice =
                 PowerlinkCodesysSystemInterface.MainDeviceObject(modifiableConnector.GetDeviceObject().Connectors, false);
-            build = Utilities.Encrypt(build, masterConnector.DeviceIdentification.Id);
+            build = Utilities.Encrypt(build, mainDevice.DeviceIdentification.Id);
 
             var val = build.Aggregate("[ ", (current, element) => current + (element + ", "));
             val = val.TrimEnd(' ');

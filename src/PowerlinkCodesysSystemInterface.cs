@@ -24,7 +24,7 @@ namespace MelnoRio.Powerlink
         #region events
 
         public static event EventHandler<EventArgs> NewSlaveObjectAdded;
-        public static event EventHandler<EventArgs> NewSlaveSlaveRemoving;
+        public static event EventHandler<EventArgs> NewSlaveObjectRemoved;
 
         #endregion events
 
@@ -76,13 +76,11 @@ namespace MelnoRio.Powerlink
             {
                 if ((connector.ConnectorRole == ConnectorRole.Child) && isPowerlinkDevice && (connector.ModuleType == 55555))
                 {
-                    IDeviceManagerInfo devManagerInfo = devManager.GetParent(connector);
-                    return devManagerInfo.Object as IDeviceObject;
+                    return devManager.GetParent(connector).Object as IDeviceObject;
                 }
                 else if ((connector.ConnectorRole == ConnectorRole.Child) && !isPowerlinkDevice && (connector.ModuleType == PciBusModuleType))
                 {
-                    IDeviceManagerInfo devManagerInfo = devManager.GetParent(connector);
-                    return devManagerInfo.Object as IDeviceObject;
+                    return devManager.GetParent(connector).Object as IDeviceObject;
                 }
                 else if (connector.ConnectorRole == ConnectorRole.Child)
                 {
@@ -147,7 +145,7 @@ namespace MelnoRio.Powerlink
                 string networkId = OpenConfigurator.OpenConfiguratorInterface.NetworkId(deviceObject);
                 openConfigurator?.RemoveChildNode(networkId, deviceObject);
             }
-            else if (deviceObject.Connectors.Cast<IConnector>().Any(conn => ((int)conn.ModuleType) == (int)GenericProperties.ModuleTypes.TypePowerlinkSlave))
+            else if (deviceObject.Connectors.Cast<IConnector>().Any(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypePowerlinkSlave))
             {
                 //was a slave device - remove node
                 string networkId = OpenConfigurator.OpenConfiguratorInterface.NetworkId(deviceObject);
@@ -227,8 +225,7 @@ namespace MelnoRio.Powerlink
         {
             if (!CanRepositionModularChildNodes(deviceObject, deviceObject.MetaObject.ParentObjectGuid, true, 0, e.ObjectGuid))
             {
-                InvalidOperationException ex = new InvalidOperationException($"Cannot delete {deviceObject.DeviceInfo.Name}");
-                e.Cancel(ex);
+                e.Cancel(new InvalidOperationException($"Cannot delete {deviceObject.DeviceInfo.Name}"));
                 return;
             }
 
@@ -242,7 +239,7 @@ namespace MelnoRio.Powerlink
         private void RemoveMasterPowerlinkNode(IDeviceObject deviceObject)
         {
             string networkId = OpenConfigurator.OpenConfiguratorInterface.NetworkId(deviceObject);
-            openConfigurator?.RemoveNode(networkId, 240, Guid.Empty);
+            openConfigurator?.RemoveNode(networkId, ObjectDictionary.MasterNodeId, Guid.Empty);
             openConfigurator?.RemoveNetwork(networkId);
             deletingNetwork = true;
         }
@@ -258,7 +255,7 @@ namespace MelnoRio.Powerlink
                 RepositionAllModularChildNodes(deviceObject);
             }
 
-            NewSlaveSlaveRemoving?.Invoke(deviceObject, new EventArgs());
+            NewSlaveObjectRemoved?.Invoke(deviceObject, new EventArgs());
         }
 
         private void ObjectManagerObjectAdding(object sender, ObjectAddingEventArgs e)
@@ -337,7 +334,7 @@ namespace MelnoRio.Powerlink
 
         private bool ModulePositioningIsOkay(ObjectAddingEventArgs e, IDeviceObject device)
         {
-            int parentPosition = GetParentPositiion(e.ParentObjectGuid);
+            int parentPosition = GetParentPosition(e.ParentObjectGuid);
             int numberOfChildDevices = e.Index >= 0 ? e.Index : ObjectDictionary.GetAllModularChildDevicesUnderParent(e.ParentObjectGuid).Count();
             insertionPosition = numberOfChildDevices + parentPosition + 1;
 
@@ -359,7 +356,7 @@ namespace MelnoRio.Powerlink
             IParameter param = deviceObject.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134230022L);
+                               FirstOrDefault(p => p.Id == DeviceCatalogueFactory.ParameterMaximumInstances);
             return param != null ? (int)Utilities.ConvertToUInt(param.Value) : -1;
         }
 
@@ -369,7 +366,7 @@ namespace MelnoRio.Powerlink
             IParameter param = parentDevObj?.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeMultipleDevicesAllowedByParent)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134225923L);
+                               FirstOrDefault(p => p.Id == DeviceCatalogueFactory.ParameterMultipleModules);
             if (param == null)
                 return true;
 
@@ -381,7 +378,7 @@ namespace MelnoRio.Powerlink
             IParameter param = deviceObject.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134221825L);
+                               FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDeviceAddressParameterId);
             return param != null ? (int)Utilities.ConvertToUInt(param.Value) : -1;
         }
 
@@ -438,7 +435,7 @@ namespace MelnoRio.Powerlink
             IEnumerable<IDeviceObject> nodes = ObjectDictionary.GetAllModularChildDevicesUnderParent(deviceObjectRemoved.MetaObject.ParentObjectGuid);
             if (nodes == null) return;
 
-            int position = GetParentPositiion(deviceObjectRemoved.MetaObject.ParentObjectGuid) + 1;
+            int position = GetParentPosition(deviceObjectRemoved.MetaObject.ParentObjectGuid) + 1;
 
             DevicesMoveList.Clear();
             foreach (IDeviceObject deviceObject in nodes)
@@ -499,7 +496,7 @@ namespace MelnoRio.Powerlink
             IParameter param = deviceObject.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134221826L);
+                               FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
             return param != null ? (int)Utilities.ConvertToUInt(param.Value) : -1;
         }
 
@@ -510,12 +507,12 @@ namespace MelnoRio.Powerlink
 
             IConnector connector = deviceObject.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular);
 
-            Tuple<int, int> addresTuple = DeviceCatalogueFactory.GetMinimumAndMaximumAddressValues(connector);
-            if (addresTuple == null)
+            Tuple<int, int> addressTuple = DeviceCatalogueFactory.GetMinimumAndMaximumAddressValues(connector);
+            if (addressTuple == null)
                 return true;
 
-            int minAdd = addresTuple.Item1;
-            int maxAdd = addresTuple.Item2;
+            int minAdd = addressTuple.Item1;
+            int maxAdd = addressTuple.Item2;
 
             return (position >= minAdd) && (position <= maxAdd);
         }
@@ -589,7 +586,7 @@ namespace MelnoRio.Powerlink
         private void CreateAddressAndPositionParameters(IDeviceObject deviceObject)
         {
             DeviceCatalogueFactory.Addressing addressing = ObjectDictionary.GetAddressingModeFromParentObject(deviceObject.MetaObject.ParentObjectGuid);
-            int position = GetParentPositiion(deviceObject.MetaObject.ParentObjectGuid);
+            int position = GetParentPosition(deviceObject.MetaObject.ParentObjectGuid);
             int numberOfChildDevices = DeviceCatalogueFactory.NumberOfChildDevices(deviceObject.MetaObject.ParentObjectGuid);
             int newPosition = insertionPosition > 0 ? insertionPosition : numberOfChildDevices + position;
             int newAddress = addressing == DeviceCatalogueFactory.Addressing.position
@@ -598,7 +595,7 @@ namespace MelnoRio.Powerlink
             SetPositionAndAddress(deviceObject, newPosition, newAddress);
         }
 
-        private int GetParentPositiion(Guid parentGuid)
+        private int GetParentPosition(Guid parentGuid)
         {
             IObjectManager4 objectManager = APEEnvironment.ObjectManager;
             int projectHandle = APEEnvironment.Engine.Projects.PrimaryProject.Handle;
@@ -611,7 +608,7 @@ namespace MelnoRio.Powerlink
             IParameter param = parent?.Connectors.Cast<IConnector>().
                                FirstOrDefault(conn => conn.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular)?.
                                HostParameterSet.Cast<IParameter>().
-                               FirstOrDefault(p => p.Id == 134221826L);
+                               FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
 
             if (param == null)
                 return -1;
@@ -625,7 +622,7 @@ namespace MelnoRio.Powerlink
             IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
             IDeviceObject dev = metaObject.Object as IDeviceObject;
             IConnector conn = dev?.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular);
-            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221826L);
+            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
             if (paramPosition == null)
             {
                 objectManager.SetObject(metaObject, false);
@@ -644,7 +641,7 @@ namespace MelnoRio.Powerlink
 
             if (ObjectDictionary.GetAddressingModeFromParentObject(deviceObject.MetaObject.ParentObjectGuid) == DeviceCatalogueFactory.Addressing.position)
             {
-                IParameter paramAddress = conn.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221825L);
+                IParameter paramAddress = conn.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDeviceAddressParameterId);
                 if (paramAddress == null)
                 {
                     objectManager.SetObject(metaObject, modify);
@@ -666,8 +663,8 @@ namespace MelnoRio.Powerlink
             IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
             IDeviceObject dev = metaObject.Object as IDeviceObject;
             IConnector conn = dev?.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == (int)GenericProperties.ModuleTypes.TypeModular);
-            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221826L);
-            IParameter paramAddress = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == 134221825L);
+            IParameter paramPosition = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDevicePositionParameterId);
+            IParameter paramAddress = conn?.HostParameterSet.Cast<IParameter>().FirstOrDefault(p => p.Id == ObjectDictionary.ChildModularDeviceAddressParameterId);
 
             if (paramPosition == null || paramAddress == null)
             {
@@ -683,7 +680,7 @@ namespace MelnoRio.Powerlink
         {
             IObjectManager4 objectManager = APEEnvironment.ObjectManager;
             IMetaObject metaObject = objectManager.GetObjectToModify(PrimaryProjectHandle, deviceObject.MetaObject.ObjectGuid);
-            ((IDeviceObject)metaObject.Object).Connectors[0].HostParameterSet.GetParameter(134217728L).Value = nodeId.ToString();
+            ((IDeviceObject)metaObject.Object).Connectors[0].HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value = nodeId.ToString();
             objectManager.SetObject(metaObject, true);
         }
 
@@ -695,8 +692,7 @@ namespace MelnoRio.Powerlink
             if (!typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
                 return null;
 
-            IMetaObject o = objectManager.GetObjectToRead(projectHandle, objectGuid);
-            return o.Object as IDeviceObject;
+            return objectManager.GetObjectToRead(projectHandle, objectGuid).Object as IDeviceObject;
         }
 
         private void CreateOpenConfiguratorNetwork(IDeviceObject deviceObject)
