@@ -32,8 +32,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
 
         /// <summary>
         /// Column positions read back through ObjectMappingTreeNode.GetValue in the selection
-        /// handler; CompleteItemRepresentation uses the same positions as literals, so both places
-        /// must change together.
+        /// handler and in CompleteItemRepresentation.
         /// </summary>
         private const int IndexSubIndexColumnIndex = 0;
         private const int NameColumnIndex = 1;
@@ -529,17 +528,14 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
         /// </summary>
         private void CompleteItemRepresentation(ObjectMappingTreeNode treeNode)
         {
-            string name = treeNode.GetValue(1).ToString();
-            this.ItemRepresentation.Name = name;
+            this.ItemRepresentation.Name = treeNode.GetValue(NameColumnIndex).ToString();
 
-            string access = treeNode.GetValue(2).ToString();
+            string access = treeNode.GetValue(AccessTypeColumnIndex).ToString();
             // The access string is the enum's ToString as stored in column 2, and GetAccessType
             // maps it back.
-            ObjectDictionaryItemRepresentation.AccessTypes accessType = this.GetAccessType(access);
-            this.ItemRepresentation.AccessType = accessType;
+            this.ItemRepresentation.AccessType = this.GetAccessType(access);
 
-            string variableType = treeNode.GetValue(3).ToString();
-            this.ItemRepresentation.VariableType = variableType;
+            this.ItemRepresentation.VariableType = treeNode.GetValue(VariableTypeColumnIndex).ToString();
 
             this.ItemRepresentation.BitLength = treeNode.BitLength;
 
@@ -547,7 +543,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             {
                 // The cast expects the value column to hold a string; in PDO dialogs this value is
                 // never copied.
-                this.ItemRepresentation.DefaultValue = (string)treeNode.GetValue(4);
+                this.ItemRepresentation.DefaultValue = (string)treeNode.GetValue(DefaultValueColumnIndex);
             }
 
             this.ItemRepresentation.Parameter = treeNode.Parameter;
