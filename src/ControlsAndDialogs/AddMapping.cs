@@ -750,35 +750,35 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 throw new ArgumentException("Cannot find importer");
             }
             
-            var items = importer.GetObjectList().FirstOrDefault(obj => BitConverter.ToUInt16(obj.index, 0) == objectItem.ObjectIndex.ObjectIndex);
+            var tObject = importer.GetObjectList().FirstOrDefault(obj => BitConverter.ToUInt16(obj.index, 0) == objectItem.ObjectIndex.ObjectIndex);
 
-            ushort bitLength;
+            ushort dataType;
             if (objectItem.ObjectIndex.HasSubIndex)
             {
-                var subItems =
-                    items?.SubObject?.FirstOrDefault(
+                var subObject =
+                    tObject?.SubObject?.FirstOrDefault(
                         subObj => subObj.subIndex[0] == objectItem.ObjectIndex.SubObjectIndex);
-                if (subItems == null)
+                if (subObject == null)
                 {
                     throw new NullReferenceException(Properties.Resources.CannotGetObjectForDataType + objectItem.Index + objectItem.SubIndex);
                 }
 
                 // Both bytes of the dataType array make the code passed to DataTypeSupport, as
                 // elsewhere in this file.
-                bitLength = BitConverter.ToUInt16(subItems.dataType, 0);
+                dataType = BitConverter.ToUInt16(subObject.dataType, 0);
             }
             else
             {
-                if (items == null)
+                if (tObject == null)
                 {
                     throw new NullReferenceException(Properties.Resources.CannotGetObjectForDataType + objectItem.Index);
                 }
 
-                bitLength = BitConverter.ToUInt16(items.dataType, 0);
+                dataType = BitConverter.ToUInt16(tObject.dataType, 0);
             }
 
-            objectItem.VariableType = DataTypeSupport.GetPowerlinkDataType(bitLength);
-            objectItem.BitLength = (int)DataTypeSupport.GetNumberOfBits(bitLength);
+            objectItem.VariableType = DataTypeSupport.GetPowerlinkDataType(dataType);
+            objectItem.BitLength = (int)DataTypeSupport.GetNumberOfBits(dataType);
         }
 
         /// <summary>
