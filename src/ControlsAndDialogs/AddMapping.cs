@@ -221,9 +221,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             string objSubIndex = parameter.SubElements.Contains("SubIndex")
                                      ? ":" + parameter.SubElements["SubIndex"].Value
                                      : string.Empty;
-            ObjectIndexSubIndex objIndSubIndex = new ObjectIndexSubIndex(objIndex + objSubIndex);
-
-            item.ObjectIndex = objIndSubIndex;
+            item.ObjectIndex = new ObjectIndexSubIndex(objIndex + objSubIndex);
 
             CalculateVariableTypeAndBitLength(parameter, item);
 
@@ -577,8 +575,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 this.IndexNumericUpDown.Prefix = values[0] + "#";
                 this.IndexNumericUpDown.ShowValue = true;
 
-                uint hexValue = Convert.ToUInt32(values[1], 16);
-                this.IndexNumericUpDown.Value = hexValue;
+                this.IndexNumericUpDown.Value = Convert.ToUInt32(values[1], 16);
                 
                 if (string.IsNullOrWhiteSpace(subindexStr))
                 {
@@ -597,8 +594,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                     // ObjectIndex is built from the joined "p#1A00:p#01".
                     var spl2 = subindexStr.Split('#');
                     this.SubIndexNumericUpDown.Prefix = spl2[0].TrimStart(':') + "#";
-                    int hexSubValue = Convert.ToInt32(spl2[1], 16);
-                    this.SubIndexNumericUpDown.Value = hexSubValue;
+                    this.SubIndexNumericUpDown.Value = Convert.ToInt32(spl2[1], 16);
                     this.ItemRepresentation = new ObjectDictionaryItemRepresentation((IParameter)null) { Index = indexStr, SubIndex = subindexStr, ObjectIndex = new ObjectIndexSubIndex(indexStr + subindexStr) };
                 }
             }
@@ -729,8 +725,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                                                         ? string.Empty
                                                         : parameter.SubElements["DataType"].Value);
 
-            string variableType = DataTypeSupport.GetPowerlinkDataType(dataType);
-            objectItem.VariableType = variableType;
+            objectItem.VariableType = DataTypeSupport.GetPowerlinkDataType(dataType);
 
             objectItem.BitLength = (int)DataTypeSupport.GetNumberOfBits(dataType);
         }
@@ -786,8 +781,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
         /// </summary>
         private static void CalculateVariableTypeAndBitLength(ushort dataType, ObjectDictionaryItemRepresentation item)
         {
-            string variableType = DataTypeSupport.GetPowerlinkDataType(dataType);
-            item.VariableType = variableType;
+            item.VariableType = DataTypeSupport.GetPowerlinkDataType(dataType);
 
             item.BitLength = (int)DataTypeSupport.GetNumberOfBits(dataType);
         }
