@@ -159,7 +159,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             List<ObjectDictionaryItemRepresentation> items = new List<ObjectDictionaryItemRepresentation>();
             foreach (var sdoItems in from obj in objectList
                                      let sdoItems =
-                                         GetSdoItemFromTObject(obj).ToList()
+                                         GetSdoItemsFromTObject(obj).ToList()
                                      where sdoItems.Count > 0
                                      select sdoItems)
             {
@@ -266,7 +266,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
         /// Each is kept only if its PDO mapping is absent or "no" and its access type is explicitly
         /// rw.
         /// </summary>
-        private static IEnumerable<ObjectDictionaryItemRepresentation> GetSdoItemFromTObject(
+        private static IEnumerable<ObjectDictionaryItemRepresentation> GetSdoItemsFromTObject(
             t_Object theObject)
         {
             List<ObjectDictionaryItemRepresentation> items = new List<ObjectDictionaryItemRepresentation>();
@@ -592,9 +592,9 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                     // The subindex label keeps its leading ':', which is trimmed only from the
                     // displayed prefix. For example, ":p#01" gives prefix "p#" and value 1, and
                     // ObjectIndex is built from the joined "p#1A00:p#01".
-                    var spl2 = subindexStr.Split('#');
-                    this.SubIndexNumericUpDown.Prefix = spl2[0].TrimStart(':') + "#";
-                    this.SubIndexNumericUpDown.Value = Convert.ToInt32(spl2[1], 16);
+                    var subIndexParts = subindexStr.Split('#');
+                    this.SubIndexNumericUpDown.Prefix = subIndexParts[0].TrimStart(':') + "#";
+                    this.SubIndexNumericUpDown.Value = Convert.ToInt32(subIndexParts[1], 16);
                     this.ItemRepresentation = new ObjectDictionaryItemRepresentation((IParameter)null) { Index = indexStr, SubIndex = subindexStr, ObjectIndex = new ObjectIndexSubIndex(indexStr + subindexStr) };
                 }
             }
