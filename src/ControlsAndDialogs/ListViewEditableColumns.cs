@@ -161,7 +161,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             }
 
             // The clicked row is edited, which need not be the first selected one.
-            StartEditing((Control)tag, info.Item, subItemIndex);
+            StartEditing(tag, info.Item, subItemIndex);
         }
 
         /// <summary>
