@@ -223,7 +223,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 }
             }
             base.OnPaint(e);
-            DrawCheckBox(e);
+            DrawColumnGridLines(e);
         }
 
         protected override void OnItemCheck(ItemCheckEventArgs ice)
@@ -317,7 +317,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
 
             return mousePoint.X <= 15;
         }
-        private void DrawCheckBox(PaintEventArgs e)
+        private void DrawColumnGridLines(PaintEventArgs e)
         {
             if (!GridLines || Columns.Count <= 0)
             {
@@ -399,18 +399,18 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 }
 
                 // Recalculate bounding box for successive columns
-                var rectF = new Rectangle(
+                var rectangle = new Rectangle(
                     left + 1,
                     top, width - 1,
                     Font.Height);
-                DrawStringInRectangle(item, e, i, stringAlignment, rectF);
+                DrawStringInRectangle(item, e, i, stringAlignment, rectangle);
 
                 // Increment left edge by column width, in preparation for next column
                 left += width;
             }
         }
 
-        private void DrawStringInRectangle(ListViewItem item, DrawListViewItemEventArgs e, int i, StringAlignment stringAlignment, Rectangle rectF)
+        private void DrawStringInRectangle(ListViewItem item, DrawListViewItemEventArgs e, int i, StringAlignment stringAlignment, Rectangle rectangle)
         {
             // Store string to draw
             var itemString = item.SubItems[i].Text;
@@ -433,14 +433,14 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
 
                 if (stringAlignment == StringAlignment.Near)
                 {
-                    e.Graphics.DrawString(itemString, font, sb, rectF);
+                    e.Graphics.DrawString(itemString, font, sb, rectangle);
                 }
                 else
                 {
                     // Need to draw the string according to the alignment specified
                     using (var format = new StringFormat { Alignment = stringAlignment })
                     {
-                        e.Graphics.DrawString(itemString, font, sb, rectF, format);
+                        e.Graphics.DrawString(itemString, font, sb, rectangle, format);
                     }
                 }
                 if (useBoldID)
