@@ -167,13 +167,13 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyCode == Keys.Enter)
             {
                 // enter
                 OnMouseClick(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
             }
 
-            if (e.KeyValue == 38)
+            if (e.KeyCode == Keys.Up)
             {
                 // up arrow
                 Invalidate(ClientRectangle);
