@@ -80,7 +80,7 @@ namespace MelnoRio.Powerlink {
             // Parameter id packs the object index into bits 8 and up over a 0x05000000 base, with
             // the sub-index in the low byte. Example: index 0x1400, sub-index 0x02 gives
             // 0x05140002.
-            var paramaterId = 0x0500_0000u
+            var parameterId = 0x0500_0000u
                                       | ((objectIndexSubIndex.ObjectIndex) << 8)
                                       | (objectIndexSubIndex.SubObjectIndex);
             // A value the configurator refuses is reported back through Cancel and is not written
@@ -89,7 +89,7 @@ namespace MelnoRio.Powerlink {
                 objectIndexSubIndex,
                 valueToWrite);
             if (!subItemEditingEventArgs.Cancel) {
-                ((IDataElement) parameterSet.GetParameter((long) paramaterId)).Value = valueToWrite;
+                parameterSet.GetParameter(parameterId).Value = valueToWrite;
             }
         }
 
