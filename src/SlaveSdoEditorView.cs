@@ -153,8 +153,7 @@ namespace MelnoRio.Powerlink {
             listViewItem.SubItems.Add(itemValues.BitLength.ToString());
             // Comments start empty and are never written to either store.
             listViewItem.SubItems.Add(string.Empty);
-            var indexSub = lineNumberToUse - 1;
-            SdoListView.Items.Insert(indexSub, listViewItem);
+            SdoListView.Items.Insert(lineNumberToUse - 1, listViewItem);
             ResizeColumns();
         }
 
@@ -232,7 +231,7 @@ namespace MelnoRio.Powerlink {
         private List<ObjectIndexSubIndex> GetAllObjectIndices() {
             return SdoListView.Items
                                  .Cast<ListViewItem>()
-                                 .Select(item => item.SubItems[1].Text)
+                                 .Select(item => item.SubItems[IndexColumnIndex].Text)
                                  .Select(indexString => new ObjectIndexSubIndex(indexString))
                                  .ToList();
         }
@@ -272,8 +271,8 @@ namespace MelnoRio.Powerlink {
             // Entries found here already exist in the project, so createParameter is false and
             // only rows are added. hasValue is true, so each row shows its stored value rather
             // than the default.
-            var pdoHandler = new AddMapping(false, connectorEditor, true, true);
-            var objectsToAdd = pdoHandler.GetSdoObjectsInProject(connectorEditor);
+            var sdoDialog = new AddMapping(false, connectorEditor, true, true);
+            var objectsToAdd = sdoDialog.GetSdoObjectsInProject(connectorEditor);
             foreach (var item in objectsToAdd) {
                 AddItemsToSdoList(item,true, false);
             }
@@ -395,13 +394,13 @@ namespace MelnoRio.Powerlink {
             if (SdoListView.SelectedItems.Count <= 0) {
                 return;
             }
-            var alreadyAddedSdoIndiceSubIndex = GetAllObjectIndices();
+            var objectIndices = GetAllObjectIndices();
             // The replacement SDO is chosen in the same dialog used by Add.
-            var addSdoForm = new AddMapping(false, connectorEditor,alreadyAddedSdoIndiceSubIndex, true);
+            var addSdoForm = new AddMapping(false, connectorEditor,objectIndices, true);
             if (addSdoForm.ShowDialog() != DialogResult.OK) { return; }
             var selectedSdo = addSdoForm.ItemRepresentation;
             var selectedListViewItem = SdoListView.SelectedItems[0];
-            var index = int.Parse(selectedListViewItem.SubItems[0].Text);
+            var index = int.Parse(selectedListViewItem.SubItems[LineColumnIndex].Text);
             // The replacement row is inserted at the selected row's line number, which pushes the
             // selected row down by one. Only when that row was added is the old SDO reset, and its
             // row removed only if that succeeds. The Line column is not renumbered here.
