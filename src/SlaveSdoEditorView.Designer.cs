@@ -9,8 +9,8 @@ namespace MelnoRio.Powerlink {
         /// </summary>
         private IContainer components = null;
 
-        private GroupBox ReceivePdoGroupBox;
-        private ToolStrip ReceivePdoToolStrip;
+        private GroupBox SdoGroupBox;
+        private ToolStrip SdoToolStrip;
         private ToolStripButton AddSdoButton;
         private ToolStripButton EditButton;
         private ToolStripButton DeleteButton;
@@ -43,7 +43,7 @@ namespace MelnoRio.Powerlink {
         /// </summary>
         private void InitializeComponent() {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(SlaveSdoEditorView));
-            ReceivePdoGroupBox = new GroupBox();
+            SdoGroupBox = new GroupBox();
             this.SdoListView = new ListViewEditableColumns();
             this.LineColumn = new ColumnHeader();
             this.IndexColumn = new ColumnHeader();
@@ -51,26 +51,26 @@ namespace MelnoRio.Powerlink {
             this.ValueColumn = new ColumnHeader();
             this.BitLengthColumn = new ColumnHeader();
             this.CommentsColumn = new ColumnHeader();
-            ReceivePdoToolStrip = new ToolStrip();
+            SdoToolStrip = new ToolStrip();
             this.AddSdoButton = new ToolStripButton();
             this.EditButton = new ToolStripButton();
             this.DeleteButton = new ToolStripButton();
             this.MoveUpButton = new ToolStripButton();
             this.MoveDownButton = new ToolStripButton();
-            ReceivePdoGroupBox.SuspendLayout();
-            ReceivePdoToolStrip.SuspendLayout();
+            SdoGroupBox.SuspendLayout();
+            SdoToolStrip.SuspendLayout();
             this.SuspendLayout();
             // 
-            // ReceivePdoGroupBox
+            // SdoGroupBox
             // 
-            ReceivePdoGroupBox.Controls.Add(this.SdoListView);
-            ReceivePdoGroupBox.Controls.Add(ReceivePdoToolStrip);
-            ReceivePdoGroupBox.Dock = DockStyle.Fill;
-            ReceivePdoGroupBox.Location = new System.Drawing.Point(0, 0);
-            ReceivePdoGroupBox.Name = "ReceivePdoGroupBox";
-            ReceivePdoGroupBox.Size = new System.Drawing.Size(943, 549);
-            ReceivePdoGroupBox.TabIndex = 3;
-            ReceivePdoGroupBox.TabStop = false;
+            SdoGroupBox.Controls.Add(this.SdoListView);
+            SdoGroupBox.Controls.Add(SdoToolStrip);
+            SdoGroupBox.Dock = DockStyle.Fill;
+            SdoGroupBox.Location = new System.Drawing.Point(0, 0);
+            SdoGroupBox.Name = "SdoGroupBox";
+            SdoGroupBox.Size = new System.Drawing.Size(943, 549);
+            SdoGroupBox.TabIndex = 3;
+            SdoGroupBox.TabStop = false;
             // 
             // SdoListView
             // 
@@ -115,21 +115,21 @@ namespace MelnoRio.Powerlink {
             // 
             this.CommentsColumn.Text = "Comments";
             // 
-            // ReceivePdoToolStrip
+            // SdoToolStrip
             // 
-            ReceivePdoToolStrip.GripStyle = ToolStripGripStyle.Hidden;
-            ReceivePdoToolStrip.Items.AddRange(new ToolStripItem[] {
+            SdoToolStrip.GripStyle = ToolStripGripStyle.Hidden;
+            SdoToolStrip.Items.AddRange(new ToolStripItem[] {
             this.AddSdoButton,
             this.EditButton,
             this.DeleteButton,
             this.MoveUpButton,
             this.MoveDownButton});
-            ReceivePdoToolStrip.Location = new System.Drawing.Point(3, 16);
-            ReceivePdoToolStrip.Name = "ReceivePdoToolStrip";
-            ReceivePdoToolStrip.RenderMode = ToolStripRenderMode.Professional;
-            ReceivePdoToolStrip.Size = new System.Drawing.Size(937, 25);
-            ReceivePdoToolStrip.TabIndex = 1;
-            ReceivePdoToolStrip.Text = "toolStrip1";
+            SdoToolStrip.Location = new System.Drawing.Point(3, 16);
+            SdoToolStrip.Name = "SdoToolStrip";
+            SdoToolStrip.RenderMode = ToolStripRenderMode.Professional;
+            SdoToolStrip.Size = new System.Drawing.Size(937, 25);
+            SdoToolStrip.TabIndex = 1;
+            SdoToolStrip.Text = "toolStrip1";
             // 
             // AddSdoButton
             // 
@@ -181,15 +181,15 @@ namespace MelnoRio.Powerlink {
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add(ReceivePdoGroupBox);
+            this.Controls.Add(SdoGroupBox);
             this.Name = "SlaveSdoEditorView";
             this.Size = new System.Drawing.Size(943, 549);
             this.Load += new System.EventHandler(SlaveSdoEditorViewLoad);
             this.Resize += new System.EventHandler(SlaveSdoEditorViewResize);
-            ReceivePdoGroupBox.ResumeLayout(false);
-            ReceivePdoGroupBox.PerformLayout();
-            ReceivePdoToolStrip.ResumeLayout(false);
-            ReceivePdoToolStrip.PerformLayout();
+            SdoGroupBox.ResumeLayout(false);
+            SdoGroupBox.PerformLayout();
+            SdoToolStrip.ResumeLayout(false);
+            SdoToolStrip.PerformLayout();
             this.ResumeLayout(false);
 
         }
