@@ -241,12 +241,12 @@ namespace MelnoRio.Powerlink
             foreach (var oSlave in slaves)
             {
                 // get the node-id
-                var connectors = oSlave.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == 0xD903 || conn.ModuleType == 0x9C40);
+                var connectors = oSlave.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
                 // First throws InvalidOperationException when a device has no connector of either
                 // listed module type. The node id is compared as text with the editor's own slave
                 // node id. A device whose parameter reads 5 is shown as Self: 5 when this editor's
                 // node is 5, and as Name: 5 otherwise.
-                var nodeId = connectors.HostParameterSet.GetParameter(0x8000000).Value;
+                var nodeId = connectors.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
                 var name = nodeId == ObjectDictionary.GetSlaveNodeId(editor).ToString()
                     ? "Self"
                     : oSlave.MetaObject.Name;
@@ -278,8 +278,8 @@ namespace MelnoRio.Powerlink
             comboBox.BeginUpdate();
             var slaves = ObjectDictionary.GetAllPowerlinkDevices(deviceObject);
             // get the node-id
-            var connectors = deviceObjectToRemove.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == 0xD903 || conn.ModuleType == 0x9C40);
-            var nodeId = connectors?.HostParameterSet.GetParameter(0x8000000).Value;
+            var connectors = deviceObjectToRemove.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
+            var nodeId = connectors?.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
             // Rebuilds the same Name: nodeId text that FillComboBoxItems created.
             // ComboBox.Items.Remove ignores text that is not in the list, for example when the
             // device was renamed after the list was filled.
@@ -876,7 +876,7 @@ namespace MelnoRio.Powerlink
             newItem.DefaultValuePresent = hasDefaultValue;
             // BitTotal is kept apart from the displayed text, so the bit column must be rewritten
             // after each change.
-            checkableListViewItem.SubItems[2].Text = checkableListViewItem.BitTotal.ToString();
+            checkableListViewItem.SubItems[NumberOfBitsColumn].Text = checkableListViewItem.BitTotal.ToString();
         }
 
         /// <summary>
@@ -1316,7 +1316,7 @@ namespace MelnoRio.Powerlink
                     multiColumnCheckedListView.Items.RemoveAt(index);
                     // set the subtotal to be correct
                     var checkedListViewItem = (CheckableListViewItem)multiColumnCheckedListView.Items[parentIndex];
-                    var bits = Utilities.ConvertToUInt(item.SubItems[2].Text);
+                    var bits = Utilities.ConvertToUInt(item.SubItems[NumberOfBitsColumn].Text);
                     // The channel total is lowered here, but its text is only rewritten when
                     // AddSubItemToParent adds the new row. For example, 48 bits minus an old
                     // 16-bit object plus a new 8-bit one shows 40.
