@@ -118,17 +118,17 @@ namespace MelnoRio.Powerlink
             }
 
             // ReSharper disable once WrongIndentSize
-            var seperationChar = '#';
+            var separationChar = '#';
             // Worked values: 16#1A splits on # to give 1A, which is 26; 0x1A splits on x to give
             // 1A, also 26; :16#0A splits on # to give 0A, which is 10. A :-prefixed string with no
             // # splits into one part, so taking element 1 throws.
             if (valueIn.StartsWith("0x"))
             {
-                seperationChar = 'x';
+                separationChar = 'x';
             }
 
             // ReSharper disable once WrongIndentSize
-            var value = ulong.Parse(valueIn.Split(new[] { seperationChar })[1], NumberStyles.AllowHexSpecifier);
+            var value = ulong.Parse(valueIn.Split(new[] { separationChar })[1], NumberStyles.AllowHexSpecifier);
             return value;
         }
 
@@ -241,12 +241,12 @@ namespace MelnoRio.Powerlink
             foreach (var oSlave in slaves)
             {
                 // get the node-id
-                var connectors = oSlave.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
+                var connector = oSlave.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
                 // First throws InvalidOperationException when a device has no connector of either
                 // listed module type. The node id is compared as text with the editor's own slave
                 // node id. A device whose parameter reads 5 is shown as Self: 5 when this editor's
                 // node is 5, and as Name: 5 otherwise.
-                var nodeId = connectors.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
+                var nodeId = connector.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
                 var name = nodeId == ObjectDictionary.GetSlaveNodeId(editor).ToString()
                     ? "Self"
                     : oSlave.MetaObject.Name;
@@ -278,8 +278,8 @@ namespace MelnoRio.Powerlink
             comboBox.BeginUpdate();
             var slaves = ObjectDictionary.GetAllPowerlinkDevices(deviceObject);
             // get the node-id
-            var connectors = deviceObjectToRemove.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
-            var nodeId = connectors?.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
+            var connector = deviceObjectToRemove.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
+            var nodeId = connector?.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
             // Rebuilds the same Name: nodeId text that FillComboBoxItems created.
             // ComboBox.Items.Remove ignores text that is not in the list, for example when the
             // device was renamed after the list was filled.
@@ -333,9 +333,9 @@ namespace MelnoRio.Powerlink
             // Rows are only appended, never cleared, so the lists must be empty when this runs; it
             // is called once from the Load handler. The transmit list shows a single channel
             // because GetTxObject returns at most one parameter.
-            var txPdoParmeter = GetTxObject();
+            var txPdoParameter = GetTxObject();
 
-            AddParameterToTable(txPdoParmeter, false);
+            AddParameterToTable(txPdoParameter, false);
 
             var receiveParameterList = GetRxObjects();
             foreach (var parameter in receiveParameterList)
@@ -418,8 +418,8 @@ namespace MelnoRio.Powerlink
             // object holds the node, and an empty value or 0 keeps MN. Otherwise the first combo
             // entry whose text after ':' equals that value exactly is shown, so 5 selects Name: 5
             // or Self: 5; with no match, MN stays.
-            var sections = Utilities.ConvertToUInt(index);
-            ObjectDictionary.GetSubObjectValue(connectorEditor, sections, 0x01, out nodeString);
+            var channelIndex = Utilities.ConvertToUInt(index);
+            ObjectDictionary.GetSubObjectValue(connectorEditor, channelIndex, 0x01, out nodeString);
             if (string.IsNullOrEmpty(nodeString) || nodeString == "0")
             {
                 // leave as MN
@@ -973,12 +973,12 @@ namespace MelnoRio.Powerlink
             // Write to OC
             // Map
             var objectIndex = Utilities.ConvertToUInt(itemRepresentation.Index);
-            string bitMappingString;
+            string fromNodeString;
             // Sub-index 1 of the channel object is read and passed as the mapping's last numeric
             // argument, or 0 when it is empty. GetNodeConnection reads the same sub-index as the
             // receive-from node.
-            ObjectDictionary.GetSubObjectValue(connectorEditor, parentIndex, 0x01, out bitMappingString);
-            var bitMapped = string.IsNullOrEmpty(bitMappingString) ? 0 : Utilities.ConvertToUInt(bitMappingString);
+            ObjectDictionary.GetSubObjectValue(connectorEditor, parentIndex, 0x01, out fromNodeString);
+            var fromNode = string.IsNullOrEmpty(fromNodeString) ? 0 : Utilities.ConvertToUInt(fromNodeString);
             // A representation without a sub-index is mapped with sub-index 0 and the final flag
             // false.
             var subObjectIndex = string.IsNullOrEmpty(itemRepresentation.SubIndex)
@@ -988,7 +988,7 @@ namespace MelnoRio.Powerlink
             // map it in OC
 
             var errorCode = ocInterface.MapObjectToChannel(networkId, (byte)nodeId, direction, channelNumber, position,
-                                             objectIndex, (ushort)subObjectIndex, (ushort)bitMapped, true, !string.IsNullOrEmpty(itemRepresentation.SubIndex));
+                                             objectIndex, (ushort)subObjectIndex, (ushort)fromNode, true, !string.IsNullOrEmpty(itemRepresentation.SubIndex));
             // Any code other than OcSuccess is shown together with the position tried, and false
             // is returned, so AddToObjectDictionary skips the dictionary update.
             if (errorCode != ErrorCode.OcSuccess)
@@ -1380,8 +1380,8 @@ namespace MelnoRio.Powerlink
             var nodeId = ObjectDictionary.GetSlaveNodeId(connectorEditor);
             // Offsets are relative to the channel row, so a row at list index 6 under a channel at
             // 4 moves from position 2 to 1 when moving up.
-            var parentItem = FindParentItemIndex(listView, item);
-            var itemIndex = item.Index - parentItem;
+            var parentIndex = FindParentItemIndex(listView, item);
+            var itemIndex = item.Index - parentIndex;
             var nextPosition = itemIndex + increment;
             // The channel number comes from the parent row's Parameter, set when channel rows are
             // built, rather than from its text.
