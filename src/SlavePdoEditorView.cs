@@ -459,7 +459,7 @@ namespace MelnoRio.Powerlink
 
             foreach (var element in objectCollection)
             {
-                var defaultValue = false;
+                var readOnly = false;
                 int subObjectIndex;
                 // Each value is taken as hex after its x. Values of 255 or less, such as the
                 // count, are not object entries and are skipped.
@@ -488,12 +488,12 @@ namespace MelnoRio.Powerlink
                         {
                             name = objectElement.name;
                             dataType = BitConverter.ToUInt16(objectElement.dataType, 0);
-                            // The defaultValue flag ends up as the readOnly argument of
+                            // This flag ends up as the readOnly argument of
                             // AddSubItemToParent. Mappings marked default in the import therefore
                             // get no enabled buttons when selected.
                             if (objectElement.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.@default)
                             {
-                                defaultValue = true;
+                                readOnly = true;
                             }
                         }
                         else
@@ -511,7 +511,7 @@ namespace MelnoRio.Powerlink
                             dataType = BitConverter.ToUInt16(subObject.dataType, 0);
                             if (subObject.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.@default)
                             {
-                                defaultValue = true;
+                                readOnly = true;
                             }
                         }
 
@@ -519,11 +519,11 @@ namespace MelnoRio.Powerlink
                         // total.
                         var numberOfBits = (int)DataTypeSupport.GetNumberOfBits(dataType);
 
-                        if (!defaultValue)
+                        if (!readOnly)
                         {
                             // A mapping not marked default can still become read-only through an
                             // AccessType of 1 on the matching host parameter.
-                            defaultValue = ItemIsReadOnly(element.Key);
+                            readOnly = ItemIsReadOnly(element.Key);
                         }
 
 
@@ -531,7 +531,7 @@ namespace MelnoRio.Powerlink
                         // checks before refusing to delete the row.
                         var hasDefault = ItemHasDefaultValue(element.Key);
 
-                        AddSubItemToParent(checkableListViewItem, receive, fullIndex, lastIndexPlusOne, name, numberOfBits, hasDefault, defaultValue);
+                        AddSubItemToParent(checkableListViewItem, receive, fullIndex, lastIndexPlusOne, name, numberOfBits, hasDefault, readOnly);
                     }
                 }
             }
