@@ -128,8 +128,7 @@ namespace MelnoRio.Powerlink
             }
 
             // ReSharper disable once WrongIndentSize
-            var value = ulong.Parse(valueIn.Split(new[] { separationChar })[1], NumberStyles.AllowHexSpecifier);
-            return value;
+            return ulong.Parse(valueIn.Split(new[] { separationChar })[1], NumberStyles.AllowHexSpecifier);
         }
 
         /// <summary>
@@ -1155,8 +1154,7 @@ namespace MelnoRio.Powerlink
 
             // Only the first parameter with an index of exactly 0x1800 is used, so at most one
             // transmit channel is listed.
-            var parameterToUse = parameterList.FirstOrDefault();
-            return parameterToUse;
+            return parameterList.FirstOrDefault();
         }
         #endregion
 
@@ -1341,28 +1339,24 @@ namespace MelnoRio.Powerlink
 
         private void MoveUpRxButtonClick(object sender, EventArgs e)
         {
-            var listView = ReceivePdosMultiColumnCheckedList;
             // An increment of -1 moves the selected row one place up, and 1 moves it one place
             // down.
-            MoveSelectedItem(listView, -1, true);
+            MoveSelectedItem(ReceivePdosMultiColumnCheckedList, -1, true);
         }
 
         private void MoveDownRxButtonClick(object sender, EventArgs e)
         {
-            var listView = ReceivePdosMultiColumnCheckedList;
-            MoveSelectedItem(listView, 1, true);
+            MoveSelectedItem(ReceivePdosMultiColumnCheckedList, 1, true);
         }
 
         private void MoveUpTxButtonClick(object sender, EventArgs e)
         {
-            var listView = TransmitPdosMultiColumnCheckedList;
-            MoveSelectedItem(listView, -1, false);
+            MoveSelectedItem(TransmitPdosMultiColumnCheckedList, -1, false);
         }
 
         private void MoveDownTxButtonClick(object sender, EventArgs e)
         {
-            var listView = TransmitPdosMultiColumnCheckedList;
-            MoveSelectedItem(listView, 1, false);
+            MoveSelectedItem(TransmitPdosMultiColumnCheckedList, 1, false);
 
         }
 
