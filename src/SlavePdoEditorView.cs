@@ -375,8 +375,8 @@ namespace MelnoRio.Powerlink
             insertCheckedListViewItem.BitTotal = 0;
             // The channel number is the last two characters of the index, parsed as hex:
             // 16#1401 gives 01, which is 1, and 16#140A gives 0A, which is 10.
-            var sections = index.Substring(index.Length - 2); // last 2 characters
-            var pdoChannelNumber = ushort.Parse(sections, NumberStyles.AllowHexSpecifier);
+            var channelDigits = index.Substring(index.Length - 2); // last 2 characters
+            var pdoChannelNumber = ushort.Parse(channelDigits, NumberStyles.AllowHexSpecifier);
             var direction = receive ? Direction.Receive : Direction.Transmit;
             var instances = ocInterface.GetMappedSubObjects(networkId, (byte)nodeId, pdoChannelNumber, direction, bHandleException: true);
             // The row is checked only when the configurator reports mappings and the first
