@@ -192,7 +192,7 @@ namespace MelnoRio.Powerlink
             if (connectorEditor?.ConnectorEditorFrame == null)
                 return;
 
-            nmtStateParam = connectorEditor.ConnectorEditorFrame.GetConnector(connectorEditor.ConnectorId, false)?.HostParameterSet?.GetParameter(0x08000006);
+            nmtStateParam = connectorEditor.ConnectorEditorFrame.GetConnector(connectorEditor.ConnectorId, false)?.HostParameterSet?.GetParameter(OnlineMonitor.NmtStateParameterId);
 
             if (nmtStateParam == null)
                 return;

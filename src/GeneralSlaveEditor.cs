@@ -635,7 +635,7 @@ namespace MelnoRio.Powerlink
             }
 
             var parameterSet = this.connectorEditor.ConnectorEditorFrame.GetConnector(this.connectorEditor.ConnectorId, false)?.HostParameterSet;
-            var parameter = parameterSet?.GetParameter(0x08000006);
+            var parameter = parameterSet?.GetParameter(OnlineMonitor.NmtStateParameterId);
             if (parameter == null)
             {
                 return;
