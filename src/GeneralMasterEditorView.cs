@@ -315,8 +315,7 @@ namespace MelnoRio.Powerlink
             if (oc >= 0)
                 LossOfSocToleranceNumericUpDown.Value = oc/1000;
 
-            bool b = ObjectDictionary.GetTransmitsPRes(connectorEditor);
-            TransmitPresCheckBox.Checked = b;
+            TransmitPresCheckBox.Checked = ObjectDictionary.GetTransmitsPRes(connectorEditor);
             // The checkbox is editable only when the dictionary reports the entry as writable; it
             // starts disabled in the designer.
             TransmitPresCheckBox.Enabled = !ObjectDictionary.TransmitPResIsReadOnly(connectorEditor);
@@ -438,8 +437,7 @@ namespace MelnoRio.Powerlink
             // nothing is read back into the checkbox here.
             try
             {
-                bool chckd = TransmitPresCheckBox.Checked;
-                ObjectDictionary.SetTransmitsPRes(connectorEditor, chckd);
+                ObjectDictionary.SetTransmitsPRes(connectorEditor, TransmitPresCheckBox.Checked);
             }
             catch (OpenConfiguratorCoreException oce)
             {
