@@ -275,9 +275,9 @@ namespace MelnoRio.Powerlink
                 return;
 
             //Otherwise refresh the dialog
-            int oc = ObjectDictionary.GetAsyncSlotTimeout(connectorEditor);
-            if (oc >= 0)
-                SlotTimeoutNumericUpDown.Value = oc;
+            int value = ObjectDictionary.GetAsyncSlotTimeout(connectorEditor);
+            if (value >= 0)
+                SlotTimeoutNumericUpDown.Value = value;
         }
 
         /// <summary>
@@ -289,21 +289,21 @@ namespace MelnoRio.Powerlink
             if (connectorEditor == null)
                 return;
 
-            int oc = ObjectDictionary.GetAsyncSlotTimeout(connectorEditor);
-            if (oc >= 0)
-                SlotTimeoutNumericUpDown.Value = oc;
+            int value = ObjectDictionary.GetAsyncSlotTimeout(connectorEditor);
+            if (value >= 0)
+                SlotTimeoutNumericUpDown.Value = value;
 
-            oc = ObjectDictionary.GetCycleTime(connectorEditor);
-            if (oc >= 0)
-                CycleTimeNumericUpDown.Value = oc;
+            value = ObjectDictionary.GetCycleTime(connectorEditor);
+            if (value >= 0)
+                CycleTimeNumericUpDown.Value = value;
 
-            oc = ObjectDictionary.GetAsyncMtu(connectorEditor);
-            if (oc >= 0)
-                AsyncMtuNumericUpDown.Value = oc;
+            value = ObjectDictionary.GetAsyncMtu(connectorEditor);
+            if (value >= 0)
+                AsyncMtuNumericUpDown.Value = value;
 
-            oc = ObjectDictionary.GetPrescaler(connectorEditor);
-            if (oc >= 0)
-                PreScalerNumericUpDown.Value = oc;
+            value = ObjectDictionary.GetPrescaler(connectorEditor);
+            if (value >= 0)
+                PreScalerNumericUpDown.Value = value;
 
             string dgw = ObjectDictionary.GetDefaultGateway(connectorEditor);
             if (!string.IsNullOrEmpty(dgw))
@@ -311,9 +311,9 @@ namespace MelnoRio.Powerlink
 
             // The dictionary holds the tolerance 1000 times larger than the control shows, so a
             // stored 100000 appears as 100.
-            oc = ObjectDictionary.GetLossOfSocTolerance(connectorEditor);
-            if (oc >= 0)
-                LossOfSocToleranceNumericUpDown.Value = oc/1000;
+            value = ObjectDictionary.GetLossOfSocTolerance(connectorEditor);
+            if (value >= 0)
+                LossOfSocToleranceNumericUpDown.Value = value/1000;
 
             TransmitPresCheckBox.Checked = ObjectDictionary.GetTransmitsPRes(connectorEditor);
             // The checkbox is editable only when the dictionary reports the entry as writable; it
@@ -347,9 +347,9 @@ namespace MelnoRio.Powerlink
                 return;
 
             //Otherwise refresh the dialog
-            int oc = ObjectDictionary.GetCycleTime(connectorEditor);
-            if (oc >= 0)
-                CycleTimeNumericUpDown.Value = oc;
+            int value = ObjectDictionary.GetCycleTime(connectorEditor);
+            if (value >= 0)
+                CycleTimeNumericUpDown.Value = value;
         }
 
         /// <summary>
@@ -366,9 +366,9 @@ namespace MelnoRio.Powerlink
                 return;
 
             //Otherwise refresh the dialog
-            int oc = ObjectDictionary.GetAsyncMtu(connectorEditor);
-            if (oc >= 0)
-                AsyncMtuNumericUpDown.Value = oc;
+            int value = ObjectDictionary.GetAsyncMtu(connectorEditor);
+            if (value >= 0)
+                AsyncMtuNumericUpDown.Value = value;
         }
 
         /// <summary>
@@ -385,9 +385,9 @@ namespace MelnoRio.Powerlink
                 return;
 
             //Otherwise refresh the dialog
-            int oc = ObjectDictionary.GetPrescaler(connectorEditor);
-            if (oc >= 0)
-                PreScalerNumericUpDown.Value = oc;
+            int value = ObjectDictionary.GetPrescaler(connectorEditor);
+            if (value >= 0)
+                PreScalerNumericUpDown.Value = value;
         }
 
         private void DefaultGatewayIpAddressFieldChangedEvent(object sender, FieldChangedEventArgs e)
@@ -423,9 +423,9 @@ namespace MelnoRio.Powerlink
             }
 
             //Otherwise refresh the dialog
-            int oc = ObjectDictionary.GetLossOfSocTolerance(connectorEditor) / 1000;
-            if (oc >= 0)
-                LossOfSocToleranceNumericUpDown.Value = oc;
+            int value = ObjectDictionary.GetLossOfSocTolerance(connectorEditor) / 1000;
+            if (value >= 0)
+                LossOfSocToleranceNumericUpDown.Value = value;
         }
 
         private void TransmitPresCheckBoxCheckedChanged(object sender, EventArgs e)
