@@ -462,9 +462,7 @@ namespace MelnoRio.Powerlink
 
             // The stored flag is read from the associated device object rather than the connector,
             // matching the other getters used by Reload.
-            var value = ObjectDictionary.GetResetInOperationalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-
-            this.ResetInOperationalCheckBox.Checked = value;
+            this.ResetInOperationalCheckBox.Checked = ObjectDictionary.GetResetInOperationalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
         }
 
         /// <summary>
@@ -477,8 +475,7 @@ namespace MelnoRio.Powerlink
                 return;
             }
 
-            var value = ObjectDictionary.GetAutostartNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-            this.AutostartNodeCheckBox.Checked = value;
+            this.AutostartNodeCheckBox.Checked = ObjectDictionary.GetAutostartNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
 
         }
 
@@ -524,8 +521,7 @@ namespace MelnoRio.Powerlink
                 return;
             }
 
-            var value = ObjectDictionary.GetOptionalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-            this.OptionalSlaveCheckBox.Checked = value;
+            this.OptionalSlaveCheckBox.Checked = ObjectDictionary.GetOptionalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
         }
 
         private void OptionalSlaveCheckBoxCheckedChanged(object sender, EventArgs e)
