@@ -372,9 +372,9 @@ namespace MelnoRio.Powerlink
             // stored index.
             if (nodeType == 1)
             {
-                var wrapper = OpenConfiguratorInterface.Instance;
+                var ocInterface = OpenConfiguratorInterface.Instance;
                 var device = this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
-                var data = wrapper.GetFileImporter(device.MetaObject.ObjectGuid).wrapper.GetCNFeaturesParamData();
+                var data = ocInterface.GetFileImporter(device.MetaObject.ObjectGuid).wrapper.GetCNFeaturesParamData();
                 var chaining = data.FirstOrDefault(feature => feature.ParamName == "DLLCNPResChaining");
                 if (chaining != null && chaining.DefaultValue == "False")
                 {
