@@ -20,9 +20,9 @@ namespace MelnoRio.Powerlink {
 					.Cast<IDeviceDescription>()
 					.Where(dev => dev.DeviceInfo.Vendor.ToLowerInvariant().Contains(vendor))
 					.Select(device => new {device, deviceId = device.DeviceIdentification.Id})
-					.Select(a => new {a, deviveName = a.device.DeviceInfo.Name})
+					.Select(a => new {a, deviceName = a.device.DeviceInfo.Name})
 					.Select(a => new {a, deviceVendor = a.a.device.DeviceInfo.Vendor})
-					.Select(a => "Device: " + a.a.deviveName + " ID - " + a.a.a.deviceId + " From - " + a.deviceVendor))
+					.Select(a => "Device: " + a.a.deviceName + " ID - " + a.a.a.deviceId + " From - " + a.deviceVendor))
 					.ToList();
 		}
 
