@@ -15,7 +15,6 @@ namespace MelnoRio.Powerlink {
 		public static IEnumerable<string> GetMelnoRioDevices() {
 			var devices = APEEnvironment.DeviceRepository.GetAllDevices();
 			var vendor = "MelnoRio".ToLowerInvariant();
-			devices.Cast<IDeviceDescription>().Where(dev => dev.DeviceInfo.Vendor.ToLowerInvariant().Contains(vendor)).ToList();
 			return (devices
 					.Cast<IDeviceDescription>()
 					.Where(dev => dev.DeviceInfo.Vendor.ToLowerInvariant().Contains(vendor))
