@@ -23,7 +23,7 @@ namespace MelnoRio.Powerlink
         public int ShowEditor(int nProjectHandle, System.Guid objectGuid, IConnector connector, IEditorPage page, out bool bShowEditor)
         {
             //Show the NodeConfig
-            if (connector.ModuleType == 55556)
+            if (connector.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkModularDeviceChildModuleType)
             {
                 bShowEditor = true;
                 return 1000;
@@ -37,7 +37,7 @@ namespace MelnoRio.Powerlink
                 // Every connector on the device is checked, not only the one passed in, so a
                 // single type 40000 connector hides the I/O mapping page for the whole device.
                 var connectors = deviceObject.Connectors.Cast<IConnector>();
-                if (connectors.Any(conn => conn.ModuleType == 40000))
+                if (connectors.Any(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType))
                 {
                     var identifier = (page as IEditorPageAppearance).PageIdentifier;
                     if (identifier == "IOMappingEditor")
@@ -72,7 +72,7 @@ namespace MelnoRio.Powerlink
 
             // All also returns true for a device with no connectors, so such a device is left
             // unsorted.
-            if (connectors.All(conn => conn.ModuleType != 55556))
+            if (connectors.All(conn => conn.ModuleType != PowerlinkDeviceEditorFactory.PowerlinkModularDeviceChildModuleType))
             {
                 return -1;
             }
