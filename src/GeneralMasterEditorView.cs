@@ -215,9 +215,9 @@ namespace MelnoRio.Powerlink
 
             DiagnosticsGroupBox.Visible = true;
             DiagnosticsGroupBox.Collapsed = false;
-            int yMC = ManagingNodeGroupBox.Location.Y + ManagingNodeGroupBox.Height;
-            int yN = NetworkGroupBox.Location.Y + NetworkGroupBox.Height;
-            int y = Math.Max(yMC, yN) + 6;
+            int managingNodeY = ManagingNodeGroupBox.Location.Y + ManagingNodeGroupBox.Height;
+            int networkY = NetworkGroupBox.Location.Y + NetworkGroupBox.Height;
+            int y = Math.Max(managingNodeY, networkY) + 6;
             Point newLoc = new Point(DiagnosticsGroupBox.Location.X, y);
             DiagnosticsGroupBox.Location = newLoc;
         }

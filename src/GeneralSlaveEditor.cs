@@ -657,9 +657,9 @@ namespace MelnoRio.Powerlink
             // lower, using their current heights so that collapsed boxes are taken into account.
             // With the designer sizes, 116 + 52 = 168 and 116 + 73 = 189, so it lands at 195.
             var pollResponseY = this.PollResponseGroupBox.Location.Y + this.PollResponseGroupBox.Height;
-            var nodePropertiesY = this.OptionsGroupBox.Location.Y + this.OptionsGroupBox.Height;
+            var optionsY = this.OptionsGroupBox.Location.Y + this.OptionsGroupBox.Height;
 
-            var offset = Math.Max(pollResponseY, nodePropertiesY) + 6;
+            var offset = Math.Max(pollResponseY, optionsY) + 6;
 
             var point = new Point(this.DiagnosticsGroupBox.Location.X, offset);
             this.DiagnosticsGroupBox.Location = point;
