@@ -372,9 +372,9 @@ namespace MelnoRio.Powerlink
             // stored index.
             if (nodeType == 1)
             {
-                var wrapper = OpenConfiguratorInterface.Instance;
+                var ocInterface = OpenConfiguratorInterface.Instance;
                 var device = this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
-                var data = wrapper.GetFileImporter(device.MetaObject.ObjectGuid).wrapper.GetCNFeaturesParamData();
+                var data = ocInterface.GetFileImporter(device.MetaObject.ObjectGuid).wrapper.GetCNFeaturesParamData();
                 var chaining = data.FirstOrDefault(feature => feature.ParamName == "DLLCNPResChaining");
                 if (chaining != null && chaining.DefaultValue == "False")
                 {
@@ -462,9 +462,7 @@ namespace MelnoRio.Powerlink
 
             // The stored flag is read from the associated device object rather than the connector,
             // matching the other getters used by Reload.
-            var value = ObjectDictionary.GetResetInOperationalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-
-            this.ResetInOperationalCheckBox.Checked = value;
+            this.ResetInOperationalCheckBox.Checked = ObjectDictionary.GetResetInOperationalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
         }
 
         /// <summary>
@@ -477,8 +475,7 @@ namespace MelnoRio.Powerlink
                 return;
             }
 
-            var value = ObjectDictionary.GetAutostartNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-            this.AutostartNodeCheckBox.Checked = value;
+            this.AutostartNodeCheckBox.Checked = ObjectDictionary.GetAutostartNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
 
         }
 
@@ -524,8 +521,7 @@ namespace MelnoRio.Powerlink
                 return;
             }
 
-            var value = ObjectDictionary.GetOptionalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
-            this.OptionalSlaveCheckBox.Checked = value;
+            this.OptionalSlaveCheckBox.Checked = ObjectDictionary.GetOptionalNode(this.connectorEditor.ConnectorEditorFrame.GetAssociatedDeviceObject(false));
         }
 
         private void OptionalSlaveCheckBoxCheckedChanged(object sender, EventArgs e)
@@ -635,7 +631,7 @@ namespace MelnoRio.Powerlink
             }
 
             var parameterSet = this.connectorEditor.ConnectorEditorFrame.GetConnector(this.connectorEditor.ConnectorId, false)?.HostParameterSet;
-            var parameter = parameterSet?.GetParameter(0x08000006);
+            var parameter = parameterSet?.GetParameter(OnlineMonitor.NmtStateParameterId);
             if (parameter == null)
             {
                 return;
@@ -661,9 +657,9 @@ namespace MelnoRio.Powerlink
             // lower, using their current heights so that collapsed boxes are taken into account.
             // With the designer sizes, 116 + 52 = 168 and 116 + 73 = 189, so it lands at 195.
             var pollResponseY = this.PollResponseGroupBox.Location.Y + this.PollResponseGroupBox.Height;
-            var nodePropertiesY = this.OptionsGroupBox.Location.Y + this.OptionsGroupBox.Height;
+            var optionsY = this.OptionsGroupBox.Location.Y + this.OptionsGroupBox.Height;
 
-            var offset = Math.Max(pollResponseY, nodePropertiesY) + 6;
+            var offset = Math.Max(pollResponseY, optionsY) + 6;
 
             var point = new Point(this.DiagnosticsGroupBox.Location.X, offset);
             this.DiagnosticsGroupBox.Location = point;

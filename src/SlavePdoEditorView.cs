@@ -118,18 +118,17 @@ namespace MelnoRio.Powerlink
             }
 
             // ReSharper disable once WrongIndentSize
-            var seperationChar = '#';
+            var separationChar = '#';
             // Worked values: 16#1A splits on # to give 1A, which is 26; 0x1A splits on x to give
             // 1A, also 26; :16#0A splits on # to give 0A, which is 10. A :-prefixed string with no
             // # splits into one part, so taking element 1 throws.
             if (valueIn.StartsWith("0x"))
             {
-                seperationChar = 'x';
+                separationChar = 'x';
             }
 
             // ReSharper disable once WrongIndentSize
-            var value = ulong.Parse(valueIn.Split(new[] { seperationChar })[1], NumberStyles.AllowHexSpecifier);
-            return value;
+            return ulong.Parse(valueIn.Split(new[] { separationChar })[1], NumberStyles.AllowHexSpecifier);
         }
 
         /// <summary>
@@ -241,12 +240,12 @@ namespace MelnoRio.Powerlink
             foreach (var oSlave in slaves)
             {
                 // get the node-id
-                var connectors = oSlave.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == 0xD903 || conn.ModuleType == 0x9C40);
+                var connector = oSlave.Connectors.Cast<IConnector>().First(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
                 // First throws InvalidOperationException when a device has no connector of either
                 // listed module type. The node id is compared as text with the editor's own slave
                 // node id. A device whose parameter reads 5 is shown as Self: 5 when this editor's
                 // node is 5, and as Name: 5 otherwise.
-                var nodeId = connectors.HostParameterSet.GetParameter(0x8000000).Value;
+                var nodeId = connector.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
                 var name = nodeId == ObjectDictionary.GetSlaveNodeId(editor).ToString()
                     ? "Self"
                     : oSlave.MetaObject.Name;
@@ -278,8 +277,8 @@ namespace MelnoRio.Powerlink
             comboBox.BeginUpdate();
             var slaves = ObjectDictionary.GetAllPowerlinkDevices(deviceObject);
             // get the node-id
-            var connectors = deviceObjectToRemove.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == 0xD903 || conn.ModuleType == 0x9C40);
-            var nodeId = connectors?.HostParameterSet.GetParameter(0x8000000).Value;
+            var connector = deviceObjectToRemove.Connectors.Cast<IConnector>().FirstOrDefault(conn => conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkSlaveModuleType || conn.ModuleType == PowerlinkDeviceEditorFactory.PowerlinkMasterModuleType);
+            var nodeId = connector?.HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
             // Rebuilds the same Name: nodeId text that FillComboBoxItems created.
             // ComboBox.Items.Remove ignores text that is not in the list, for example when the
             // device was renamed after the list was filled.
@@ -333,9 +332,9 @@ namespace MelnoRio.Powerlink
             // Rows are only appended, never cleared, so the lists must be empty when this runs; it
             // is called once from the Load handler. The transmit list shows a single channel
             // because GetTxObject returns at most one parameter.
-            var txPdoParmeter = GetTxObject();
+            var txPdoParameter = GetTxObject();
 
-            AddParameterToTable(txPdoParmeter, false);
+            AddParameterToTable(txPdoParameter, false);
 
             var receiveParameterList = GetRxObjects();
             foreach (var parameter in receiveParameterList)
@@ -376,8 +375,8 @@ namespace MelnoRio.Powerlink
             insertCheckedListViewItem.BitTotal = 0;
             // The channel number is the last two characters of the index, parsed as hex:
             // 16#1401 gives 01, which is 1, and 16#140A gives 0A, which is 10.
-            var sections = index.Substring(index.Length - 2); // last 2 characters
-            var pdoChannelNumber = ushort.Parse(sections, NumberStyles.AllowHexSpecifier);
+            var channelDigits = index.Substring(index.Length - 2); // last 2 characters
+            var pdoChannelNumber = ushort.Parse(channelDigits, NumberStyles.AllowHexSpecifier);
             var direction = receive ? Direction.Receive : Direction.Transmit;
             var instances = ocInterface.GetMappedSubObjects(networkId, (byte)nodeId, pdoChannelNumber, direction, bHandleException: true);
             // The row is checked only when the configurator reports mappings and the first
@@ -418,8 +417,8 @@ namespace MelnoRio.Powerlink
             // object holds the node, and an empty value or 0 keeps MN. Otherwise the first combo
             // entry whose text after ':' equals that value exactly is shown, so 5 selects Name: 5
             // or Self: 5; with no match, MN stays.
-            var sections = Utilities.ConvertToUInt(index);
-            ObjectDictionary.GetSubObjectValue(connectorEditor, sections, 0x01, out nodeString);
+            var channelIndex = Utilities.ConvertToUInt(index);
+            ObjectDictionary.GetSubObjectValue(connectorEditor, channelIndex, 0x01, out nodeString);
             if (string.IsNullOrEmpty(nodeString) || nodeString == "0")
             {
                 // leave as MN
@@ -459,7 +458,7 @@ namespace MelnoRio.Powerlink
 
             foreach (var element in objectCollection)
             {
-                var defaultValue = false;
+                var readOnly = false;
                 int subObjectIndex;
                 // Each value is taken as hex after its x. Values of 255 or less, such as the
                 // count, are not object entries and are skipped.
@@ -488,12 +487,12 @@ namespace MelnoRio.Powerlink
                         {
                             name = objectElement.name;
                             dataType = BitConverter.ToUInt16(objectElement.dataType, 0);
-                            // The defaultValue flag ends up as the readOnly argument of
+                            // This flag ends up as the readOnly argument of
                             // AddSubItemToParent. Mappings marked default in the import therefore
                             // get no enabled buttons when selected.
                             if (objectElement.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.@default)
                             {
-                                defaultValue = true;
+                                readOnly = true;
                             }
                         }
                         else
@@ -511,7 +510,7 @@ namespace MelnoRio.Powerlink
                             dataType = BitConverter.ToUInt16(subObject.dataType, 0);
                             if (subObject.PDOmapping == Powerlink_MainImport.t_ObjectPDOMapping.@default)
                             {
-                                defaultValue = true;
+                                readOnly = true;
                             }
                         }
 
@@ -519,11 +518,11 @@ namespace MelnoRio.Powerlink
                         // total.
                         var numberOfBits = (int)DataTypeSupport.GetNumberOfBits(dataType);
 
-                        if (!defaultValue)
+                        if (!readOnly)
                         {
                             // A mapping not marked default can still become read-only through an
                             // AccessType of 1 on the matching host parameter.
-                            defaultValue = ItemIsReadOnly(element.Key);
+                            readOnly = ItemIsReadOnly(element.Key);
                         }
 
 
@@ -531,7 +530,7 @@ namespace MelnoRio.Powerlink
                         // checks before refusing to delete the row.
                         var hasDefault = ItemHasDefaultValue(element.Key);
 
-                        AddSubItemToParent(checkableListViewItem, receive, fullIndex, lastIndexPlusOne, name, numberOfBits, hasDefault, defaultValue);
+                        AddSubItemToParent(checkableListViewItem, receive, fullIndex, lastIndexPlusOne, name, numberOfBits, hasDefault, readOnly);
                     }
                 }
             }
@@ -876,7 +875,7 @@ namespace MelnoRio.Powerlink
             newItem.DefaultValuePresent = hasDefaultValue;
             // BitTotal is kept apart from the displayed text, so the bit column must be rewritten
             // after each change.
-            checkableListViewItem.SubItems[2].Text = checkableListViewItem.BitTotal.ToString();
+            checkableListViewItem.SubItems[NumberOfBitsColumn].Text = checkableListViewItem.BitTotal.ToString();
         }
 
         /// <summary>
@@ -973,12 +972,12 @@ namespace MelnoRio.Powerlink
             // Write to OC
             // Map
             var objectIndex = Utilities.ConvertToUInt(itemRepresentation.Index);
-            string bitMappingString;
+            string fromNodeString;
             // Sub-index 1 of the channel object is read and passed as the mapping's last numeric
             // argument, or 0 when it is empty. GetNodeConnection reads the same sub-index as the
             // receive-from node.
-            ObjectDictionary.GetSubObjectValue(connectorEditor, parentIndex, 0x01, out bitMappingString);
-            var bitMapped = string.IsNullOrEmpty(bitMappingString) ? 0 : Utilities.ConvertToUInt(bitMappingString);
+            ObjectDictionary.GetSubObjectValue(connectorEditor, parentIndex, 0x01, out fromNodeString);
+            var fromNode = string.IsNullOrEmpty(fromNodeString) ? 0 : Utilities.ConvertToUInt(fromNodeString);
             // A representation without a sub-index is mapped with sub-index 0 and the final flag
             // false.
             var subObjectIndex = string.IsNullOrEmpty(itemRepresentation.SubIndex)
@@ -988,7 +987,7 @@ namespace MelnoRio.Powerlink
             // map it in OC
 
             var errorCode = ocInterface.MapObjectToChannel(networkId, (byte)nodeId, direction, channelNumber, position,
-                                             objectIndex, (ushort)subObjectIndex, (ushort)bitMapped, true, !string.IsNullOrEmpty(itemRepresentation.SubIndex));
+                                             objectIndex, (ushort)subObjectIndex, (ushort)fromNode, true, !string.IsNullOrEmpty(itemRepresentation.SubIndex));
             // Any code other than OcSuccess is shown together with the position tried, and false
             // is returned, so AddToObjectDictionary skips the dictionary update.
             if (errorCode != ErrorCode.OcSuccess)
@@ -1155,8 +1154,7 @@ namespace MelnoRio.Powerlink
 
             // Only the first parameter with an index of exactly 0x1800 is used, so at most one
             // transmit channel is listed.
-            var parameterToUse = parameterList.FirstOrDefault();
-            return parameterToUse;
+            return parameterList.FirstOrDefault();
         }
         #endregion
 
@@ -1316,7 +1314,7 @@ namespace MelnoRio.Powerlink
                     multiColumnCheckedListView.Items.RemoveAt(index);
                     // set the subtotal to be correct
                     var checkedListViewItem = (CheckableListViewItem)multiColumnCheckedListView.Items[parentIndex];
-                    var bits = Utilities.ConvertToUInt(item.SubItems[2].Text);
+                    var bits = Utilities.ConvertToUInt(item.SubItems[NumberOfBitsColumn].Text);
                     // The channel total is lowered here, but its text is only rewritten when
                     // AddSubItemToParent adds the new row. For example, 48 bits minus an old
                     // 16-bit object plus a new 8-bit one shows 40.
@@ -1341,28 +1339,24 @@ namespace MelnoRio.Powerlink
 
         private void MoveUpRxButtonClick(object sender, EventArgs e)
         {
-            var listView = ReceivePdosMultiColumnCheckedList;
             // An increment of -1 moves the selected row one place up, and 1 moves it one place
             // down.
-            MoveSelectedItem(listView, -1, true);
+            MoveSelectedItem(ReceivePdosMultiColumnCheckedList, -1, true);
         }
 
         private void MoveDownRxButtonClick(object sender, EventArgs e)
         {
-            var listView = ReceivePdosMultiColumnCheckedList;
-            MoveSelectedItem(listView, 1, true);
+            MoveSelectedItem(ReceivePdosMultiColumnCheckedList, 1, true);
         }
 
         private void MoveUpTxButtonClick(object sender, EventArgs e)
         {
-            var listView = TransmitPdosMultiColumnCheckedList;
-            MoveSelectedItem(listView, -1, false);
+            MoveSelectedItem(TransmitPdosMultiColumnCheckedList, -1, false);
         }
 
         private void MoveDownTxButtonClick(object sender, EventArgs e)
         {
-            var listView = TransmitPdosMultiColumnCheckedList;
-            MoveSelectedItem(listView, 1, false);
+            MoveSelectedItem(TransmitPdosMultiColumnCheckedList, 1, false);
 
         }
 
@@ -1380,8 +1374,8 @@ namespace MelnoRio.Powerlink
             var nodeId = ObjectDictionary.GetSlaveNodeId(connectorEditor);
             // Offsets are relative to the channel row, so a row at list index 6 under a channel at
             // 4 moves from position 2 to 1 when moving up.
-            var parentItem = FindParentItemIndex(listView, item);
-            var itemIndex = item.Index - parentItem;
+            var parentIndex = FindParentItemIndex(listView, item);
+            var itemIndex = item.Index - parentIndex;
             var nextPosition = itemIndex + increment;
             // The channel number comes from the parent row's Parameter, set when channel rows are
             // built, rather than from its text.

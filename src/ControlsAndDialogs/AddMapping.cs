@@ -32,8 +32,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
 
         /// <summary>
         /// Column positions read back through ObjectMappingTreeNode.GetValue in the selection
-        /// handler; CompleteItemRepresentation uses the same positions as literals, so both places
-        /// must change together.
+        /// handler and in CompleteItemRepresentation.
         /// </summary>
         private const int IndexSubIndexColumnIndex = 0;
         private const int NameColumnIndex = 1;
@@ -160,7 +159,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             List<ObjectDictionaryItemRepresentation> items = new List<ObjectDictionaryItemRepresentation>();
             foreach (var sdoItems in from obj in objectList
                                      let sdoItems =
-                                         GetSdoItemFromTObject(obj).ToList()
+                                         GetSdoItemsFromTObject(obj).ToList()
                                      where sdoItems.Count > 0
                                      select sdoItems)
             {
@@ -222,9 +221,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             string objSubIndex = parameter.SubElements.Contains("SubIndex")
                                      ? ":" + parameter.SubElements["SubIndex"].Value
                                      : string.Empty;
-            ObjectIndexSubIndex objIndSubIndex = new ObjectIndexSubIndex(objIndex + objSubIndex);
-
-            item.ObjectIndex = objIndSubIndex;
+            item.ObjectIndex = new ObjectIndexSubIndex(objIndex + objSubIndex);
 
             CalculateVariableTypeAndBitLength(parameter, item);
 
@@ -269,7 +266,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
         /// Each is kept only if its PDO mapping is absent or "no" and its access type is explicitly
         /// rw.
         /// </summary>
-        private static IEnumerable<ObjectDictionaryItemRepresentation> GetSdoItemFromTObject(
+        private static IEnumerable<ObjectDictionaryItemRepresentation> GetSdoItemsFromTObject(
             t_Object theObject)
         {
             List<ObjectDictionaryItemRepresentation> items = new List<ObjectDictionaryItemRepresentation>();
@@ -529,17 +526,14 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
         /// </summary>
         private void CompleteItemRepresentation(ObjectMappingTreeNode treeNode)
         {
-            string name = treeNode.GetValue(1).ToString();
-            this.ItemRepresentation.Name = name;
+            this.ItemRepresentation.Name = treeNode.GetValue(NameColumnIndex).ToString();
 
-            string access = treeNode.GetValue(2).ToString();
+            string access = treeNode.GetValue(AccessTypeColumnIndex).ToString();
             // The access string is the enum's ToString as stored in column 2, and GetAccessType
             // maps it back.
-            ObjectDictionaryItemRepresentation.AccessTypes accessType = this.GetAccessType(access);
-            this.ItemRepresentation.AccessType = accessType;
+            this.ItemRepresentation.AccessType = this.GetAccessType(access);
 
-            string variableType = treeNode.GetValue(3).ToString();
-            this.ItemRepresentation.VariableType = variableType;
+            this.ItemRepresentation.VariableType = treeNode.GetValue(VariableTypeColumnIndex).ToString();
 
             this.ItemRepresentation.BitLength = treeNode.BitLength;
 
@@ -547,7 +541,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
             {
                 // The cast expects the value column to hold a string; in PDO dialogs this value is
                 // never copied.
-                this.ItemRepresentation.DefaultValue = (string)treeNode.GetValue(4);
+                this.ItemRepresentation.DefaultValue = (string)treeNode.GetValue(DefaultValueColumnIndex);
             }
 
             this.ItemRepresentation.Parameter = treeNode.Parameter;
@@ -581,8 +575,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 this.IndexNumericUpDown.Prefix = values[0] + "#";
                 this.IndexNumericUpDown.ShowValue = true;
 
-                uint hexValue = Convert.ToUInt32(values[1], 16);
-                this.IndexNumericUpDown.Value = hexValue;
+                this.IndexNumericUpDown.Value = Convert.ToUInt32(values[1], 16);
                 
                 if (string.IsNullOrWhiteSpace(subindexStr))
                 {
@@ -599,10 +592,9 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                     // The subindex label keeps its leading ':', which is trimmed only from the
                     // displayed prefix. For example, ":p#01" gives prefix "p#" and value 1, and
                     // ObjectIndex is built from the joined "p#1A00:p#01".
-                    var spl2 = subindexStr.Split('#');
-                    this.SubIndexNumericUpDown.Prefix = spl2[0].TrimStart(':') + "#";
-                    int hexSubValue = Convert.ToInt32(spl2[1], 16);
-                    this.SubIndexNumericUpDown.Value = hexSubValue;
+                    var subIndexParts = subindexStr.Split('#');
+                    this.SubIndexNumericUpDown.Prefix = subIndexParts[0].TrimStart(':') + "#";
+                    this.SubIndexNumericUpDown.Value = Convert.ToInt32(subIndexParts[1], 16);
                     this.ItemRepresentation = new ObjectDictionaryItemRepresentation((IParameter)null) { Index = indexStr, SubIndex = subindexStr, ObjectIndex = new ObjectIndexSubIndex(indexStr + subindexStr) };
                 }
             }
@@ -733,8 +725,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                                                         ? string.Empty
                                                         : parameter.SubElements["DataType"].Value);
 
-            string variableType = DataTypeSupport.GetPowerlinkDataType(dataType);
-            objectItem.VariableType = variableType;
+            objectItem.VariableType = DataTypeSupport.GetPowerlinkDataType(dataType);
 
             objectItem.BitLength = (int)DataTypeSupport.GetNumberOfBits(dataType);
         }
@@ -754,35 +745,35 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
                 throw new ArgumentException("Cannot find importer");
             }
             
-            var items = importer.GetObjectList().FirstOrDefault(obj => BitConverter.ToUInt16(obj.index, 0) == objectItem.ObjectIndex.ObjectIndex);
+            var tObject = importer.GetObjectList().FirstOrDefault(obj => BitConverter.ToUInt16(obj.index, 0) == objectItem.ObjectIndex.ObjectIndex);
 
-            ushort bitLength;
+            ushort dataType;
             if (objectItem.ObjectIndex.HasSubIndex)
             {
-                var subItems =
-                    items?.SubObject?.FirstOrDefault(
+                var subObject =
+                    tObject?.SubObject?.FirstOrDefault(
                         subObj => subObj.subIndex[0] == objectItem.ObjectIndex.SubObjectIndex);
-                if (subItems == null)
+                if (subObject == null)
                 {
                     throw new NullReferenceException(Properties.Resources.CannotGetObjectForDataType + objectItem.Index + objectItem.SubIndex);
                 }
 
                 // Both bytes of the dataType array make the code passed to DataTypeSupport, as
                 // elsewhere in this file.
-                bitLength = BitConverter.ToUInt16(subItems.dataType, 0);
+                dataType = BitConverter.ToUInt16(subObject.dataType, 0);
             }
             else
             {
-                if (items == null)
+                if (tObject == null)
                 {
                     throw new NullReferenceException(Properties.Resources.CannotGetObjectForDataType + objectItem.Index);
                 }
 
-                bitLength = BitConverter.ToUInt16(items.dataType, 0);
+                dataType = BitConverter.ToUInt16(tObject.dataType, 0);
             }
 
-            objectItem.VariableType = DataTypeSupport.GetPowerlinkDataType(bitLength);
-            objectItem.BitLength = (int)DataTypeSupport.GetNumberOfBits(bitLength);
+            objectItem.VariableType = DataTypeSupport.GetPowerlinkDataType(dataType);
+            objectItem.BitLength = (int)DataTypeSupport.GetNumberOfBits(dataType);
         }
 
         /// <summary>
@@ -790,8 +781,7 @@ namespace MelnoRio.Powerlink.ControlsAndDialogs
         /// </summary>
         private static void CalculateVariableTypeAndBitLength(ushort dataType, ObjectDictionaryItemRepresentation item)
         {
-            string variableType = DataTypeSupport.GetPowerlinkDataType(dataType);
-            item.VariableType = variableType;
+            item.VariableType = DataTypeSupport.GetPowerlinkDataType(dataType);
 
             item.BitLength = (int)DataTypeSupport.GetNumberOfBits(dataType);
         }
