@@ -54,7 +54,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             set { _parameterName = value; }
         }
 
-        internal IBuilderStringRef Descripiton
+        internal IBuilderStringRef Description
         {
             get { return _parameterDesc; }
             set { _parameterDesc = value; }

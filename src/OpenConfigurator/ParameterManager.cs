@@ -285,9 +285,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             {
                 ip = ((IBuilderAddParameter)connector).AddParameter(para.ParameterId, para.Type, para.Name, valueType);
             }
-            if (para.Descripiton != null)
+            if (para.Description != null)
             {
-                ((IBuilderSetDescription)ip).SetDescription(para.Descripiton);
+                ((IBuilderSetDescription)ip).SetDescription(para.Description);
             }
             ip.SetAttributeDownload(false);
             ip.SetAttributeOnlineAccess(para.OnlineAccess);
