@@ -231,7 +231,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         /// <param name="stUniqueId">Unique Id.</param>
         /// <returns>Returns true if Referencing Group is mappable otherwise false.</returns>
         /// <exception cref="System.ArgumentNullException">Thrown when stUniqueId == null.</exception>
-        internal override bool IsRefferencingGroupIsMappable(string stUniqueId)
+        internal override bool IsReferencingGroupMappable(string stUniqueId)
         {
             if (string.IsNullOrEmpty(stUniqueId))
             {

@@ -386,7 +386,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         /// <summary>
         /// Only the modular child's extension objects map parameter groups.
         /// </summary>
-        internal virtual bool IsRefferencingGroupIsMappable(string stUniqueId)
+        internal virtual bool IsReferencingGroupMappable(string stUniqueId)
         {
             return false;
         }

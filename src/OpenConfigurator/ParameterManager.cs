@@ -227,7 +227,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         private void CreateGroupMappingParameter(t_parameterGroup parameterGroup, t_parameterListParameter[] parameterList, IBuilderConnector2 childConnector,
             IBuilderParameterSection paramMappingSection)
         {
-            bool isMappingEnabledViaXdd = _wrapper.IsRefferencingGroupIsMappable(parameterGroup.uniqueID);
+            bool isMappingEnabledViaXdd = _wrapper.IsReferencingGroupMappable(parameterGroup.uniqueID);
             if (parameterGroup.Items1 != null)
             {
 
