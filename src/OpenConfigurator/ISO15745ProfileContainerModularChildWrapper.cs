@@ -39,7 +39,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         #region properties for modular child
 
-        private ProfileBody_CommunicationNetwork_Powerlink_Modular_Child ProfileBodyModularCommunicaton
+        private ProfileBody_CommunicationNetwork_Powerlink_Modular_Child ProfileBodyModularCommunication
         {
             get
             {
@@ -237,7 +237,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             {
                 throw new ArgumentNullException("stUniqueId == null");
             }
-            foreach (object objApplicationLayers in this.ProfileBodyModularCommunicaton.Items)
+            foreach (object objApplicationLayers in this.ProfileBodyModularCommunication.Items)
             {
                 if (typeof(t_ApplicationLayers_Extension).IsAssignableFrom(objApplicationLayers.GetType()))
                 {
@@ -294,7 +294,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             }
 
             t_Object_ExtensionSubObject result = null;
-            foreach (object objItems in this.ProfileBodyModularCommunicaton.Items)
+            foreach (object objItems in this.ProfileBodyModularCommunication.Items)
             {
                 if (typeof(t_ApplicationLayers_Extension).IsAssignableFrom(objItems.GetType()))
                 {
