@@ -294,7 +294,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         internal LList<t_Object_Extension_Head> GetOdListParamDataFromHead(ODSection odSection)
         {
             LList<t_Object_Extension_Head> llObjHead = new LList<t_Object_Extension_Head>();
-            ProfileBody_CommunicationNetwork_Powerlink_Modular_Head bodyPCNModHead = (ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileComunication.ProfileBody;
+            ProfileBody_CommunicationNetwork_Powerlink_Modular_Head bodyPCNModHead = (ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileCommunication.ProfileBody;
             foreach (object obj in bodyPCNModHead.Items)
             {
                 if (typeof(t_ApplicationLayers_Modular_Head).IsAssignableFrom(obj.GetType()))
@@ -333,7 +333,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             LList<ParameterData> llParams = new LList<ParameterData>();
 
-            foreach (object obj in ((ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileComunication.ProfileBody).Items)
+            foreach (object obj in ((ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(t_NetworkManagement).IsAssignableFrom(obj.GetType()))
                 {
@@ -355,7 +355,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             LList<ParameterData> llParams = new LList<ParameterData>();
 
-            foreach (object obj in ((ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileComunication.ProfileBody).Items)
+            foreach (object obj in ((ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(t_NetworkManagement).IsAssignableFrom(obj.GetType()))
                 {
@@ -436,7 +436,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         /// <returns>The appropriate SDO DataType Value</returns>
         internal override string GetDataTypeValue(byte[] dataType)
         {
-            foreach (object obj in ((ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileComunication.ProfileBody).Items)
+            foreach (object obj in ((ProfileBody_CommunicationNetwork_Powerlink_Modular_Head)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(t_ApplicationLayers).IsAssignableFrom(obj.GetType()))
                 {

@@ -39,7 +39,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         ///In Powerlink (provided by platform). Only in this Profile the 
         /// fields GeneralFeatures, CN/MerkmaleMN, SDO Merkmale and OD are.
         ///</summary>
-        protected ISO15745Profile _profileComunication;
+        protected ISO15745Profile _profileCommunication;
         #endregion
 
         #region Properties
@@ -52,8 +52,8 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         internal ISO15745Profile ProfileCommunication
         {
-            get { return _profileComunication; }
-            set { _profileComunication = value; }
+            get { return _profileCommunication; }
+            set { _profileCommunication = value; }
         }
 
         public virtual int Type
@@ -244,7 +244,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             LList<ParameterData> paramData = new LList<ParameterData>();
             
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_NetworkManagement).IsAssignableFrom(item.GetType()))
                 {
@@ -324,7 +324,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         internal virtual LList<t_Object> GetOdListParamData(ODSection odSection)
         {
             LList<t_Object> odList = new LList<t_Object>();
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_ApplicationLayers).IsAssignableFrom(item.GetType()))
                 {
@@ -364,7 +364,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         internal virtual string GetDataTypeValue(byte[] dataType)
         {
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_ApplicationLayers).IsAssignableFrom(item.GetType()))
                 {
@@ -400,7 +400,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             LList<ParameterData> paramData = new LList<ParameterData>();
 
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_NetworkManagement).IsAssignableFrom(item.GetType()))
                 {
