@@ -15,7 +15,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 {
     public partial class OpenConfiguratorInterface
     {
-        private static OpenConfiguratorInterface coreInterfaceInstace;
+        private static OpenConfiguratorInterface coreInterfaceInstance;
         private const string ConfigurationId = "all";
         private OpenConfiguratorCore core;
         private Dictionary<Guid, XddFileImporter> importers;
@@ -35,7 +35,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             }
         }
 
-        public static OpenConfiguratorInterface Instance => coreInterfaceInstace ?? (coreInterfaceInstace = new OpenConfiguratorInterface());
+        public static OpenConfiguratorInterface Instance => coreInterfaceInstance ?? (coreInterfaceInstance = new OpenConfiguratorInterface());
 
         private OpenConfiguratorCore Core => this.core ?? (this.core = OpenConfiguratorCore.GetInstance());
 
@@ -147,7 +147,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             this.importers = null;
             Core.Dispose();
             core = null;
-            coreInterfaceInstace = null;
+            coreInterfaceInstance = null;
         }
 
         public XddFileImporter GetFileImporter(Guid deviceObjectGuid)
@@ -1727,7 +1727,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             }
         }
 
-        private static uint ExtractUnisgnedIntegerValue(string valueIn)
+        private static uint ExtractUnsignedIntegerValue(string valueIn)
         {
             if (!valueIn.StartsWith("16#"))
             {
@@ -1763,12 +1763,12 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 this.HasSubIndex = false;
                 this.Name = param.SubElements["Name"].Value;
                 var indexValue = param.SubElements["Index"].Value;
-                this.ObjectIndex = ExtractUnisgnedIntegerValue(indexValue);
+                this.ObjectIndex = ExtractUnsignedIntegerValue(indexValue);
                 if (param.SubElements["SubIndex"] != null)
                 {
                     var subIndexValue = param.SubElements["SubIndex"].Value;
                     this.HasSubIndex = true;
-                    this.SubIndex = (byte)ExtractUnisgnedIntegerValue(subIndexValue);
+                    this.SubIndex = (byte)ExtractUnsignedIntegerValue(subIndexValue);
                 }
 
                 this.ActualValue = param.SubElements["ActualValue"].Value.Replace("'", string.Empty);
