@@ -509,12 +509,12 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
             // Set minAddress, must be PARAMETERACCESSTYPE_IMPORT_STR {Offline Read Access Online None} with 134230018
             parameterID = 134230018;
-            string minAdress = DeviceManagerModularChild.moduleManagement.Item.minAddress;
+            string minAddress = DeviceManagerModularChild.moduleManagement.Item.minAddress;
             IBuilderValueType minAddressValueType;
             IBuilderStringRef minAddressDisplayName;
 
             minAddressValueType = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_DWORD);
-            minAddressValueType.SetDefaultValue(minAdress);
+            minAddressValueType.SetDefaultValue(minAddress);
             minAddressDisplayName = builder.AddStringRef(null, "minAddress", "minAddress");
             IBuilderParameter param2 = connector.AddParameter(parameterID, ConstantsTypesSection.BasetypeValue_DWORD, minAddressDisplayName, minAddressValueType);
             param2.SetAttributeOfflineAccess(AccessRight.ReadOnly);
@@ -525,12 +525,12 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
             // Set maxAddress, must be PARAMETERACCESSTYPE_IMPORT_STR {Offline Read Access Online None} with 134230019
             parameterID = 134230019;
-            string maxAdress = DeviceManagerModularChild.moduleManagement.Item.maxAddress;
+            string maxAddress = DeviceManagerModularChild.moduleManagement.Item.maxAddress;
             IBuilderValueType maxAddressValueType;
             IBuilderStringRef maxAddressDisplayName;
 
             maxAddressValueType = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_DWORD);
-            maxAddressValueType.SetDefaultValue(maxAdress);
+            maxAddressValueType.SetDefaultValue(maxAddress);
             maxAddressDisplayName = builder.AddStringRef(null, "maxAddress", "maxAddress");
             IBuilderParameter param3 = connector.AddParameter(parameterID, ConstantsTypesSection.BasetypeValue_DWORD, maxAddressDisplayName, maxAddressValueType);
             param3.SetAttributeOfflineAccess(AccessRight.ReadOnly);
