@@ -819,8 +819,8 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
 
             int parameterId = 0x05000001;
-            IBuilderStringRef GenralFeaturesSectionNameRef = builder.AddStringRef(null, "GeneralFeatures", ConstantsConnectorSection.ATTRIBUTE_PARAMSECTION_NAME_PL_GENERAL_FEATURES);
-            var MyGeneralParamsection = connector.AddParameterSection(GenralFeaturesSectionNameRef);
+            IBuilderStringRef GeneralFeaturesSectionNameRef = builder.AddStringRef(null, "GeneralFeatures", ConstantsConnectorSection.ATTRIBUTE_PARAMSECTION_NAME_PL_GENERAL_FEATURES);
+            var MyGeneralParamsection = connector.AddParameterSection(GeneralFeaturesSectionNameRef);
             foreach (var item in wrapper.GetGeneralFeaturesParamData())
             {
                 IBuilderValueType GeneralDataType = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
