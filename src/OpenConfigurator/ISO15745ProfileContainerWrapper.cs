@@ -1144,22 +1144,22 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
 
             IBuilderEnumType EnumObjAccess = builder.AddEnumType("t_ObjectAccessType", ConstantsTypesSection.BasetypeValue_INT);
-            IBuilderValueType EntrCONST = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
-            EntrCONST.SetDefaultValue("1");
-            IBuilderStringRef StringNameCONST = builder.AddStringRef(null, "ro", "ro");
-            EnumObjAccess.AddEnum("ro", EntrCONST, StringNameCONST);
             IBuilderValueType EntrRO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
-            EntrRO.SetDefaultValue("2");
+            EntrRO.SetDefaultValue("1");
+            IBuilderStringRef StringNameCONST = builder.AddStringRef(null, "ro", "ro");
+            EnumObjAccess.AddEnum("ro", EntrRO, StringNameCONST);
+            IBuilderValueType EntrWO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
+            EntrWO.SetDefaultValue("2");
             StringNameCONST = builder.AddStringRef(null, "wo", "wo");
-            EnumObjAccess.AddEnum("wo", EntrRO, StringNameCONST);
+            EnumObjAccess.AddEnum("wo", EntrWO, StringNameCONST);
             IBuilderValueType EntrRW = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrRW.SetDefaultValue("3");
             StringNameCONST = builder.AddStringRef(null, "rw", "rw");
             EnumObjAccess.AddEnum("rw", EntrRW, StringNameCONST);
-            IBuilderValueType EntrWO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
-            EntrWO.SetDefaultValue("4");
+            IBuilderValueType EntrCONST = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
+            EntrCONST.SetDefaultValue("4");
             StringNameCONST = builder.AddStringRef(null, "const", "const");
-            EnumObjAccess.AddEnum("const", EntrWO, StringNameCONST);
+            EnumObjAccess.AddEnum("const", EntrCONST, StringNameCONST);
 
 
             IBuilderEnumType EnumObjPDOAccess = builder.AddEnumType("t_ObjectPDOMapping", ConstantsTypesSection.BasetypeValue_INT);
