@@ -1105,9 +1105,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             bool isAppPObject = index > 0x2000;
 
             bool isWritable = accessType.Equals("rw", StringComparison.InvariantCultureIgnoreCase);
-            bool isPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
+            bool isNotPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
 
-            if (isAppPObject && isWritable && isPdoMappable)
+            if (isAppPObject && isWritable && isNotPdoMappable)
             {
                 return AccessRight.ReadOnly;
             }
@@ -1125,9 +1125,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             bool isAppPObject = index > 0x2000;
 
             bool isWritable = accessType.Equals("rw", StringComparison.InvariantCultureIgnoreCase);
-            bool isPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
+            bool isNotPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
 
-            if (isAppPObject && isWritable && isPdoMappable)
+            if (isAppPObject && isWritable && isNotPdoMappable)
             {
                 return AccessRight.ReadOnly;
             }
