@@ -675,7 +675,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         public void AddMappingParameters(IBuilder6 builder, IBuilderConnector2 connector)
         {
             var communicationSectionSpecificList = GetOdListParamData(ODSection.CommunicationPA);
-            var objectsPdoTx = GetOdListParamData(ODSection.All);
+            var allObjects = GetOdListParamData(ODSection.All);
             
             foreach (var communicationParamItem in communicationSectionSpecificList)
             {
@@ -770,7 +770,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
                         ChannelType channelType = index == 0x1A00 ? ChannelType.Input : ChannelType.Output;
 
-                        var mappedObject = objectsPdoTx.Find(item => int.Parse(ConvertHexValueToString(item.index), NumberStyles.HexNumber) == mappedIndex);
+                        var mappedObject = allObjects.Find(item => int.Parse(ConvertHexValueToString(item.index), NumberStyles.HexNumber) == mappedIndex);
                         t_ObjectSubObject mappedSubObject = null;
 
                         if (mappedObject?.SubObject != null)
