@@ -1048,9 +1048,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             var defaultValueAsString = odSubObject.defaultValue;
             var actualValueAsString = odSubObject.actualValue;
 
-            bool isCommmunicationParam = (parsedIndex >= 0x1600 && parsedIndex <= 0x16FF) || (parsedIndex == 0x1A00);
+            bool isMappingParam = (parsedIndex >= 0x1600 && parsedIndex <= 0x16FF) || (parsedIndex == 0x1A00);
 
-            if (isCommmunicationParam)
+            if (isMappingParam)
             {
                 if (!string.IsNullOrEmpty(odSubObject.defaultValue)
                     && string.IsNullOrEmpty(odSubObject.actualValue))
