@@ -25,7 +25,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         string _stUniqueID = null;
         AccessRight _offlineAccess = default(AccessRight);
         AccessRight _onlineAccess = default(AccessRight);
-        ChannelType _channelType = ChannelType.none;
+        ChannelType _channelType = ChannelType.None;
 
         #region constructor
 
@@ -95,16 +95,16 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         internal void SetOfflineAccess(bool bLocked, t_parameterTemplateAccess parameterAccess)
         {
-            if (ChannelType == ChannelType.input || ChannelType == ChannelType.output)
+            if (ChannelType == ChannelType.Input || ChannelType == ChannelType.Output)
             {
-                _offlineAccess = AccessRight.readwrite;      // always readwrite to map
-                _onlineAccess = AccessRight.readwrite;
+                _offlineAccess = AccessRight.ReadWrite;      // always readwrite to map
+                _onlineAccess = AccessRight.ReadWrite;
                 return;
             }
 
             if (bLocked)
             {
-                _offlineAccess = AccessRight.read;
+                _offlineAccess = AccessRight.Read;
                 return;
             }
 
@@ -114,15 +114,15 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 case t_parameterTemplateAccess.readWrite:
                 case t_parameterTemplateAccess.readWriteInput:
                 case t_parameterTemplateAccess.readWriteOutput:
-                    _offlineAccess = AccessRight.readwrite;
+                    _offlineAccess = AccessRight.ReadWrite;
                     break;
                 case t_parameterTemplateAccess.@const:
                 case t_parameterTemplateAccess.read:
-                    _offlineAccess = AccessRight.read;
+                    _offlineAccess = AccessRight.Read;
                     break;
                 case t_parameterTemplateAccess.noAccess:
                 default:
-                    _offlineAccess = AccessRight.none;
+                    _offlineAccess = AccessRight.None;
                     break;
 
             }
@@ -161,15 +161,15 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             switch (pDOmapping)
             {
                 case t_ObjectPDOMapping.TPDO:
-                    ChannelType = ChannelType.input;
+                    ChannelType = ChannelType.Input;
                     break;
 
                 case t_ObjectPDOMapping.RPDO:
-                    ChannelType = ChannelType.output;
+                    ChannelType = ChannelType.Output;
                     break;
 
                 default:
-                    ChannelType = ChannelType.none;
+                    ChannelType = ChannelType.None;
                     break;
             }
         }
