@@ -481,7 +481,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 				IBuilderConnector2 dcConnector = device.AddConnector2(baseIdDecimal, dCConnectorName, dcVarAdapter);
 				dcConnector.SetConnectorId(connBaseID);
 				dcConnector.SetExplicit(false);
-				dcConnector.SetConnectorRole(ConnectorRole.Role_Parent);
+				dcConnector.SetConnectorRole(ConnectorRole.Parent);
 				IBuilderStringRef interfaceName = builder.AddStringRef(null, interface_.type, interface_.type);
 				dcConnector.SetInterfaceName(interfaceName);
 
