@@ -73,9 +73,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 if (parameterGroup.groupLevelVisible)
                 {
                     var stringRef = GetStringRefFromParameterGroup(parameterGroup);
-                    configurationParameterSection = ((IBuilderAddParameter)configurationConnector).AddParameterSection(
+                    configurationParameterSection = configurationConnector.AddParameterSection(
                         stringRef);
-                    mappingParameterSection = ((IBuilderAddParameter)childConnector).AddParameterSection(
+                    mappingParameterSection = childConnector.AddParameterSection(
                         stringRef);
                 }
 
@@ -110,7 +110,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             IBuilderValueType bvt = _builder.CreateValueType(type);
             bvt.SetDefaultValue(intface.maxModules);
 
-            IBuilderParameter p = ((IBuilderAddParameter)connector).AddParameter((8 << 24) + 0x2001, type, bsr_name, bvt);
+            IBuilderParameter p = connector.AddParameter((8 << 24) + 0x2001, type, bsr_name, bvt);
             p.SetAttributeOfflineAccess(AccessRight.Read);
             p.SetAttributeDownload(false);
             p.SetAttributeChannel(ChannelType.None);
@@ -123,7 +123,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             bvt = _builder.CreateValueType(type);
             bvt.SetDefaultValue(intface.unusedSlots.ToString());
 
-            p = ((IBuilderAddParameter)connector).AddParameter((8 << 24) + 0x2002, type, bsr_name, bvt);
+            p = connector.AddParameter((8 << 24) + 0x2002, type, bsr_name, bvt);
             p.SetAttributeDownload(false);
             p.SetAttributeOfflineAccess(AccessRight.Read);
             p.SetAttributeChannel(ChannelType.None);
@@ -137,7 +137,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             bvt = _builder.CreateValueType(type);
             bvt.SetDefaultValue(intface.multipleModules.ToString());
 
-            p = ((IBuilderAddParameter)connector).AddParameter((8 << 24) + 0x2003, type, bsr_name, bvt);
+            p = connector.AddParameter((8 << 24) + 0x2003, type, bsr_name, bvt);
             p.SetAttributeOfflineAccess(AccessRight.Read);
             p.SetAttributeDownload(false);
             p.SetAttributeChannel(ChannelType.None);
@@ -178,7 +178,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 "moduleAdressing",
                 "moduleAdressing");
 
-            IBuilderParameter p2 = ((IBuilderAddParameter)connector).AddParameter((8 << 24) + 0x2004,
+            IBuilderParameter p2 = connector.AddParameter((8 << 24) + 0x2004,
                                                     ConstantsTypesSection.LocalTypeEnum_MODULEADDRESSING,
                                                     bsr_name,
                                                     intface.moduleAddressing == t_moduleAddressingHead.manual ? valueTypeManual : valueTypePosition);
@@ -204,7 +204,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             bvt.SetDefaultValue(uri);
 
 
-            p = ((IBuilderAddParameter)connector).AddParameter((8 << 24) + 0x2005, type, bsr_name, bvt);
+            p = connector.AddParameter((8 << 24) + 0x2005, type, bsr_name, bvt);
             p.SetAttributeDownload(false);
             p.SetAttributeOfflineAccess(AccessRight.Read);
             p.SetAttributeChannel(ChannelType.None);
@@ -245,7 +245,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                                 {
                                     IBuilderParameter p = AddParameter(parameter, paramMappingSection, childConnector);
                                     XmlElement customItem = parameter.GetCustomItems(parameterGroup.uniqueID, parameterGroup.conditionalUniqueIDRef);
-                                    ((IBuilderAddCustomType)p).AddCustomType(customItem);
+                                    p.AddCustomType(customItem);
                                 }
                             }
                         }
@@ -259,7 +259,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                         if ((item as t_parameterGroup).groupLevelVisible)
                         {
                             IBuilderStringRef stringRef = GetStringRefFromParameterGroup(item as t_parameterGroup);
-                            subparamMappingSection = ((IBuilderAddParameter)childConnector).
+                            subparamMappingSection = childConnector.
                                 AddParameterSection(stringRef);
 
 
@@ -279,15 +279,15 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             IBuilderValueType valueType = para.DefaultValue;
             if (paramMappingSection != null)
             {
-                ip = ((IBuilderAddParameter)paramMappingSection).AddParameter(para.ParameterId, para.Type, para.Name, valueType);
+                ip = paramMappingSection.AddParameter(para.ParameterId, para.Type, para.Name, valueType);
             }
             else
             {
-                ip = ((IBuilderAddParameter)connector).AddParameter(para.ParameterId, para.Type, para.Name, valueType);
+                ip = connector.AddParameter(para.ParameterId, para.Type, para.Name, valueType);
             }
             if (para.Description != null)
             {
-                ((IBuilderSetDescription)ip).SetDescription(para.Description);
+                ip.SetDescription(para.Description);
             }
             ip.SetAttributeDownload(false);
             ip.SetAttributeOnlineAccess(para.OnlineAccess);
@@ -309,16 +309,16 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         private IBuilderConnector2 CreateConnector(int nModuleType, string stInterfaceBaseName,
                                                     bool bExplicit, int nConnectorId, ConnectorRole role, int nHostPath)
         {
-            IBuilderVarAdapter builderVarAdapter = ((IBuilderDeviceModuleElements)_device).CreateVarAdapter();
+            IBuilderVarAdapter builderVarAdapter = _device.CreateVarAdapter();
             string connectorName = ConstantsConnectorSection.PREFIX_INTERFACE + "." + stInterfaceBaseName;
             IBuilderConnector2 connector =
-                ((IBuilderAddConnector2)_device).AddConnector2(nModuleType, connectorName, (IBuilderAdapter)builderVarAdapter);
-            ((IBuilderConnector)connector).SetConnectorId(0);
-            ((IBuilderConnector)connector).SetExplicit(bExplicit);
-            ((IBuilderConnector)connector).SetConnectorRole(role);
-            ((IBuilderConnector)connector).SetHostPath(nHostPath);
+                _device.AddConnector2(nModuleType, connectorName, builderVarAdapter);
+            connector.SetConnectorId(0);
+            connector.SetExplicit(bExplicit);
+            connector.SetConnectorRole(role);
+            connector.SetHostPath(nHostPath);
             IBuilderStringRef strRef = this._builder.AddStringRef(null, stInterfaceBaseName, stInterfaceBaseName);
-            ((IBuilderConnector)connector).SetInterfaceName(strRef);
+            connector.SetInterfaceName(strRef);
 
             return connector;
         }
@@ -344,7 +344,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                                     XmlElement customItem = parameter.GetCustomItems(
                                         parameterGroup.uniqueID,
                                         parameterGroup.conditionalUniqueIDRef);
-                                    ((IBuilderAddCustomType)p).AddCustomType(
+                                    p.AddCustomType(
                                         customItem);
                                 }
                             }
@@ -359,7 +359,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                             if ((item as t_parameterGroup).groupLevelVisible)
                             {
                                 IBuilderStringRef stringRef = GetStringRefFromParameterGroup(item as t_parameterGroup);
-                                subParameterSection = ((IBuilderAddParameter)connector).AddParameterSection(stringRef);
+                                subParameterSection = connector.AddParameterSection(stringRef);
 
 
                             }
