@@ -330,7 +330,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
             var wrapperObjectsList = fileImporter.GetObjectList();
             this.WriteNodeElementsToOpenConfigurator(wrapperObjectsList, networkId, nodeId);
-            this.SetActualValuesFromDdToOpenConfigurator(slaveDevice, networkId, nodeId, (int)cnConnector.ModuleType);
+            this.SetActualValuesFromDdToOpenConfigurator(slaveDevice, networkId, nodeId, cnConnector.ModuleType);
 
             bool optionalNode = ObjectDictionary.GetOptionalNode(slaveDevice);
             this.SetOptionalNode(networkId, nodeId, optionalNode);
