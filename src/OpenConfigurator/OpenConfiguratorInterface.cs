@@ -53,7 +53,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 }
             }
 
-            networkResult = Core.CreateNode(coreNetworkId, 240, masterNodeName);
+            networkResult = Core.CreateNode(coreNetworkId, ObjectDictionary.MasterNodeId, masterNodeName);
             if (!networkResult.IsSuccessful())
             {
                 var errorMsg = Resources.CouldNotCreateMaster + networkResult.GetErrorType();
@@ -66,7 +66,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
             var wrapperObjectsList = fileImporter.GetObjectList();
 
-            this.WriteNodeElementsToOpenConfigurator(wrapperObjectsList, coreNetworkId, 240);
+            this.WriteNodeElementsToOpenConfigurator(wrapperObjectsList, coreNetworkId, ObjectDictionary.MasterNodeId);
 
             var asyncSlotTimeout = ObjectDictionary.GetAsyncSlotTimeout(masterDeviceObject);
             SetAsyncSlotTimeout(coreNetworkId, (uint)asyncSlotTimeout);
@@ -80,8 +80,8 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             var defaultgateway = ObjectDictionary.GetDefaultGateway(masterDeviceObject);
             this.SetSubObjectActualValue(
                 coreNetworkId,
-                240,
-                7744,
+                ObjectDictionary.MasterNodeId,
+                ObjectDictionary.DefaultGatewayObjectId,
                 5,
                 defaultgateway);
 
@@ -89,7 +89,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             SetPrescaler(coreNetworkId, (ushort)prescaler);
 
             var lossOfSocTolerance = ObjectDictionary.GetLossOfSocTolerance(masterDeviceObject);
-            SetLossOfSocToleranceValue(coreNetworkId, 240, (uint)lossOfSocTolerance);
+            SetLossOfSocToleranceValue(coreNetworkId, ObjectDictionary.MasterNodeId, (uint)lossOfSocTolerance);
 
             var transmitsPRes = ObjectDictionary.GetTransmitsPRes(masterDeviceObject);
             SetTransmitPRes(coreNetworkId, transmitsPRes);
@@ -221,7 +221,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             var multiplexCycleLength = hostParameterSet.GetParameter(134217728L).Value;
 
             // Set all MN specific features.
-            this.SetMnFeatures(networkId, 240, importer);
+            this.SetMnFeatures(networkId, ObjectDictionary.MasterNodeId, importer);
 
             // Set dynamic channels.
             this.SetAllDynamicChannelsForMaster(networkId, importer);
@@ -759,7 +759,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         public OpenConfigurator.Exceptions.ErrorCode SetAsyncSlotTimeout(string networkId, uint slotTimeout)
         {
-            return Core.SetAsyncSlotTimeout(networkId, 240, slotTimeout).GetErrorType();
+            return Core.SetAsyncSlotTimeout(networkId, ObjectDictionary.MasterNodeId, slotTimeout).GetErrorType();
         }
 
         public OpenConfigurator.Exceptions.ErrorCode SetCycleTime(string networkId, uint cycleTime)
@@ -879,15 +879,15 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             Result result;
             if (set)
             {
-                result = Core.AddNodeAssignment(networkId, 240, NodeAssignment.NmtGsInitialisation);
-                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, 240, NodeAssignment.NodeExists) : result;
-                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit) : result;
+                result = Core.AddNodeAssignment(networkId, ObjectDictionary.MasterNodeId, NodeAssignment.NmtGsInitialisation);
+                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, ObjectDictionary.MasterNodeId, NodeAssignment.NodeExists) : result;
+                result = result.IsSuccessful() ? Core.AddNodeAssignment(networkId, ObjectDictionary.MasterNodeId, NodeAssignment.AsndTransmit) : result;
             }
             else
             {
-                result = Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NmtGsInitialisation);
-                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.NodeExists) : result;
-                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, 240, NodeAssignment.AsndTransmit) : result;
+                result = Core.RemoveNodeAssignment(networkId, ObjectDictionary.MasterNodeId, NodeAssignment.NmtGsInitialisation);
+                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, ObjectDictionary.MasterNodeId, NodeAssignment.NodeExists) : result;
+                result = result.IsSuccessful() ? Core.RemoveNodeAssignment(networkId, ObjectDictionary.MasterNodeId, NodeAssignment.AsndTransmit) : result;
             }
 
             return result.GetErrorType();
@@ -1077,7 +1077,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
                                             if (chained)
                                             {
-                                                fromNode = 240;
+                                                fromNode = ObjectDictionary.MasterNodeId;
                                             }
 
                                             result = Core.MapSubObjectToChannel(networkId, nodeId, Direction.Output, rChannelIndex, rObjPosition, currentIndex, (ushort)(byte)currentSubIndex, fromNode, true);
@@ -1408,7 +1408,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         public OpenConfigurator.Exceptions.ErrorCode RemoveNode(string networkId, byte nodeId, Guid deviceGuid)
         {
             var result = Core.RemoveNode(networkId, nodeId);
-            if (result.IsSuccessful() && nodeId != 240 && deviceGuid != Guid.Empty)
+            if (result.IsSuccessful() && nodeId != ObjectDictionary.MasterNodeId && deviceGuid != Guid.Empty)
             {
                 this.importers.Remove(deviceGuid);
             }
@@ -1449,7 +1449,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         private void SetDynamicChannelOnMaster(string networkId, PlkDataType dataType, DynamicChannelAccessType accessType, uint startIndex, uint endIndex, uint maxNumber)
         {
-            var result = Core.CreateDynamicChannel(networkId, 240, dataType, accessType, startIndex, endIndex, maxNumber, 0);
+            var result = Core.CreateDynamicChannel(networkId, ObjectDictionary.MasterNodeId, dataType, accessType, startIndex, endIndex, maxNumber, 0);
             if (result.IsSuccessful())
             {
                 return;
