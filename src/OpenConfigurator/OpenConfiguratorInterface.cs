@@ -1490,7 +1490,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             return byte.Parse(
                 slaveDeviceObject.Connectors.Cast<IConnector>()
                     .First(conn => conn.ModuleType == 55555)
-                    .HostParameterSet.GetParameter(134217728L)
+                    .HostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter)
                     .Value);
         }
 
