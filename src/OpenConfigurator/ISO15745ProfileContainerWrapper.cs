@@ -584,7 +584,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         /// <param name="connector"></param>
         protected void AddParameterNodeId(IBuilder6 builder, IBuilderConnector2 connector)
         {
-            int parameterId = 0x08000000;
+            int parameterId = ObjectDictionary.NodeIdParameter;
 
             IBuilderValueType nodeIdType = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             nodeIdType.SetDefaultValue("1");
