@@ -15,9 +15,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         }
         internal int GetAndIncreaseParameterId()
         {
-            int nVersion = _nParameterId;
+            int nParameterId = _nParameterId;
             _nParameterId++;
-            return nVersion;
+            return nParameterId;
         }
     }
 }
