@@ -1146,189 +1146,189 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             IBuilderEnumType EnumObjAccess = builder.AddEnumType("t_ObjectAccessType", ConstantsTypesSection.BasetypeValue_INT);
             IBuilderValueType EntrRO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrRO.SetDefaultValue("1");
-            IBuilderStringRef StringNameCONST = builder.AddStringRef(null, "ro", "ro");
-            EnumObjAccess.AddEnum("ro", EntrRO, StringNameCONST);
+            IBuilderStringRef StringName = builder.AddStringRef(null, "ro", "ro");
+            EnumObjAccess.AddEnum("ro", EntrRO, StringName);
             IBuilderValueType EntrWO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrWO.SetDefaultValue("2");
-            StringNameCONST = builder.AddStringRef(null, "wo", "wo");
-            EnumObjAccess.AddEnum("wo", EntrWO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "wo", "wo");
+            EnumObjAccess.AddEnum("wo", EntrWO, StringName);
             IBuilderValueType EntrRW = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrRW.SetDefaultValue("3");
-            StringNameCONST = builder.AddStringRef(null, "rw", "rw");
-            EnumObjAccess.AddEnum("rw", EntrRW, StringNameCONST);
+            StringName = builder.AddStringRef(null, "rw", "rw");
+            EnumObjAccess.AddEnum("rw", EntrRW, StringName);
             IBuilderValueType EntrCONST = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrCONST.SetDefaultValue("4");
-            StringNameCONST = builder.AddStringRef(null, "const", "const");
-            EnumObjAccess.AddEnum("const", EntrCONST, StringNameCONST);
+            StringName = builder.AddStringRef(null, "const", "const");
+            EnumObjAccess.AddEnum("const", EntrCONST, StringName);
 
 
             IBuilderEnumType EnumObjPDOAccess = builder.AddEnumType("t_ObjectPDOMapping", ConstantsTypesSection.BasetypeValue_INT);
             IBuilderValueType EntrNO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrNO.SetDefaultValue("1");
-            StringNameCONST = builder.AddStringRef(null, "no", "no");
-            EnumObjPDOAccess.AddEnum("no", EntrNO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "no", "no");
+            EnumObjPDOAccess.AddEnum("no", EntrNO, StringName);
             IBuilderValueType EntrDEFAULT = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrDEFAULT.SetDefaultValue("2");
-            StringNameCONST = builder.AddStringRef(null, "default", "default");
-            EnumObjPDOAccess.AddEnum("default", EntrDEFAULT, StringNameCONST);
+            StringName = builder.AddStringRef(null, "default", "default");
+            EnumObjPDOAccess.AddEnum("default", EntrDEFAULT, StringName);
             IBuilderValueType EntrOPTIONAL = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrOPTIONAL.SetDefaultValue("3");
-            StringNameCONST = builder.AddStringRef(null, "optional", "optional");
-            EnumObjPDOAccess.AddEnum("optional", EntrOPTIONAL, StringNameCONST);
+            StringName = builder.AddStringRef(null, "optional", "optional");
+            EnumObjPDOAccess.AddEnum("optional", EntrOPTIONAL, StringName);
             IBuilderValueType EntrTPDO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrTPDO.SetDefaultValue("4");
-            StringNameCONST = builder.AddStringRef(null, "TPDO", "TPDO");
-            EnumObjPDOAccess.AddEnum("TPDO", EntrTPDO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "TPDO", "TPDO");
+            EnumObjPDOAccess.AddEnum("TPDO", EntrTPDO, StringName);
             IBuilderValueType EntrRPDO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrRPDO.SetDefaultValue("5");
-            StringNameCONST = builder.AddStringRef(null, "RPDO", "RPDO");
-            EnumObjPDOAccess.AddEnum("RPDO", EntrRPDO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "RPDO", "RPDO");
+            EnumObjPDOAccess.AddEnum("RPDO", EntrRPDO, StringName);
 
 
             IBuilderEnumType EnumObjectType = builder.AddEnumType("t_ObjectType", ConstantsTypesSection.BasetypeValue_INT);
             IBuilderValueType ObjType00 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             ObjType00.SetDefaultValue("0");
-            StringNameCONST = builder.AddStringRef(null, "NULL", "NULL");
-            EnumObjectType.AddEnum("NULL", ObjType00, StringNameCONST);
+            StringName = builder.AddStringRef(null, "NULL", "NULL");
+            EnumObjectType.AddEnum("NULL", ObjType00, StringName);
             IBuilderValueType ObjType05 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType05.SetDefaultValue("5");
-            StringNameCONST = builder.AddStringRef(null, "DEFTYPE", "DEFTYPE");
-            EnumObjectType.AddEnum("DEFTYPE", ObjType05, StringNameCONST);
+            StringName = builder.AddStringRef(null, "DEFTYPE", "DEFTYPE");
+            EnumObjectType.AddEnum("DEFTYPE", ObjType05, StringName);
             IBuilderValueType ObjType06 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType06.SetDefaultValue("6");
-            StringNameCONST = builder.AddStringRef(null, "DEFSTRUCT", "DEFSTRUCT");
-            EnumObjectType.AddEnum("DEFSTRUCT", ObjType06, StringNameCONST);
+            StringName = builder.AddStringRef(null, "DEFSTRUCT", "DEFSTRUCT");
+            EnumObjectType.AddEnum("DEFSTRUCT", ObjType06, StringName);
             IBuilderValueType ObjType07 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType07.SetDefaultValue("7");
-            StringNameCONST = builder.AddStringRef(null, "VAR", "VAR");
-            EnumObjectType.AddEnum("VAR", ObjType07, StringNameCONST);
+            StringName = builder.AddStringRef(null, "VAR", "VAR");
+            EnumObjectType.AddEnum("VAR", ObjType07, StringName);
             IBuilderValueType ObjType08 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType08.SetDefaultValue("8");
-            StringNameCONST = builder.AddStringRef(null, "ARRAY", "ARRAY");
-            EnumObjectType.AddEnum("ARRAY", ObjType08, StringNameCONST);
+            StringName = builder.AddStringRef(null, "ARRAY", "ARRAY");
+            EnumObjectType.AddEnum("ARRAY", ObjType08, StringName);
             IBuilderValueType ObjType09 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType09.SetDefaultValue("9");
-            StringNameCONST = builder.AddStringRef(null, "RECORD", "RECORD");
-            EnumObjectType.AddEnum("RECORD", ObjType09, StringNameCONST);
+            StringName = builder.AddStringRef(null, "RECORD", "RECORD");
+            EnumObjectType.AddEnum("RECORD", ObjType09, StringName);
 
 
             IBuilderEnumType EnumDataType = builder.AddEnumType("t_DataType", ConstantsTypesSection.BasetypeValue_INT);
             IBuilderValueType DatType01 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType01.SetDefaultValue("16#0001");
-            StringNameCONST = builder.AddStringRef(null, "BOOLEAN", "BOOL");
-            EnumDataType.AddEnum("BOOLEAN", DatType01, StringNameCONST);  //DT1
+            StringName = builder.AddStringRef(null, "BOOLEAN", "BOOL");
+            EnumDataType.AddEnum("BOOLEAN", DatType01, StringName);  //DT1
             IBuilderValueType DatType02 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType02.SetDefaultValue("16#0002");
-            StringNameCONST = builder.AddStringRef(null, "SINT", "SINT");
-            EnumDataType.AddEnum("INTEGER8", DatType02, StringNameCONST);  //DT2
+            StringName = builder.AddStringRef(null, "SINT", "SINT");
+            EnumDataType.AddEnum("INTEGER8", DatType02, StringName);  //DT2
             IBuilderValueType DatType03 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType03.SetDefaultValue("16#0003");
-            StringNameCONST = builder.AddStringRef(null, "INT", "INT");
-            EnumDataType.AddEnum("INTEGER16", DatType03, StringNameCONST);  //DT3
+            StringName = builder.AddStringRef(null, "INT", "INT");
+            EnumDataType.AddEnum("INTEGER16", DatType03, StringName);  //DT3
             IBuilderValueType DatType04 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType04.SetDefaultValue("16#0004");
-            StringNameCONST = builder.AddStringRef(null, "DINT", "DINT");
-            EnumDataType.AddEnum("INTEGER32", DatType04, StringNameCONST);  //DT4
+            StringName = builder.AddStringRef(null, "DINT", "DINT");
+            EnumDataType.AddEnum("INTEGER32", DatType04, StringName);  //DT4
             IBuilderValueType DatType05 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType05.SetDefaultValue("16#0005");
-            StringNameCONST = builder.AddStringRef(null, "USINT", "USINT");
-            EnumDataType.AddEnum("UNSIGNED8", DatType05, StringNameCONST);  //DT5
+            StringName = builder.AddStringRef(null, "USINT", "USINT");
+            EnumDataType.AddEnum("UNSIGNED8", DatType05, StringName);  //DT5
             IBuilderValueType DatType06 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType06.SetDefaultValue("16#0006");
-            StringNameCONST = builder.AddStringRef(null, "UINT", "UINT");
-            EnumDataType.AddEnum("UNSIGNED16", DatType06, StringNameCONST);  //DT6
+            StringName = builder.AddStringRef(null, "UINT", "UINT");
+            EnumDataType.AddEnum("UNSIGNED16", DatType06, StringName);  //DT6
             IBuilderValueType DatType07 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType07.SetDefaultValue("16#0007");
-            StringNameCONST = builder.AddStringRef(null, "UDINT", "UDINT");
-            EnumDataType.AddEnum("UNSIGNED32", DatType07, StringNameCONST);  //DT7
+            StringName = builder.AddStringRef(null, "UDINT", "UDINT");
+            EnumDataType.AddEnum("UNSIGNED32", DatType07, StringName);  //DT7
             IBuilderValueType DatType08 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType08.SetDefaultValue("16#0008");
-            StringNameCONST = builder.AddStringRef(null, "REAL", "REAL");
-            EnumDataType.AddEnum("REAL32", DatType08, StringNameCONST);  //DT8
+            StringName = builder.AddStringRef(null, "REAL", "REAL");
+            EnumDataType.AddEnum("REAL32", DatType08, StringName);  //DT8
             IBuilderValueType DatType09 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType09.SetDefaultValue("16#0009");
-            StringNameCONST = builder.AddStringRef(null, "STRING", "STRING");
-            EnumDataType.AddEnum("VISIBLE_STRING", DatType09, StringNameCONST);  //DT9
+            StringName = builder.AddStringRef(null, "STRING", "STRING");
+            EnumDataType.AddEnum("VISIBLE_STRING", DatType09, StringName);  //DT9
             IBuilderValueType DatType10 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType10.SetDefaultValue("16#0010");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS3", "ARRAY[1..3] of SINT");
-            EnumDataType.AddEnum("INTEGER24", DatType10, StringNameCONST);  //DT10
+            StringName = builder.AddStringRef(null, "ARRAYS3", "ARRAY[1..3] of SINT");
+            EnumDataType.AddEnum("INTEGER24", DatType10, StringName);  //DT10
             IBuilderValueType DatType11 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType11.SetDefaultValue("16#0011");
-            StringNameCONST = builder.AddStringRef(null, "LREAL", "LREAL");
-            EnumDataType.AddEnum("REAL64", DatType11, StringNameCONST);  //DT11
+            StringName = builder.AddStringRef(null, "LREAL", "LREAL");
+            EnumDataType.AddEnum("REAL64", DatType11, StringName);  //DT11
             IBuilderValueType DatType12 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType12.SetDefaultValue("16#0012");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS4", "ARRAY[1..5] of SINT");
-            EnumDataType.AddEnum("INTEGER40", DatType12, StringNameCONST);  //DT12
+            StringName = builder.AddStringRef(null, "ARRAYS4", "ARRAY[1..5] of SINT");
+            EnumDataType.AddEnum("INTEGER40", DatType12, StringName);  //DT12
             IBuilderValueType DatType13 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType13.SetDefaultValue("16#0013");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS6", "ARRAY[1..6] of SINT");
-            EnumDataType.AddEnum("INTEGER48", DatType13, StringNameCONST);  //DT13
+            StringName = builder.AddStringRef(null, "ARRAYS6", "ARRAY[1..6] of SINT");
+            EnumDataType.AddEnum("INTEGER48", DatType13, StringName);  //DT13
             IBuilderValueType DatType14 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType14.SetDefaultValue("16#0014");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS7", "ARRAY[1..7] of SINT");
-            EnumDataType.AddEnum("INTEGER56", DatType14, StringNameCONST);  //DT14
+            StringName = builder.AddStringRef(null, "ARRAYS7", "ARRAY[1..7] of SINT");
+            EnumDataType.AddEnum("INTEGER56", DatType14, StringName);  //DT14
             IBuilderValueType DatType15 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType15.SetDefaultValue("16#0015");
-            StringNameCONST = builder.AddStringRef(null, "LINT", "LINT");
-            EnumDataType.AddEnum("INTEGER64", DatType15, StringNameCONST);  //DT15
+            StringName = builder.AddStringRef(null, "LINT", "LINT");
+            EnumDataType.AddEnum("INTEGER64", DatType15, StringName);  //DT15
             IBuilderValueType DatType16 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType16.SetDefaultValue("16#000A");
-            StringNameCONST = builder.AddStringRef(null, "STRING", "STRING");
-            EnumDataType.AddEnum("OCTET_STRING", DatType16, StringNameCONST);  //DT16
+            StringName = builder.AddStringRef(null, "STRING", "STRING");
+            EnumDataType.AddEnum("OCTET_STRING", DatType16, StringName);  //DT16
             IBuilderValueType DatType17 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType17.SetDefaultValue("16#000B");
-            StringNameCONST = builder.AddStringRef(null, "WSTRING", "WSTRING");
-            EnumDataType.AddEnum("UNICODE_STRING", DatType17, StringNameCONST);  //DT17
+            StringName = builder.AddStringRef(null, "WSTRING", "WSTRING");
+            EnumDataType.AddEnum("UNICODE_STRING", DatType17, StringName);  //DT17
             IBuilderValueType DatType18 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType18.SetDefaultValue("16#000C");
-            StringNameCONST = builder.AddStringRef(null, "TIME_OF_DAY", "TIME_OF_DAY");
-            EnumDataType.AddEnum("TIME_OF_DAY", DatType18, StringNameCONST);  //DT18
+            StringName = builder.AddStringRef(null, "TIME_OF_DAY", "TIME_OF_DAY");
+            EnumDataType.AddEnum("TIME_OF_DAY", DatType18, StringName);  //DT18
             IBuilderValueType DatType19 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType19.SetDefaultValue("16#000D");
-            StringNameCONST = builder.AddStringRef(null, "TIME", "TIME");
-            EnumDataType.AddEnum("TIME_DIFF", DatType19, StringNameCONST);  //DT19
+            StringName = builder.AddStringRef(null, "TIME", "TIME");
+            EnumDataType.AddEnum("TIME_DIFF", DatType19, StringName);  //DT19
             IBuilderValueType DatType20 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType20.SetDefaultValue("16#000F");
-            StringNameCONST = builder.AddStringRef(null, "ARRAY255", "DOMAIN");
-            EnumDataType.AddEnum("DOMAIN", DatType20, StringNameCONST);  //DT20
+            StringName = builder.AddStringRef(null, "ARRAY255", "DOMAIN");
+            EnumDataType.AddEnum("DOMAIN", DatType20, StringName);  //DT20
             IBuilderValueType DatType21 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType21.SetDefaultValue("16#0016");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU3", "ARRAY[1..3] of USINT");
-            EnumDataType.AddEnum("UNSIGNED24", DatType21, StringNameCONST);  //DT21
+            StringName = builder.AddStringRef(null, "ARRAYU3", "ARRAY[1..3] of USINT");
+            EnumDataType.AddEnum("UNSIGNED24", DatType21, StringName);  //DT21
             IBuilderValueType DatType22 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType22.SetDefaultValue("16#0018");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU5", "ARRAY[1..5] of USINT");
-            EnumDataType.AddEnum("UNSIGNED40", DatType22, StringNameCONST);  //DT22
+            StringName = builder.AddStringRef(null, "ARRAYU5", "ARRAY[1..5] of USINT");
+            EnumDataType.AddEnum("UNSIGNED40", DatType22, StringName);  //DT22
             IBuilderValueType DatType23 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType23.SetDefaultValue("16#0019");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU6", "ARRAY[1..6] of USINT");
-            EnumDataType.AddEnum("UNSIGNED48", DatType23, StringNameCONST);  //DT23
+            StringName = builder.AddStringRef(null, "ARRAYU6", "ARRAY[1..6] of USINT");
+            EnumDataType.AddEnum("UNSIGNED48", DatType23, StringName);  //DT23
             IBuilderValueType DatType24 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType24.SetDefaultValue("16#001A");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU7", "ARRAY[1..7] of USINT");
-            EnumDataType.AddEnum("UNSIGNED56", DatType24, StringNameCONST);  //DT24
+            StringName = builder.AddStringRef(null, "ARRAYU7", "ARRAY[1..7] of USINT");
+            EnumDataType.AddEnum("UNSIGNED56", DatType24, StringName);  //DT24
             IBuilderValueType DatType27 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType27.SetDefaultValue("16#001B");
-            StringNameCONST = builder.AddStringRef(null, "ULINT", "ULINT");
-            EnumDataType.AddEnum("UNSIGNED64", DatType27, StringNameCONST);  //DT27
+            StringName = builder.AddStringRef(null, "ULINT", "ULINT");
+            EnumDataType.AddEnum("UNSIGNED64", DatType27, StringName);  //DT27
             IBuilderValueType DatType28 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType28.SetDefaultValue("16#0401");
-            StringNameCONST = builder.AddStringRef(null, "MAC_ADDRESS", "MAC_ADDRESS");
-            EnumDataType.AddEnum("MAC_ADDRESS", DatType28, StringNameCONST);  //DT28
+            StringName = builder.AddStringRef(null, "MAC_ADDRESS", "MAC_ADDRESS");
+            EnumDataType.AddEnum("MAC_ADDRESS", DatType28, StringName);  //DT28
             IBuilderValueType DatType29 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType29.SetDefaultValue("16#0402");
-            StringNameCONST = builder.AddStringRef(null, "IP_ADDRESS", "IP_ADDRESS");
-            EnumDataType.AddEnum("IP_ADDRESS", DatType29, StringNameCONST);  //DT29
+            StringName = builder.AddStringRef(null, "IP_ADDRESS", "IP_ADDRESS");
+            EnumDataType.AddEnum("IP_ADDRESS", DatType29, StringName);  //DT29
             IBuilderValueType DatType30 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType30.SetDefaultValue("16#0403");
-            StringNameCONST = builder.AddStringRef(null, "NETTIME", "NETTIME");
-            EnumDataType.AddEnum("NETTIME", DatType30, StringNameCONST);  //DT30
+            StringName = builder.AddStringRef(null, "NETTIME", "NETTIME");
+            EnumDataType.AddEnum("NETTIME", DatType30, StringName);  //DT30
             IBuilderValueType DatType31 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType31.SetDefaultValue("16#04FF");
-            StringNameCONST = builder.AddStringRef(null, "SPECIALTYPE", "SPECIALTYPE");
-            EnumDataType.AddEnum("SPECIALTYPE", DatType31, StringNameCONST);  //DT255
+            StringName = builder.AddStringRef(null, "SPECIALTYPE", "SPECIALTYPE");
+            EnumDataType.AddEnum("SPECIALTYPE", DatType31, StringName);  //DT255
 
 
 
@@ -1338,16 +1338,16 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             IBuilderEnumType tNodeType = builder.AddEnumType(ConstantsTypesSection.LocalTypeName_TNODETYPE, ConstantsTypesSection.BasetypeValue_BYTE);
             IBuilderValueType EntrTNodeType1 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             EntrTNodeType1.SetDefaultValue("1");
-            StringNameCONST = builder.AddStringRef(null, "Normal", "Normal");
-            tNodeType.AddEnum("Normal", EntrTNodeType1, StringNameCONST);
+            StringName = builder.AddStringRef(null, "Normal", "Normal");
+            tNodeType.AddEnum("Normal", EntrTNodeType1, StringName);
             IBuilderValueType EntrTNodeType2 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             EntrTNodeType2.SetDefaultValue("2");
-            StringNameCONST = builder.AddStringRef(null, "Chained", "Chained");
-            tNodeType.AddEnum("Chained", EntrTNodeType2, StringNameCONST);
+            StringName = builder.AddStringRef(null, "Chained", "Chained");
+            tNodeType.AddEnum("Chained", EntrTNodeType2, StringName);
             IBuilderValueType EntrTNodeType3 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             EntrTNodeType3.SetDefaultValue("3");
-            StringNameCONST = builder.AddStringRef(null, "AsyncOnly", "AsyncOnly");
-            tNodeType.AddEnum("AsyncOnly", EntrTNodeType3, StringNameCONST);
+            StringName = builder.AddStringRef(null, "AsyncOnly", "AsyncOnly");
+            tNodeType.AddEnum("AsyncOnly", EntrTNodeType3, StringName);
 
             IBuilderStructType TObject = builder.AddStructType(ConstantsTypesSection.LocalTypeName_TOBJECT);
             IBuilderStringRef TObjName = builder.AddStringRef(null, "Index", "Index");
