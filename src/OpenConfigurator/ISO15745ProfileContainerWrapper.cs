@@ -39,7 +39,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         ///In Powerlink (provided by platform). Only in this Profile the 
         /// fields GeneralFeatures, CN/MerkmaleMN, SDO Merkmale and OD are.
         ///</summary>
-        protected ISO15745Profile _profileComunication;
+        protected ISO15745Profile _profileCommunication;
         #endregion
 
         #region Properties
@@ -52,8 +52,8 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         internal ISO15745Profile ProfileCommunication
         {
-            get { return _profileComunication; }
-            set { _profileComunication = value; }
+            get { return _profileCommunication; }
+            set { _profileCommunication = value; }
         }
 
         public virtual int Type
@@ -244,7 +244,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             LList<ParameterData> paramData = new LList<ParameterData>();
             
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_NetworkManagement).IsAssignableFrom(item.GetType()))
                 {
@@ -324,7 +324,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         internal virtual LList<t_Object> GetOdListParamData(ODSection odSection)
         {
             LList<t_Object> odList = new LList<t_Object>();
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_ApplicationLayers).IsAssignableFrom(item.GetType()))
                 {
@@ -364,7 +364,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
         internal virtual string GetDataTypeValue(byte[] dataType)
         {
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_ApplicationLayers).IsAssignableFrom(item.GetType()))
                 {
@@ -386,7 +386,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         /// <summary>
         /// Only the modular child's extension objects map parameter groups.
         /// </summary>
-        internal virtual bool IsRefferencingGroupIsMappable(string stUniqueId)
+        internal virtual bool IsReferencingGroupMappable(string stUniqueId)
         {
             return false;
         }
@@ -400,7 +400,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
             LList<ParameterData> paramData = new LList<ParameterData>();
 
-            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileComunication.ProfileBody).Items)
+            foreach (var item in ((ProfileBody_CommunicationNetwork_Powerlink)_profileCommunication.ProfileBody).Items)
             {
                 if (typeof(Powerlink_MainImport.t_NetworkManagement).IsAssignableFrom(item.GetType()))
                 {
@@ -584,7 +584,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         /// <param name="connector"></param>
         protected void AddParameterNodeId(IBuilder6 builder, IBuilderConnector2 connector)
         {
-            int parameterId = 0x08000000;
+            int parameterId = ObjectDictionary.NodeIdParameter;
 
             IBuilderValueType nodeIdType = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             nodeIdType.SetDefaultValue("1");
@@ -675,7 +675,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         public void AddMappingParameters(IBuilder6 builder, IBuilderConnector2 connector)
         {
             var communicationSectionSpecificList = GetOdListParamData(ODSection.CommunicationPA);
-            var objectsPdoTx = GetOdListParamData(ODSection.All);
+            var allObjects = GetOdListParamData(ODSection.All);
             
             foreach (var communicationParamItem in communicationSectionSpecificList)
             {
@@ -770,7 +770,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
                         ChannelType channelType = index == 0x1A00 ? ChannelType.Input : ChannelType.Output;
 
-                        var mappedObject = objectsPdoTx.Find(item => int.Parse(ConvertHexValueToString(item.index), NumberStyles.HexNumber) == mappedIndex);
+                        var mappedObject = allObjects.Find(item => int.Parse(ConvertHexValueToString(item.index), NumberStyles.HexNumber) == mappedIndex);
                         t_ObjectSubObject mappedSubObject = null;
 
                         if (mappedObject?.SubObject != null)
@@ -819,8 +819,8 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
 
             int parameterId = 0x05000001;
-            IBuilderStringRef GenralFeaturesSectionNameRef = builder.AddStringRef(null, "GeneralFeatures", ConstantsConnectorSection.ATTRIBUTE_PARAMSECTION_NAME_PL_GENERAL_FEATURES);
-            var MyGeneralParamsection = connector.AddParameterSection(GenralFeaturesSectionNameRef);
+            IBuilderStringRef GeneralFeaturesSectionNameRef = builder.AddStringRef(null, "GeneralFeatures", ConstantsConnectorSection.ATTRIBUTE_PARAMSECTION_NAME_PL_GENERAL_FEATURES);
+            var MyGeneralParamsection = connector.AddParameterSection(GeneralFeaturesSectionNameRef);
             foreach (var item in wrapper.GetGeneralFeaturesParamData())
             {
                 IBuilderValueType GeneralDataType = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
@@ -1048,9 +1048,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             var defaultValueAsString = odSubObject.defaultValue;
             var actualValueAsString = odSubObject.actualValue;
 
-            bool isCommmunicationParam = (parsedIndex >= 0x1600 && parsedIndex <= 0x16FF) || (parsedIndex == 0x1A00);
+            bool isMappingParam = (parsedIndex >= 0x1600 && parsedIndex <= 0x16FF) || (parsedIndex == 0x1A00);
 
-            if (isCommmunicationParam)
+            if (isMappingParam)
             {
                 if (!string.IsNullOrEmpty(odSubObject.defaultValue)
                     && string.IsNullOrEmpty(odSubObject.actualValue))
@@ -1105,9 +1105,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             bool isAppPObject = index > 0x2000;
 
             bool isWritable = accessType.Equals("rw", StringComparison.InvariantCultureIgnoreCase);
-            bool isPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
+            bool isNotPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
 
-            if (isAppPObject && isWritable && isPdoMappable)
+            if (isAppPObject && isWritable && isNotPdoMappable)
             {
                 return AccessRight.ReadOnly;
             }
@@ -1125,9 +1125,9 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             bool isAppPObject = index > 0x2000;
 
             bool isWritable = accessType.Equals("rw", StringComparison.InvariantCultureIgnoreCase);
-            bool isPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
+            bool isNotPdoMappable = pdoMapping.Equals("no", StringComparison.InvariantCultureIgnoreCase);
 
-            if (isAppPObject && isWritable && isPdoMappable)
+            if (isAppPObject && isWritable && isNotPdoMappable)
             {
                 return AccessRight.ReadOnly;
             }
@@ -1144,191 +1144,191 @@ namespace MelnoRio.Powerlink.OpenConfigurator
         {
 
             IBuilderEnumType EnumObjAccess = builder.AddEnumType("t_ObjectAccessType", ConstantsTypesSection.BasetypeValue_INT);
-            IBuilderValueType EntrCONST = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
-            EntrCONST.SetDefaultValue("1");
-            IBuilderStringRef StringNameCONST = builder.AddStringRef(null, "ro", "ro");
-            EnumObjAccess.AddEnum("ro", EntrCONST, StringNameCONST);
             IBuilderValueType EntrRO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
-            EntrRO.SetDefaultValue("2");
-            StringNameCONST = builder.AddStringRef(null, "wo", "wo");
-            EnumObjAccess.AddEnum("wo", EntrRO, StringNameCONST);
+            EntrRO.SetDefaultValue("1");
+            IBuilderStringRef StringName = builder.AddStringRef(null, "ro", "ro");
+            EnumObjAccess.AddEnum("ro", EntrRO, StringName);
+            IBuilderValueType EntrWO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
+            EntrWO.SetDefaultValue("2");
+            StringName = builder.AddStringRef(null, "wo", "wo");
+            EnumObjAccess.AddEnum("wo", EntrWO, StringName);
             IBuilderValueType EntrRW = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrRW.SetDefaultValue("3");
-            StringNameCONST = builder.AddStringRef(null, "rw", "rw");
-            EnumObjAccess.AddEnum("rw", EntrRW, StringNameCONST);
-            IBuilderValueType EntrWO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
-            EntrWO.SetDefaultValue("4");
-            StringNameCONST = builder.AddStringRef(null, "const", "const");
-            EnumObjAccess.AddEnum("const", EntrWO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "rw", "rw");
+            EnumObjAccess.AddEnum("rw", EntrRW, StringName);
+            IBuilderValueType EntrCONST = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
+            EntrCONST.SetDefaultValue("4");
+            StringName = builder.AddStringRef(null, "const", "const");
+            EnumObjAccess.AddEnum("const", EntrCONST, StringName);
 
 
             IBuilderEnumType EnumObjPDOAccess = builder.AddEnumType("t_ObjectPDOMapping", ConstantsTypesSection.BasetypeValue_INT);
             IBuilderValueType EntrNO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrNO.SetDefaultValue("1");
-            StringNameCONST = builder.AddStringRef(null, "no", "no");
-            EnumObjPDOAccess.AddEnum("no", EntrNO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "no", "no");
+            EnumObjPDOAccess.AddEnum("no", EntrNO, StringName);
             IBuilderValueType EntrDEFAULT = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrDEFAULT.SetDefaultValue("2");
-            StringNameCONST = builder.AddStringRef(null, "default", "default");
-            EnumObjPDOAccess.AddEnum("default", EntrDEFAULT, StringNameCONST);
+            StringName = builder.AddStringRef(null, "default", "default");
+            EnumObjPDOAccess.AddEnum("default", EntrDEFAULT, StringName);
             IBuilderValueType EntrOPTIONAL = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrOPTIONAL.SetDefaultValue("3");
-            StringNameCONST = builder.AddStringRef(null, "optional", "optional");
-            EnumObjPDOAccess.AddEnum("optional", EntrOPTIONAL, StringNameCONST);
+            StringName = builder.AddStringRef(null, "optional", "optional");
+            EnumObjPDOAccess.AddEnum("optional", EntrOPTIONAL, StringName);
             IBuilderValueType EntrTPDO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrTPDO.SetDefaultValue("4");
-            StringNameCONST = builder.AddStringRef(null, "TPDO", "TPDO");
-            EnumObjPDOAccess.AddEnum("TPDO", EntrTPDO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "TPDO", "TPDO");
+            EnumObjPDOAccess.AddEnum("TPDO", EntrTPDO, StringName);
             IBuilderValueType EntrRPDO = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             EntrRPDO.SetDefaultValue("5");
-            StringNameCONST = builder.AddStringRef(null, "RPDO", "RPDO");
-            EnumObjPDOAccess.AddEnum("RPDO", EntrRPDO, StringNameCONST);
+            StringName = builder.AddStringRef(null, "RPDO", "RPDO");
+            EnumObjPDOAccess.AddEnum("RPDO", EntrRPDO, StringName);
 
 
             IBuilderEnumType EnumObjectType = builder.AddEnumType("t_ObjectType", ConstantsTypesSection.BasetypeValue_INT);
             IBuilderValueType ObjType00 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             ObjType00.SetDefaultValue("0");
-            StringNameCONST = builder.AddStringRef(null, "NULL", "NULL");
-            EnumObjectType.AddEnum("NULL", ObjType00, StringNameCONST);
+            StringName = builder.AddStringRef(null, "NULL", "NULL");
+            EnumObjectType.AddEnum("NULL", ObjType00, StringName);
             IBuilderValueType ObjType05 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType05.SetDefaultValue("5");
-            StringNameCONST = builder.AddStringRef(null, "DEFTYPE", "DEFTYPE");
-            EnumObjectType.AddEnum("DEFTYPE", ObjType05, StringNameCONST);
+            StringName = builder.AddStringRef(null, "DEFTYPE", "DEFTYPE");
+            EnumObjectType.AddEnum("DEFTYPE", ObjType05, StringName);
             IBuilderValueType ObjType06 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType06.SetDefaultValue("6");
-            StringNameCONST = builder.AddStringRef(null, "DEFSTRUCT", "DEFSTRUCT");
-            EnumObjectType.AddEnum("DEFSTRUCT", ObjType06, StringNameCONST);
+            StringName = builder.AddStringRef(null, "DEFSTRUCT", "DEFSTRUCT");
+            EnumObjectType.AddEnum("DEFSTRUCT", ObjType06, StringName);
             IBuilderValueType ObjType07 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType07.SetDefaultValue("7");
-            StringNameCONST = builder.AddStringRef(null, "VAR", "VAR");
-            EnumObjectType.AddEnum("VAR", ObjType07, StringNameCONST);
+            StringName = builder.AddStringRef(null, "VAR", "VAR");
+            EnumObjectType.AddEnum("VAR", ObjType07, StringName);
             IBuilderValueType ObjType08 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType08.SetDefaultValue("8");
-            StringNameCONST = builder.AddStringRef(null, "ARRAY", "ARRAY");
-            EnumObjectType.AddEnum("ARRAY", ObjType08, StringNameCONST);
+            StringName = builder.AddStringRef(null, "ARRAY", "ARRAY");
+            EnumObjectType.AddEnum("ARRAY", ObjType08, StringName);
             IBuilderValueType ObjType09 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             ObjType09.SetDefaultValue("9");
-            StringNameCONST = builder.AddStringRef(null, "RECORD", "RECORD");
-            EnumObjectType.AddEnum("RECORD", ObjType09, StringNameCONST);
+            StringName = builder.AddStringRef(null, "RECORD", "RECORD");
+            EnumObjectType.AddEnum("RECORD", ObjType09, StringName);
 
 
             IBuilderEnumType EnumDataType = builder.AddEnumType("t_DataType", ConstantsTypesSection.BasetypeValue_INT);
             IBuilderValueType DatType01 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType01.SetDefaultValue("16#0001");
-            StringNameCONST = builder.AddStringRef(null, "BOOLEAN", "BOOL");
-            EnumDataType.AddEnum("BOOLEAN", DatType01, StringNameCONST);  //DT1
+            StringName = builder.AddStringRef(null, "BOOLEAN", "BOOL");
+            EnumDataType.AddEnum("BOOLEAN", DatType01, StringName);  //DT1
             IBuilderValueType DatType02 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType02.SetDefaultValue("16#0002");
-            StringNameCONST = builder.AddStringRef(null, "SINT", "SINT");
-            EnumDataType.AddEnum("INTEGER8", DatType02, StringNameCONST);  //DT2
+            StringName = builder.AddStringRef(null, "SINT", "SINT");
+            EnumDataType.AddEnum("INTEGER8", DatType02, StringName);  //DT2
             IBuilderValueType DatType03 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType03.SetDefaultValue("16#0003");
-            StringNameCONST = builder.AddStringRef(null, "INT", "INT");
-            EnumDataType.AddEnum("INTEGER16", DatType03, StringNameCONST);  //DT3
+            StringName = builder.AddStringRef(null, "INT", "INT");
+            EnumDataType.AddEnum("INTEGER16", DatType03, StringName);  //DT3
             IBuilderValueType DatType04 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType04.SetDefaultValue("16#0004");
-            StringNameCONST = builder.AddStringRef(null, "DINT", "DINT");
-            EnumDataType.AddEnum("INTEGER32", DatType04, StringNameCONST);  //DT4
+            StringName = builder.AddStringRef(null, "DINT", "DINT");
+            EnumDataType.AddEnum("INTEGER32", DatType04, StringName);  //DT4
             IBuilderValueType DatType05 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType05.SetDefaultValue("16#0005");
-            StringNameCONST = builder.AddStringRef(null, "USINT", "USINT");
-            EnumDataType.AddEnum("UNSIGNED8", DatType05, StringNameCONST);  //DT5
+            StringName = builder.AddStringRef(null, "USINT", "USINT");
+            EnumDataType.AddEnum("UNSIGNED8", DatType05, StringName);  //DT5
             IBuilderValueType DatType06 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType06.SetDefaultValue("16#0006");
-            StringNameCONST = builder.AddStringRef(null, "UINT", "UINT");
-            EnumDataType.AddEnum("UNSIGNED16", DatType06, StringNameCONST);  //DT6
+            StringName = builder.AddStringRef(null, "UINT", "UINT");
+            EnumDataType.AddEnum("UNSIGNED16", DatType06, StringName);  //DT6
             IBuilderValueType DatType07 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType07.SetDefaultValue("16#0007");
-            StringNameCONST = builder.AddStringRef(null, "UDINT", "UDINT");
-            EnumDataType.AddEnum("UNSIGNED32", DatType07, StringNameCONST);  //DT7
+            StringName = builder.AddStringRef(null, "UDINT", "UDINT");
+            EnumDataType.AddEnum("UNSIGNED32", DatType07, StringName);  //DT7
             IBuilderValueType DatType08 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType08.SetDefaultValue("16#0008");
-            StringNameCONST = builder.AddStringRef(null, "REAL", "REAL");
-            EnumDataType.AddEnum("REAL32", DatType08, StringNameCONST);  //DT8
+            StringName = builder.AddStringRef(null, "REAL", "REAL");
+            EnumDataType.AddEnum("REAL32", DatType08, StringName);  //DT8
             IBuilderValueType DatType09 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType09.SetDefaultValue("16#0009");
-            StringNameCONST = builder.AddStringRef(null, "STRING", "STRING");
-            EnumDataType.AddEnum("VISIBLE_STRING", DatType09, StringNameCONST);  //DT9
+            StringName = builder.AddStringRef(null, "STRING", "STRING");
+            EnumDataType.AddEnum("VISIBLE_STRING", DatType09, StringName);  //DT9
             IBuilderValueType DatType10 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType10.SetDefaultValue("16#0010");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS3", "ARRAY[1..3] of SINT");
-            EnumDataType.AddEnum("INTEGER24", DatType10, StringNameCONST);  //DT10
+            StringName = builder.AddStringRef(null, "ARRAYS3", "ARRAY[1..3] of SINT");
+            EnumDataType.AddEnum("INTEGER24", DatType10, StringName);  //DT10
             IBuilderValueType DatType11 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType11.SetDefaultValue("16#0011");
-            StringNameCONST = builder.AddStringRef(null, "LREAL", "LREAL");
-            EnumDataType.AddEnum("REAL64", DatType11, StringNameCONST);  //DT11
+            StringName = builder.AddStringRef(null, "LREAL", "LREAL");
+            EnumDataType.AddEnum("REAL64", DatType11, StringName);  //DT11
             IBuilderValueType DatType12 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType12.SetDefaultValue("16#0012");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS4", "ARRAY[1..5] of SINT");
-            EnumDataType.AddEnum("INTEGER40", DatType12, StringNameCONST);  //DT12
+            StringName = builder.AddStringRef(null, "ARRAYS4", "ARRAY[1..5] of SINT");
+            EnumDataType.AddEnum("INTEGER40", DatType12, StringName);  //DT12
             IBuilderValueType DatType13 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType13.SetDefaultValue("16#0013");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS6", "ARRAY[1..6] of SINT");
-            EnumDataType.AddEnum("INTEGER48", DatType13, StringNameCONST);  //DT13
+            StringName = builder.AddStringRef(null, "ARRAYS6", "ARRAY[1..6] of SINT");
+            EnumDataType.AddEnum("INTEGER48", DatType13, StringName);  //DT13
             IBuilderValueType DatType14 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType14.SetDefaultValue("16#0014");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYS7", "ARRAY[1..7] of SINT");
-            EnumDataType.AddEnum("INTEGER56", DatType14, StringNameCONST);  //DT14
+            StringName = builder.AddStringRef(null, "ARRAYS7", "ARRAY[1..7] of SINT");
+            EnumDataType.AddEnum("INTEGER56", DatType14, StringName);  //DT14
             IBuilderValueType DatType15 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType15.SetDefaultValue("16#0015");
-            StringNameCONST = builder.AddStringRef(null, "LINT", "LINT");
-            EnumDataType.AddEnum("INTEGER64", DatType15, StringNameCONST);  //DT15
+            StringName = builder.AddStringRef(null, "LINT", "LINT");
+            EnumDataType.AddEnum("INTEGER64", DatType15, StringName);  //DT15
             IBuilderValueType DatType16 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType16.SetDefaultValue("16#000A");
-            StringNameCONST = builder.AddStringRef(null, "STRING", "STRING");
-            EnumDataType.AddEnum("OCTET_STRING", DatType16, StringNameCONST);  //DT16
+            StringName = builder.AddStringRef(null, "STRING", "STRING");
+            EnumDataType.AddEnum("OCTET_STRING", DatType16, StringName);  //DT16
             IBuilderValueType DatType17 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType17.SetDefaultValue("16#000B");
-            StringNameCONST = builder.AddStringRef(null, "WSTRING", "WSTRING");
-            EnumDataType.AddEnum("UNICODE_STRING", DatType17, StringNameCONST);  //DT17
+            StringName = builder.AddStringRef(null, "WSTRING", "WSTRING");
+            EnumDataType.AddEnum("UNICODE_STRING", DatType17, StringName);  //DT17
             IBuilderValueType DatType18 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType18.SetDefaultValue("16#000C");
-            StringNameCONST = builder.AddStringRef(null, "TIME_OF_DAY", "TIME_OF_DAY");
-            EnumDataType.AddEnum("TIME_OF_DAY", DatType18, StringNameCONST);  //DT18
+            StringName = builder.AddStringRef(null, "TIME_OF_DAY", "TIME_OF_DAY");
+            EnumDataType.AddEnum("TIME_OF_DAY", DatType18, StringName);  //DT18
             IBuilderValueType DatType19 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType19.SetDefaultValue("16#000D");
-            StringNameCONST = builder.AddStringRef(null, "TIME", "TIME");
-            EnumDataType.AddEnum("TIME_DIFF", DatType19, StringNameCONST);  //DT19
+            StringName = builder.AddStringRef(null, "TIME", "TIME");
+            EnumDataType.AddEnum("TIME_DIFF", DatType19, StringName);  //DT19
             IBuilderValueType DatType20 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType20.SetDefaultValue("16#000F");
-            StringNameCONST = builder.AddStringRef(null, "ARRAY255", "DOMAIN");
-            EnumDataType.AddEnum("DOMAIN", DatType20, StringNameCONST);  //DT20
+            StringName = builder.AddStringRef(null, "ARRAY255", "DOMAIN");
+            EnumDataType.AddEnum("DOMAIN", DatType20, StringName);  //DT20
             IBuilderValueType DatType21 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType21.SetDefaultValue("16#0016");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU3", "ARRAY[1..3] of USINT");
-            EnumDataType.AddEnum("UNSIGNED24", DatType21, StringNameCONST);  //DT21
+            StringName = builder.AddStringRef(null, "ARRAYU3", "ARRAY[1..3] of USINT");
+            EnumDataType.AddEnum("UNSIGNED24", DatType21, StringName);  //DT21
             IBuilderValueType DatType22 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType22.SetDefaultValue("16#0018");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU5", "ARRAY[1..5] of USINT");
-            EnumDataType.AddEnum("UNSIGNED40", DatType22, StringNameCONST);  //DT22
+            StringName = builder.AddStringRef(null, "ARRAYU5", "ARRAY[1..5] of USINT");
+            EnumDataType.AddEnum("UNSIGNED40", DatType22, StringName);  //DT22
             IBuilderValueType DatType23 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType23.SetDefaultValue("16#0019");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU6", "ARRAY[1..6] of USINT");
-            EnumDataType.AddEnum("UNSIGNED48", DatType23, StringNameCONST);  //DT23
+            StringName = builder.AddStringRef(null, "ARRAYU6", "ARRAY[1..6] of USINT");
+            EnumDataType.AddEnum("UNSIGNED48", DatType23, StringName);  //DT23
             IBuilderValueType DatType24 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType24.SetDefaultValue("16#001A");
-            StringNameCONST = builder.AddStringRef(null, "ARRAYU7", "ARRAY[1..7] of USINT");
-            EnumDataType.AddEnum("UNSIGNED56", DatType24, StringNameCONST);  //DT24
+            StringName = builder.AddStringRef(null, "ARRAYU7", "ARRAY[1..7] of USINT");
+            EnumDataType.AddEnum("UNSIGNED56", DatType24, StringName);  //DT24
             IBuilderValueType DatType27 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType27.SetDefaultValue("16#001B");
-            StringNameCONST = builder.AddStringRef(null, "ULINT", "ULINT");
-            EnumDataType.AddEnum("UNSIGNED64", DatType27, StringNameCONST);  //DT27
+            StringName = builder.AddStringRef(null, "ULINT", "ULINT");
+            EnumDataType.AddEnum("UNSIGNED64", DatType27, StringName);  //DT27
             IBuilderValueType DatType28 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType28.SetDefaultValue("16#0401");
-            StringNameCONST = builder.AddStringRef(null, "MAC_ADDRESS", "MAC_ADDRESS");
-            EnumDataType.AddEnum("MAC_ADDRESS", DatType28, StringNameCONST);  //DT28
+            StringName = builder.AddStringRef(null, "MAC_ADDRESS", "MAC_ADDRESS");
+            EnumDataType.AddEnum("MAC_ADDRESS", DatType28, StringName);  //DT28
             IBuilderValueType DatType29 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType29.SetDefaultValue("16#0402");
-            StringNameCONST = builder.AddStringRef(null, "IP_ADDRESS", "IP_ADDRESS");
-            EnumDataType.AddEnum("IP_ADDRESS", DatType29, StringNameCONST);  //DT29
+            StringName = builder.AddStringRef(null, "IP_ADDRESS", "IP_ADDRESS");
+            EnumDataType.AddEnum("IP_ADDRESS", DatType29, StringName);  //DT29
             IBuilderValueType DatType30 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType30.SetDefaultValue("16#0403");
-            StringNameCONST = builder.AddStringRef(null, "NETTIME", "NETTIME");
-            EnumDataType.AddEnum("NETTIME", DatType30, StringNameCONST);  //DT30
+            StringName = builder.AddStringRef(null, "NETTIME", "NETTIME");
+            EnumDataType.AddEnum("NETTIME", DatType30, StringName);  //DT30
             IBuilderValueType DatType31 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             DatType31.SetDefaultValue("16#04FF");
-            StringNameCONST = builder.AddStringRef(null, "SPECIALTYPE", "SPECIALTYPE");
-            EnumDataType.AddEnum("SPECIALTYPE", DatType31, StringNameCONST);  //DT255
+            StringName = builder.AddStringRef(null, "SPECIALTYPE", "SPECIALTYPE");
+            EnumDataType.AddEnum("SPECIALTYPE", DatType31, StringName);  //DT255
 
 
 
@@ -1338,75 +1338,75 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             IBuilderEnumType tNodeType = builder.AddEnumType(ConstantsTypesSection.LocalTypeName_TNODETYPE, ConstantsTypesSection.BasetypeValue_BYTE);
             IBuilderValueType EntrTNodeType1 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             EntrTNodeType1.SetDefaultValue("1");
-            StringNameCONST = builder.AddStringRef(null, "Normal", "Normal");
-            tNodeType.AddEnum("Normal", EntrTNodeType1, StringNameCONST);
+            StringName = builder.AddStringRef(null, "Normal", "Normal");
+            tNodeType.AddEnum("Normal", EntrTNodeType1, StringName);
             IBuilderValueType EntrTNodeType2 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             EntrTNodeType2.SetDefaultValue("2");
-            StringNameCONST = builder.AddStringRef(null, "Chained", "Chained");
-            tNodeType.AddEnum("Chained", EntrTNodeType2, StringNameCONST);
+            StringName = builder.AddStringRef(null, "Chained", "Chained");
+            tNodeType.AddEnum("Chained", EntrTNodeType2, StringName);
             IBuilderValueType EntrTNodeType3 = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_UINT);
             EntrTNodeType3.SetDefaultValue("3");
-            StringNameCONST = builder.AddStringRef(null, "AsyncOnly", "AsyncOnly");
-            tNodeType.AddEnum("AsyncOnly", EntrTNodeType3, StringNameCONST);
+            StringName = builder.AddStringRef(null, "AsyncOnly", "AsyncOnly");
+            tNodeType.AddEnum("AsyncOnly", EntrTNodeType3, StringName);
 
             IBuilderStructType TObject = builder.AddStructType(ConstantsTypesSection.LocalTypeName_TOBJECT);
-            IBuilderStringRef TObjIndex = builder.AddStringRef(null, "Index", "Index");
-            TObject.AddComponent("Index", ConstantsTypesSection.BasetypeValue_UINT, null, TObjIndex);
-            TObjIndex = builder.AddStringRef(null, "Name", "Name");
-            TObject.AddComponent("Name", ConstantsTypesSection.BasetypeValue_STRING, null, TObjIndex);
-            TObjIndex = builder.AddStringRef(null, "ObjectType", "t_ObjectType");
-            TObject.AddComponent("ObjectType", ConstantsTypesSection.LocalTypeValue_TOBJECTTYPE, null, TObjIndex);
-            TObjIndex = builder.AddStringRef(null, "DataType", "t_DataType");
+            IBuilderStringRef TObjName = builder.AddStringRef(null, "Index", "Index");
+            TObject.AddComponent("Index", ConstantsTypesSection.BasetypeValue_UINT, null, TObjName);
+            TObjName = builder.AddStringRef(null, "Name", "Name");
+            TObject.AddComponent("Name", ConstantsTypesSection.BasetypeValue_STRING, null, TObjName);
+            TObjName = builder.AddStringRef(null, "ObjectType", "t_ObjectType");
+            TObject.AddComponent("ObjectType", ConstantsTypesSection.LocalTypeValue_TOBJECTTYPE, null, TObjName);
+            TObjName = builder.AddStringRef(null, "DataType", "t_DataType");
             IBuilderValueType TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("0");
-            TObject.AddComponent("DataType", ConstantsTypesSection.LocalTypeValue_TDATATYPE, TObjInit, TObjIndex);
-            TObjIndex = builder.AddStringRef(null, "AccessType", "AccessType");
+            TObject.AddComponent("DataType", ConstantsTypesSection.LocalTypeValue_TDATATYPE, TObjInit, TObjName);
+            TObjName = builder.AddStringRef(null, "AccessType", "AccessType");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("0");
-            TObject.AddComponent("AccessType", ConstantsTypesSection.LocalTypeValue_TOBJECTACCESSTYPE, TObjInit, TObjIndex);
-            TObjIndex = builder.AddStringRef(null, "DefaultValue", "DefaultValue");
+            TObject.AddComponent("AccessType", ConstantsTypesSection.LocalTypeValue_TOBJECTACCESSTYPE, TObjInit, TObjName);
+            TObjName = builder.AddStringRef(null, "DefaultValue", "DefaultValue");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("''");
-            TObject.AddComponent("DefaultValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TObjIndex);
-            TObjIndex = builder.AddStringRef(null, "ActualValue", "ActualValue");
+            TObject.AddComponent("DefaultValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TObjName);
+            TObjName = builder.AddStringRef(null, "ActualValue", "ActualValue");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("''");
-            TObject.AddComponent("ActualValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TObjIndex);
-            TObjIndex = builder.AddStringRef(null, "PDOmapping", "PDOmapping");
+            TObject.AddComponent("ActualValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TObjName);
+            TObjName = builder.AddStringRef(null, "PDOmapping", "PDOmapping");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("0");
-            TObject.AddComponent("PDOmapping", ConstantsTypesSection.LocalTypeValue_TOBJECTPDOMAPPING, TObjInit, TObjIndex);
+            TObject.AddComponent("PDOmapping", ConstantsTypesSection.LocalTypeValue_TOBJECTPDOMAPPING, TObjInit, TObjName);
 
 
             IBuilderStructType TSubObject = builder.AddStructType(ConstantsTypesSection.LocalTypeName_TSUBOBJECT);
-            IBuilderStringRef TSubObjIndex = builder.AddStringRef(null, "Index", "Index");
-            TSubObject.AddComponent("Index", ConstantsTypesSection.BasetypeValue_UINT, null, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "SubIndex", "SubIndex");
-            TSubObject.AddComponent("SubIndex", ConstantsTypesSection.BasetypeValue_BYTE, null, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "Name", "Name");
-            TSubObject.AddComponent("Name", ConstantsTypesSection.BasetypeValue_STRING, null, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "ObjectType", "t_ObjectType");
-            TSubObject.AddComponent("ObjectType", ConstantsTypesSection.LocalTypeValue_TOBJECTTYPE, null, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "DataType", "t_DataType");
+            IBuilderStringRef TSubObjName = builder.AddStringRef(null, "Index", "Index");
+            TSubObject.AddComponent("Index", ConstantsTypesSection.BasetypeValue_UINT, null, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "SubIndex", "SubIndex");
+            TSubObject.AddComponent("SubIndex", ConstantsTypesSection.BasetypeValue_BYTE, null, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "Name", "Name");
+            TSubObject.AddComponent("Name", ConstantsTypesSection.BasetypeValue_STRING, null, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "ObjectType", "t_ObjectType");
+            TSubObject.AddComponent("ObjectType", ConstantsTypesSection.LocalTypeValue_TOBJECTTYPE, null, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "DataType", "t_DataType");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("0");
-            TSubObject.AddComponent("DataType", ConstantsTypesSection.LocalTypeValue_TDATATYPE, TObjInit, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "AccessType", "AccessType");
+            TSubObject.AddComponent("DataType", ConstantsTypesSection.LocalTypeValue_TDATATYPE, TObjInit, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "AccessType", "AccessType");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("0");
-            TSubObject.AddComponent("AccessType", ConstantsTypesSection.LocalTypeValue_TOBJECTACCESSTYPE, TObjInit, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "DefaultValue", "DefaultValue");
+            TSubObject.AddComponent("AccessType", ConstantsTypesSection.LocalTypeValue_TOBJECTACCESSTYPE, TObjInit, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "DefaultValue", "DefaultValue");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("''");
-            TSubObject.AddComponent("DefaultValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "ActualValue", "ActualValue");
+            TSubObject.AddComponent("DefaultValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "ActualValue", "ActualValue");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("''");
-            TSubObject.AddComponent("ActualValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TSubObjIndex);
-            TSubObjIndex = builder.AddStringRef(null, "PDOmapping", "PDOmapping");
+            TSubObject.AddComponent("ActualValue", ConstantsTypesSection.BasetypeValue_STRING, TObjInit, TSubObjName);
+            TSubObjName = builder.AddStringRef(null, "PDOmapping", "PDOmapping");
             TObjInit = builder.CreateValueType(ConstantsTypesSection.BasetypeValue_BYTE);
             TObjInit.SetDefaultValue("0");
-            TSubObject.AddComponent("PDOmapping", ConstantsTypesSection.LocalTypeValue_TOBJECTPDOMAPPING, TObjInit, TSubObjIndex);
+            TSubObject.AddComponent("PDOmapping", ConstantsTypesSection.LocalTypeValue_TOBJECTPDOMAPPING, TObjInit, TSubObjName);
         }
 
         private string ConvertHexValueToString(byte[] indexArr)
