@@ -9,7 +9,6 @@ using _3S.CoDeSys.DeviceObject.DeviceDescriptionBuilder;
 
 namespace _3S.CoDeSys.DeviceObject
 {
-    // The lower-case members are other spellings of the same values.
     public enum AccessRight
     {
         None,
@@ -17,27 +16,20 @@ namespace _3S.CoDeSys.DeviceObject
         ReadOnly,
         ReadWrite,
         NotAvailable,
-        WriteImportOnly,
-        none = None,
-        read = Read,
-        readwrite = ReadWrite
+        WriteImportOnly
     }
 
     public enum ChannelType
     {
         None,
         Input,
-        Output,
-        none = None,
-        input = Input,
-        output = Output
+        Output
     }
 
     public enum ConnectorRole
     {
         Child,
-        Parent,
-        Role_Parent = Parent
+        Parent
     }
 
     // Parent: the device is added below the selected object; Child: beside the selected child.
