@@ -82,7 +82,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 coreNetworkId,
                 ObjectDictionary.MasterNodeId,
                 ObjectDictionary.DefaultGatewayObjectId,
-                5,
+                (byte)ObjectDictionary.DefaultGatewaySubObjectId,
                 defaultgateway);
 
             var prescaler = ObjectDictionary.GetPrescaler(masterDeviceObject);
@@ -218,7 +218,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                 .First(conn => conn.ModuleType == 40000)
                 .HostParameterSet;
 
-            var multiplexCycleLength = hostParameterSet.GetParameter(134217728L).Value;
+            var multiplexCycleLength = hostParameterSet.GetParameter(ObjectDictionary.NodeIdParameter).Value;
 
             // Set all MN specific features.
             this.SetMnFeatures(networkId, ObjectDictionary.MasterNodeId, importer);
@@ -382,11 +382,11 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             }
 
             var wrapper = fileImporter.wrapper as ISO15745ProfileContainerModularChildWrapper;
-            var position = Convert.ToUInt16("0" + parentConnector.HostParameterSet.GetParameter(134221826L).Value);
+            var position = Convert.ToUInt16("0" + parentConnector.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDevicePositionParameterId).Value);
 
             var moduleInterface = wrapper.DeviceManagerModularChild.moduleManagement.Item;
             var childModuleId = moduleInterface.childID;
-            var result = Core.CreateModule(networkId, parentNodeId, parentInterface, childModuleId, position, Convert.ToUInt16("0" + parentConnector.HostParameterSet.GetParameter(134221825L).Value), moduleInterface.moduleTypeList.First().type, childDevice.MetaObject.Name, this.GetEnumValue<ModuleAddressing>(moduleInterface.moduleAddressing), Convert.ToUInt16(moduleInterface.minPosition), Convert.ToUInt16(moduleInterface.maxPosition), Convert.ToUInt16(moduleInterface.minAddress), Convert.ToUInt16(moduleInterface.maxAddress), Convert.ToUInt16(moduleInterface.maxCount));
+            var result = Core.CreateModule(networkId, parentNodeId, parentInterface, childModuleId, position, Convert.ToUInt16("0" + parentConnector.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDeviceAddressParameterId).Value), moduleInterface.moduleTypeList.First().type, childDevice.MetaObject.Name, this.GetEnumValue<ModuleAddressing>(moduleInterface.moduleAddressing), Convert.ToUInt16(moduleInterface.minPosition), Convert.ToUInt16(moduleInterface.maxPosition), Convert.ToUInt16(moduleInterface.minAddress), Convert.ToUInt16(moduleInterface.maxAddress), Convert.ToUInt16(moduleInterface.maxCount));
 
             if (!result.IsSuccessful())
             {
@@ -629,7 +629,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             var parentNodeId = GetSlaveNodeId(headDevice);
 
             var wrapper = this.PrepareImporter(childDevice).wrapper as ISO15745ProfileContainerModularChildWrapper;
-            var position = Convert.ToUInt16("0" + parentConnector.HostParameterSet.GetParameter(134221826L).Value);
+            var position = Convert.ToUInt16("0" + parentConnector.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDevicePositionParameterId).Value);
 
             var moduleInterface = wrapper.DeviceManagerModularChild.moduleManagement.Item;
             var childModuleId = moduleInterface.childID;
@@ -972,7 +972,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
                         var subChildConnector = ((IDeviceObject)subchild.MetaObject.Object).Connectors.Cast<IConnector>()
                                 .First(conn => conn.ModuleType == 55556);
-                        var position = Convert.ToUInt16("0" + subChildConnector.HostParameterSet.GetParameter(134221826L).Value);
+                        var position = Convert.ToUInt16("0" + subChildConnector.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDevicePositionParameterId).Value);
                         Core.EnableModule(networkId, nodeId, parentInterface, subChildId, position, !subchild.Disable);
                     }
                 }
@@ -1025,7 +1025,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
 
                     var childSubChannel = ((IDeviceObject)child.MetaObject.Object).Connectors.Cast<IConnector>()
                                 .First(conn => conn.ModuleType == 55556);
-                    var position = Convert.ToUInt16("0" + childSubChannel.HostParameterSet.GetParameter(134221826L).Value);
+                    var position = Convert.ToUInt16("0" + childSubChannel.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDevicePositionParameterId).Value);
 
                     foreach (var applicationLayers in ((Powerlink_MainImport.ProfileBody_CommunicationNetwork_Powerlink_Modular_Child)wrapper.ProfileCommunication.ProfileBody).Items.Where(item => item is Powerlink_MainImport.t_ApplicationLayers_Extension).Cast<Powerlink_MainImport.t_ApplicationLayers_Extension>())
                     {
@@ -1152,7 +1152,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             {
                 var childSubChannel = ((IDeviceObject)child.MetaObject.Object).Connectors.Cast<IConnector>()
                                 .First(conn => conn.ModuleType == 55556);
-                var position = Convert.ToUInt16("0" + childSubChannel.HostParameterSet.GetParameter(134221826L).Value);
+                var position = Convert.ToUInt16("0" + childSubChannel.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDevicePositionParameterId).Value);
                 nodeMap.Add(position, child);
             }
 
@@ -1179,7 +1179,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
                                 .First(conn => conn.ModuleType == 55556);
 
             // Get the position of the device.
-            var position = Convert.ToUInt16("0" + slaveModuleConnector.HostParameterSet.GetParameter(134221826L).Value);
+            var position = Convert.ToUInt16("0" + slaveModuleConnector.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDevicePositionParameterId).Value);
             var result = Core.GetModuleParameterCurrentName(networkId, deviceObjNodeId, deviceInterface, deviceId, position, parameterId, out var outParameterId);
             if (!result.IsSuccessful())
             {
@@ -1287,7 +1287,7 @@ namespace MelnoRio.Powerlink.OpenConfigurator
             var deviceId = this.GetModularDeviceId(childDevice);
             var slaveModuleConnector = ((IDeviceObject)childDevice.MetaObject.Object).Connectors.Cast<IConnector>()
                                 .First(conn => conn.ModuleType == 55556);
-            var position = Convert.ToUInt16("0" + slaveModuleConnector.HostParameterSet.GetParameter(134221826L).Value);
+            var position = Convert.ToUInt16("0" + slaveModuleConnector.HostParameterSet.GetParameter(ObjectDictionary.ChildModularDevicePositionParameterId).Value);
 
             var result = this.core.SetModuleAddress(networkId, deviceObjectNodeId, deviceInterface, deviceId, position, newAddress);
 
