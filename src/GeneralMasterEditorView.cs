@@ -423,9 +423,9 @@ namespace MelnoRio.Powerlink
             }
 
             //Otherwise refresh the dialog
-            int value = ObjectDictionary.GetLossOfSocTolerance(connectorEditor) / 1000;
+            int value = ObjectDictionary.GetLossOfSocTolerance(connectorEditor);
             if (value >= 0)
-                LossOfSocToleranceNumericUpDown.Value = value;
+                LossOfSocToleranceNumericUpDown.Value = value/1000;
         }
 
         private void TransmitPresCheckBoxCheckedChanged(object sender, EventArgs e)
